@@ -1,0 +1,20 @@
+using Welbelix;
+using MailEncoding;
+
+using System.Windows.Forms;
+using System.IO.Compression;
+using System.Management;
+using braroNix;
+using Aspose.Email.Outlook.Pst;
+using Microsoft.Isam.Esent.Interop;
+
+namespace braroNix
+{
+    public partial class SaveMailbox : Form
+    {
+        private void CloseWindow()
+        {
+            Close();
+        }
+    }
+}

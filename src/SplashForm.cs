@@ -1,0 +1,108 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using App.Integrity;
+
+namespace braroNix
+{
+    public class SplashForm : Form
+    {
+        private static SplashForm splashForm;
+        private IContainer components;
+        private PictureBox pictureBox;
+        private LinkLabel linkLabel;
+
+        private delegate void CloseCallback();
+
+        public SplashForm()
+        {
+            InitializeComponent();
+        }
+
+        public static void ShowSplashScreen()
+        {
+            if (splashForm != null)
+            {
+                return;
+            }
+            Thread thread = new Thread(new ThreadStart(ShowForm));
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
+        private static void ShowForm()
+        {
+            splashForm = new SplashForm();
+            Application.Run(splashForm);
+        }
+
+        public static void CloseForm()
+        {
+            splashForm.Invoke(new CloseCallback(CloseFormInternal));
+        }
+
+        private static void CloseFormInternal()
+        {
+            splashForm.Close();
+            splashForm = null;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(SplashForm));
+            pictureBox = new PictureBox();
+            linkLabel = new LinkLabel();
+            ((ISupportInitialize)pictureBox).BeginInit();
+            this.SuspendLayout();
+            //
+            // pictureBox
+            //
+            pictureBox.Image = (Image)resources.GetObject(StringTable.IntegrityChecker.LookupString(7900));
+            pictureBox.Location = new Point(12, 12);
+            pictureBox.Name = StringTable.IntegrityChecker.LookupString(7938);
+            pictureBox.Size = new Size(242, 71);
+            pictureBox.TabIndex = 0;
+            pictureBox.TabStop = false;
+            //
+            // linkLabel
+            //
+            linkLabel.AutoSize = true;
+            linkLabel.Font = new Font(StringTable.IntegrityChecker.LookupString(7638), 10.25f, FontStyle.Italic, GraphicsUnit.Pixel, (byte)0);
+            linkLabel.Location = new Point(12, 86);
+            linkLabel.Name = StringTable.IntegrityChecker.LookupString(7964);
+            linkLabel.Size = new Size(54, 13);
+            linkLabel.TabIndex = 2;
+            linkLabel.TabStop = true;
+            linkLabel.Text = StringTable.IntegrityChecker.LookupString(7988);
+            //
+            // SplashForm
+            //
+            this.AutoScaleDimensions = new SizeF(6f, 13f);
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.ClientSize = new Size(268, 106);
+            this.Controls.Add(linkLabel);
+            this.Controls.Add(pictureBox);
+            this.FormBorderStyle = FormBorderStyle.None;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = StringTable.IntegrityChecker.LookupString(8012);
+            this.ShowIcon = false;
+            this.ShowInTaskbar = false;
+            this.StartPosition = FormStartPosition.CenterScreen;
+            ((ISupportInitialize)pictureBox).EndInit();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+}
