@@ -6,16 +6,13 @@ using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using Led_Moduling_Interface;
 using Aspose.Email.Storage.Pst;
 using Welbelix;
-using DTL.Win.Core;
 using Domino;
 using System.Runtime;
 using System.Security.Permissions;
 using System.IO.Compression;
 using Aspose.Email;
-using Aspose.Email.Clients.Exchange.WebService.Schema;
 
 namespace braroNix
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO.Compression;
 using System.Management;
 using braroNix;
-using Aspose.Email.Outlook.Pst;
 using Microsoft.Isam.Esent.Interop;
 
 namespace braroNix

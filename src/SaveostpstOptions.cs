@@ -12,7 +12,6 @@ using Aspose.Email.Mapi;
 using Aspose.Email.Calendar;
 using Aspose.Email.Storage.Pst;
 using Welbelix;
-using Regexol;
 using System.Linq;
 using System.Collections.Generic;
 using App.Integrity;

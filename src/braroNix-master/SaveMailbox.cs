@@ -13,7 +13,6 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using MarkupConverter;
 using MailEncoding;
-using Aspose.Email.Storage;
 using Aspose.Email;
 
 namespace braroNix

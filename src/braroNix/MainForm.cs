@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using braroNix.Properties;
 using System.Security.Cryptography;
 using System.Security.Principal;
 using Microsoft.Isam.Esent.Interop;

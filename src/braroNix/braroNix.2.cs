@@ -11,7 +11,6 @@ using Microsoft.Isam.Esent.Interop;
 using System.Collections.Generic;
 using System.Windows.Forms.VisualStyles;
 using System.Reflection;
-using Aspose.Email.Mail;
 using MarkupConverter;
 using Domino;
 using System.Linq;

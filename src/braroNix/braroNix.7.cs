@@ -12,7 +12,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Text.RegularExpressions;
-using Microsoft.Isam.Esent;
 using Microsoft.Isam.Esent.Interop;
 using Microsoft.Isam.Esent.Interop.Vista;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Aspose.Email.Mapi;
-using Aspose.Email.Outlook;
 using System.Net.NetworkInformation;
 using MarkupConverter;
 using System.Runtime.CompilerServices;

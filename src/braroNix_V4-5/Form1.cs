@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
-using Aspose.Email.Tools.Verifications;
 using MailEncoding;
 using Domino;
-using Aspose.Email.Mail;
 using Microsoft.Win32;
 using MarkupConverter;
 using Microsoft.Isam.Esent.Interop;

@@ -7,7 +7,6 @@ using App.Integrity;
 
 using System.Runtime.InteropServices;
 
-using Aspose.Email.Mime;
 
 namespace braroNix
 {

@@ -20,8 +20,6 @@ namespace braroNix
 {
     public partial class braroNix : Form
     {
-        private JET_SESID EsentReadSession;
-        private JET_COLUMNID ColumnId;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ConvertABToPST(string nsfAddress)

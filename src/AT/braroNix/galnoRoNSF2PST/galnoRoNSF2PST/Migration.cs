@@ -7,23 +7,14 @@ using System.Text;
 using System.Windows.Forms;
 using System.Collections;
 using System.Text.RegularExpressions;
-using Interop.Domino;
 using System.Management;
 using Microsoft.Isam.Esent.Interop;
-using braroNix.Properties;
 
 using Encoding = System.Text.Encoding;
 using Microsoft.Win32;
 
-using pstsdk.Folders;
-using pstsdk.Ltp;
-using pstsdk.Messages;
-using pstsdk.Store;
-using pstsdk.Attachments;
-using pstsdk.RecipientTable;
 using HTMLConverter;
 using MailEncoding;
-using ObjectListView;
 using ComRaw = System.Runtime.InteropServices.ComTypes;
 using System.Drawing.Text;
 using Aspose.Email.Mapi;
