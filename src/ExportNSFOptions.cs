@@ -13,6 +13,7 @@ using System.Runtime;
 using System.Security.Permissions;
 using System.IO.Compression;
 using Aspose.Email;
+using MailEncoding;
 
 namespace braroNix
 {

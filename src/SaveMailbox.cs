@@ -7,7 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Isam.Esent.Interop;
-using Paravit;
+using Welbelix;
 using MailEncoding;
 using MarkupConverter;
 using System.Runtime.CompilerServices;

@@ -15,6 +15,7 @@ using Welbelix;
 using System.Linq;
 using System.Collections.Generic;
 using App.Integrity;
+using MailEncoding;
 
 namespace braroNix
 {

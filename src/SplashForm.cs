@@ -68,9 +68,9 @@ namespace braroNix
             //
             // pictureBox
             //
-            pictureBox.Image = (Image)resources.GetObject(StringTable.IntegrityChecker.LookupString(7900));
+            pictureBox.Image = (Image)resources.GetObject(App.Integrity.IntegrityChecker.LookupString(7900));
             pictureBox.Location = new Point(12, 12);
-            pictureBox.Name = StringTable.IntegrityChecker.LookupString(7938);
+            pictureBox.Name = App.Integrity.IntegrityChecker.LookupString(7938);
             pictureBox.Size = new Size(242, 71);
             pictureBox.TabIndex = 0;
             pictureBox.TabStop = false;
@@ -78,13 +78,13 @@ namespace braroNix
             // linkLabel
             //
             linkLabel.AutoSize = true;
-            linkLabel.Font = new Font(StringTable.IntegrityChecker.LookupString(7638), 10.25f, FontStyle.Italic, GraphicsUnit.Pixel, (byte)0);
+            linkLabel.Font = new Font(App.Integrity.IntegrityChecker.LookupString(7638), 10.25f, FontStyle.Italic, GraphicsUnit.Pixel, (byte)0);
             linkLabel.Location = new Point(12, 86);
-            linkLabel.Name = StringTable.IntegrityChecker.LookupString(7964);
+            linkLabel.Name = App.Integrity.IntegrityChecker.LookupString(7964);
             linkLabel.Size = new Size(54, 13);
             linkLabel.TabIndex = 2;
             linkLabel.TabStop = true;
-            linkLabel.Text = StringTable.IntegrityChecker.LookupString(7988);
+            linkLabel.Text = App.Integrity.IntegrityChecker.LookupString(7988);
             //
             // SplashForm
             //
@@ -96,7 +96,7 @@ namespace braroNix
             this.FormBorderStyle = FormBorderStyle.None;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
-            this.Name = StringTable.IntegrityChecker.LookupString(8012);
+            this.Name = App.Integrity.IntegrityChecker.LookupString(8012);
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterScreen;

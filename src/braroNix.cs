@@ -1,5 +1,6 @@
 namespace braroNix {
     using App.Integrity;
+    using MailEncoding;
     
     
     public partial class braroNix : System.Windows.Forms.Form
@@ -237,21 +238,21 @@ namespace braroNix {
         
         private System.Windows.Forms.TreeView folderTree;
         
-        private Paravit.FastObjectListView MessageListView;
+        private Welbelix.FastObjectListView MessageListView;
         
-        private Paravit.OLVColumn StatusIconColumn;
+        private Welbelix.OLVColumn StatusIconColumn;
         
-        private Paravit.OLVColumn TypeIconColumn;
+        private Welbelix.OLVColumn TypeIconColumn;
         
-        private Paravit.OLVColumn SubjectColumn;
+        private Welbelix.OLVColumn SubjectColumn;
         
-        private Paravit.OLVColumn SenderColumn;
+        private Welbelix.OLVColumn SenderColumn;
         
-        private Paravit.OLVColumn DateColumn;
+        private Welbelix.OLVColumn DateColumn;
         
         private System.Windows.Forms.WebBrowser previewBrowser;
         
-        private Paravit.OLVColumn SizeColumn;
+        private Welbelix.OLVColumn SizeColumn;
         
         private System.Windows.Forms.ListView AttachmentList;
         
@@ -410,8 +411,8 @@ namespace braroNix {
         {
             StatusIconColumn.ImageKey = IntegrityChecker.LookupString(210884);
             TypeIconColumn.ImageKey = IntegrityChecker.LookupString(210908);
-            this.StatusIconColumn.ImageGetter = new Paravit.ImageGetterDelegate(this.GetStatusImageKey);
-            this.TypeIconColumn.ImageGetter = new Paravit.ImageGetterDelegate(this.GetTypeImageKey);
+            this.StatusIconColumn.ImageGetter = new Welbelix.ImageGetterDelegate(this.GetStatusImageKey);
+            this.TypeIconColumn.ImageGetter = new Welbelix.ImageGetterDelegate(this.GetTypeImageKey);
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -1,5 +1,5 @@
 using Aspose.Email.Mapi;
-using Paravit;
+using Welbelix;
 using MailEncoding;
 using System;
 using System.Collections;

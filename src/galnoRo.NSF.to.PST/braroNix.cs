@@ -64,7 +64,7 @@ namespace braroNix
             public void AddMailRow()
             {
                 ProgressUpdater.Form.MessageListView.AddObject(mail_node);
-                ProgressUpdater.Form.statusLabel.Text = StringTable.IntegrityChecker.LookupString(230130) + subject + StringTable.IntegrityChecker.LookupString(8336);
+                ProgressUpdater.Form.statusLabel.Text = App.Integrity.IntegrityChecker.LookupString(230130) + subject + App.Integrity.IntegrityChecker.LookupString(8336);
                 ProgressUpdater.Form.progressBar.Value = RowCounter.rowCount;
             }
         }
@@ -83,7 +83,7 @@ namespace braroNix
             public void UpdateFolderProgress()
             {
                 Form.progressBar.Maximum = messageInfoCollection.Count + 1;
-                Form.statusLabel.Text = StringTable.IntegrityChecker.LookupString(228458) + FolderContext.folderInfo.RetrieveFullPath().ToString() + StringTable.IntegrityChecker.LookupString(8336);
+                Form.statusLabel.Text = App.Integrity.IntegrityChecker.LookupString(228458) + FolderContext.folderInfo.RetrieveFullPath().ToString() + App.Integrity.IntegrityChecker.LookupString(8336);
             }
         }
 
@@ -112,7 +112,7 @@ namespace braroNix
                 FolderUpdater.Form.progressBar.Value = Counter.MessageIndex;
                 if (message.Subject != null)
                 {
-                    FolderUpdater.Form.statusLabel.Text = StringTable.IntegrityChecker.LookupString(228504) + Counter.MessageIndex + StringTable.IntegrityChecker.LookupString(4754) + Counter.counter + StringTable.IntegrityChecker.LookupString(8324) + message.Subject.ToString() + StringTable.IntegrityChecker.LookupString(8336);
+                    FolderUpdater.Form.statusLabel.Text = App.Integrity.IntegrityChecker.LookupString(228504) + Counter.MessageIndex + App.Integrity.IntegrityChecker.LookupString(4754) + Counter.counter + App.Integrity.IntegrityChecker.LookupString(8324) + message.Subject.ToString() + App.Integrity.IntegrityChecker.LookupString(8336);
                 }
             }
         }
@@ -201,7 +201,7 @@ namespace braroNix
 
             public string FormatColumnString(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format(StringTable.IntegrityChecker.LookupString(242162), Api.RetrieveColumnAsString(s, t, Form.ColumnId, encoding));
+                return string.Format(App.Integrity.IntegrityChecker.LookupString(242162), Api.RetrieveColumnAsString(s, t, Form.ColumnId, encoding));
             }
         }
 

@@ -10,6 +10,7 @@ using App.Integrity;
 //Aspose Imports
 using Aspose.Email.Calendar;
 using Aspose.Email.Mapi;
+using MailEncoding;
 
 namespace braroNix
 {

@@ -7,7 +7,8 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Aspose.Email.Mapi;
 using App.Integrity;
-using Paravit;
+using Welbelix;
+using MailEncoding;
 
 
 namespace braroNix

@@ -1,7 +1,7 @@
 using App.Integrity;
 using Microsoft.Isam.Esent.Interop;
 using Microsoft.Win32;
-using Paravit;
+using Welbelix;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +17,7 @@ using System.Security.Principal;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using MailEncoding;
 
 namespace braroNix
 {

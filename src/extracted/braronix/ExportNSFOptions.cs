@@ -113,7 +113,7 @@ namespace braroNix
                             PstStorage.CreatePredefinedFolder(IntegrityChecker.LookupString(474), StandardIpmFolder.SentItems);
                             PstStorage.CreatePredefinedFolder(IntegrityChecker.LookupString(494), StandardIpmFolder.Tasks);
                             PstStorage.CreatePredefinedFolder("Inbox", StandardIpmFolder.Inbox);
-                            PstStorage.CreatePredefinedFolder("Calendar", StandardIpmFolder.Calendar);
+                            PstStorage.CreatePredefinedFolder("Calendar", StandardIpmFolder.Appointments);
                             PstStorage.CreatePredefinedFolder("Contacts", StandardIpmFolder.Contacts);
                             PstStorage.CreatePredefinedFolder("Notes", StandardIpmFolder.Notes);
                         }

@@ -6,6 +6,7 @@ using Domino;
 using App.Integrity;
 
 using System.Runtime.InteropServices;
+using MailEncoding;
 
 
 namespace braroNix
