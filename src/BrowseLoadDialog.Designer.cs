@@ -240,7 +240,7 @@ namespace braroNix
             EDBTempPath = "";
             EDBTempPath = System.IO.Path.GetTempPath();
             SMTPAddressbox.Text = EDBTempPath;
-            int i = recoveryTypeCombo.FindString(braroNix.Properties.Resources.braroNix_BrowseLoadDialog_NSF);
+            int i = recoveryTypeCombo.FindString(global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_NSF);
             recoveryTypeCombo.SelectedIndex = i;
             FileRecoveryType = "nsf";
             this.advanceRecovery = true;
@@ -313,52 +313,52 @@ namespace braroNix
             }
 
 
-            if (recoveryTypeCombo.Text == braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX1)
+            if (recoveryTypeCombo.Text == global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX1)
             {
                 FileRecoveryType = "edb";
-                BrowseLoadDestinationFileLabel.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX_file_for_migrate_;
+                BrowseLoadDestinationFileLabel.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX_file_for_migrate_;
                 AddressView.Text = "C:\\Test\\Outlook\\General.pst";
             }
-            else if (recoveryTypeCombo.Text == braroNix.Properties.Resources.braroNix_BrowseLoadDialog_OST)
+            else if (recoveryTypeCombo.Text == global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_OST)
             {
                 FileRecoveryType = "ost";
-                BrowseLoadDestinationFileLabel.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_OST_File_for_Recovery_or_migrate;
-                AddressView.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_folder1___folder2___mail_;
+                BrowseLoadDestinationFileLabel.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_OST_File_for_Recovery_or_migrate;
+                AddressView.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_folder1___folder2___mail_;
             }
-            else if (recoveryTypeCombo.Text == braroNix.Properties.Resources.braroNix_BrowseLoadDialog_PST)
+            else if (recoveryTypeCombo.Text == global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_PST)
             {
                 FileRecoveryType = "pst";
-                BrowseLoadDestinationFileLabel.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_PST_File_for_Recovery_or_migrate;
+                BrowseLoadDestinationFileLabel.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_PST_File_for_Recovery_or_migrate;
                 AddressView.Text = "";
             }
-            else if (recoveryTypeCombo.Text == braroNix.Properties.Resources.braroNix_BrowseLoadDialog_NSF)
+            else if (recoveryTypeCombo.Text == global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_NSF)
             {
                 FileRecoveryType = "nsf";
-                BrowseLoadDestinationFileLabel.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_NSF_File_for_Recovery_or_migrate;
+                BrowseLoadDestinationFileLabel.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_NSF_File_for_Recovery_or_migrate;
                 AddressView.Text = "";
             }
-            else if (recoveryTypeCombo.Text == braroNix.Properties.Resources.braroNix_BrowseLoadDialog_MBOX)
+            else if (recoveryTypeCombo.Text == global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_MBOX)
             {
                 FileRecoveryType = "mbox";
-                BrowseLoadDestinationFileLabel.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Destination_folder_path_to_save_MBOX_file_output;
+                BrowseLoadDestinationFileLabel.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Destination_folder_path_to_save_MBOX_file_output;
                 AddressView.Text = "";
             }
-            else if (recoveryTypeCombo.Text == braroNix.Properties.Resources.braroNix_BrowseLoadDialog_EML)
+            else if (recoveryTypeCombo.Text == global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_EML)
             {
                 FileRecoveryType = "eml";
-                BrowseLoadDestinationFileLabel.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Destination_folder_path_to_save_EML_file_output;
+                BrowseLoadDestinationFileLabel.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Destination_folder_path_to_save_EML_file_output;
                 AddressView.Text = "";
             }
-            else if (recoveryTypeCombo.Text == braroNix.Properties.Resources.braroNix_BrowseLoadDialog_MSG)
+            else if (recoveryTypeCombo.Text == global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_MSG)
             {
                 FileRecoveryType = "msg";
-                BrowseLoadDestinationFileLabel.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_C__Test_Outlook_General_ost1;
+                BrowseLoadDestinationFileLabel.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_C__Test_Outlook_General_ost1;
                 AddressView.Text = "";
             }
             else
             {
                 FileRecoveryType = "edb";
-                BrowseLoadDestinationFileLabel.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX_file_for_migrate_;
+                BrowseLoadDestinationFileLabel.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX_file_for_migrate_;
                 AddressView.Text = "C:\\Test\\Outlook\\General.pst";
             }
         }
@@ -398,7 +398,7 @@ namespace braroNix
             this.BrowseLoadDestinationFileLabel.Name = "BrowseLoadDestinationFileLabel";
             this.BrowseLoadDestinationFileLabel.Size = new System.Drawing.Size(171, 17);
             this.BrowseLoadDestinationFileLabel.TabIndex = 0;
-            this.BrowseLoadDestinationFileLabel.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Destination_File_for_migrate_;
+            this.BrowseLoadDestinationFileLabel.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Destination_File_for_migrate_;
             // 
             // label1
             // 
@@ -409,7 +409,7 @@ namespace braroNix
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(152, 17);
             this.label1.TabIndex = 2;
-            this.label1.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Temp_Location;
+            this.label1.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Temp_Location;
             // 
             // DestinationLocationBox
             // 
@@ -451,7 +451,7 @@ namespace braroNix
             this.label2.Name = "label2";
             this.label2.Size = new System.Drawing.Size(219, 16);
             this.label2.TabIndex = 13;
-            this.label2.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Choose_formate_to_convert_file_to_;
+            this.label2.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Choose_formate_to_convert_file_to_;
             // 
             // Cancel
             // 
@@ -474,7 +474,7 @@ namespace braroNix
             this.ComboLable.Name = "ComboLable";
             this.ComboLable.Size = new System.Drawing.Size(90, 17);
             this.ComboLable.TabIndex = 19;
-            this.ComboLable.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX_File;
+            this.ComboLable.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX_File;
             this.ComboLable.Visible = false;
             // 
             // recoveryTypeCombo
@@ -483,13 +483,13 @@ namespace braroNix
             this.recoveryTypeCombo.FormattingEnabled = true;
             this.recoveryTypeCombo.ItemHeight = 13;
             this.recoveryTypeCombo.Items.AddRange(new object[] {
-            braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX1,
-            braroNix.Properties.Resources.braroNix_BrowseLoadDialog_OST,
-            braroNix.Properties.Resources.braroNix_BrowseLoadDialog_PST,
-            braroNix.Properties.Resources.braroNix_BrowseLoadDialog_NSF,
-            braroNix.Properties.Resources.braroNix_BrowseLoadDialog_MBOX,
-            braroNix.Properties.Resources.braroNix_BrowseLoadDialog_EML,
-            braroNix.Properties.Resources.braroNix_BrowseLoadDialog_MSG});
+            global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX1,
+            global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_OST,
+            global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_PST,
+            global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_NSF,
+            global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_MBOX,
+            global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_EML,
+            global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_MSG});
             this.recoveryTypeCombo.Location = new System.Drawing.Point(109, 22);
             this.recoveryTypeCombo.Name = "DestinationFileType";
             this.recoveryTypeCombo.Size = new System.Drawing.Size(325, 21);
@@ -566,7 +566,7 @@ namespace braroNix
             this.ShowInTaskbar = false;
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Show;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            this.Text = braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Lotus_Notes_NSF_databases_safe_recovery_teltaNex;
+            this.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_Lotus_Notes_NSF_databases_safe_recovery_teltaNex;
             this.Load += new System.EventHandler(this.LoadEvent);
             this.ResumeLayout(false);
             this.PerformLayout();

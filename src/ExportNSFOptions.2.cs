@@ -133,7 +133,7 @@ namespace braroNix
 					}
 					if (progressBar.InvokeRequired)
 					{
-						progressBar.Invoke(new MethodInvoker(AddLogEntryToListAndScroll));
+						progressBar.Invoke(new MethodInvoker(AddLogEntryToList));
 					}
 					else if (CurrentLog != null)
 					{
@@ -499,7 +499,7 @@ namespace braroNix
 								{
 									msgFileName = firstName;
 								}
-								msgFileName = RemoveSpecialCharacters(msgFileName);
+								msgFileName = ExportMSGOptions.RemoveSpecialCharacters(msgFileName);
 								statusScope.msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + msgFileName + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(8344);
 								if (statusScope.msgpath.Length > 250)
 								{
@@ -707,7 +707,7 @@ namespace braroNix
 								{
 									vcardFileName = firstName;
 								}
-								vcardFileName = RemoveSpecialCharacters(vcardFileName);
+								vcardFileName = ExportMSGOptions.RemoveSpecialCharacters(vcardFileName);
 								archiveScope.msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + vcardFileName + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(250698);
 								if (archiveScope.msgpath.Length > 250)
 								{

@@ -351,7 +351,7 @@ namespace braroNix
 			SizeGripStyle = SizeGripStyle.Show;
 			StartPosition = FormStartPosition.CenterParent;
 			Text = "NSF to PST";
-			Load += OnFormLoad;
+			Load += ResetExportMode;
 			FormClosing += OnFormClosingStopWorker;
 			sourceGroupBox.ResumeLayout(false);
 			sourceGroupBox.PerformLayout();

@@ -307,7 +307,7 @@ namespace braroNix
 			frm.Owner = this;
 			frm.ProductInfo = ProductInfo;
 			frm.StartPosition = FormStartPosition.CenterScreen;
-			frm.FormClosed += OnImportDialogClosed;
+			frm.FormClosed += new BrowseDialogContext { Dialog = frm, Owner = this }.OnImportDialogClosed;
 			frm.ShowDialog();
 		}
 
@@ -347,7 +347,7 @@ namespace braroNix
 			}
 			if (folderTree.InvokeRequired)
 			{
-				folderTree.Invoke(new MethodInvoker(HideProgress));
+				folderTree.Invoke(new MethodInvoker(ProgressFalse));
 			}
 			else
 			{
@@ -567,7 +567,7 @@ namespace braroNix
 					folderTree.Nodes.Clear();
 					folderTree.Enabled = true;
 				}
-				PopulateNodeTree();
+				ShowFolder();
 			}
 			catch (Exception ex)
 			{

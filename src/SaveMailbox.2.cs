@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using App.Integrity;
 using Microsoft.Isam.Esent.Interop;
+using Microsoft.Isam.Esent.Interop.Vista;
 
 namespace braroNix
 {
@@ -44,7 +45,7 @@ namespace braroNix
                             string passClm1 = columnname.Trim().ToLower();
                             if (passClm1 == dbcolumn)
                             {
-                                ColumnReader reader = new ColumnReader();
+                                braroNix.ColumnDefinition reader = new braroNix.ColumnDefinition();
                                 if (htMessageTableColumns != null)
                                 {
                                     if (htMessageTableColumns[passClm1] == null)
@@ -62,95 +63,95 @@ namespace braroNix
                                 {
                                     case JET_coltyp.Bit:
                                         exc.type = IntegrityChecker.LookupString(1222);
-                                        exColumns.Add(reader.FormatBooleanColumn);
+                                        exColumns.Add(reader.FormatBoolean);
                                         continue;
                                     case JET_coltyp.UnsignedByte:
                                         exc.type = IntegrityChecker.LookupString(1232);
-                                        exColumns.Add(reader.FormatByteColumn);
+                                        exColumns.Add(reader.FormatByte);
                                         continue;
                                     case JET_coltyp.Short:
                                         exc.type = IntegrityChecker.LookupString(1260);
-                                        exColumns.Add(reader.FormatInt16Column);
+                                        exColumns.Add(reader.FormatInt16);
                                         continue;
                                     case JET_coltyp.Long:
                                         exc.type = IntegrityChecker.LookupString(1274);
-                                        exColumns.Add(reader.FormatInt32Column);
+                                        exColumns.Add(reader.FormatInt32);
                                         continue;
                                     case JET_coltyp.Currency:
                                     case VistaColtyp.LongLong:
                                         exc.type = IntegrityChecker.LookupString(1286);
-                                        exColumns.Add(reader.FormatInt64Column);
+                                        exColumns.Add(reader.FormatInt64);
                                         continue;
                                     case JET_coltyp.IEEESingle:
-                                        exColumns.Add(reader.FormatFloatColumn);
+                                        exColumns.Add(reader.FormatSingle);
                                         continue;
                                     case JET_coltyp.IEEEDouble:
                                         exc.type = IntegrityChecker.LookupString(1306);
-                                        exColumns.Add(reader.FormatDoubleColumn);
+                                        exColumns.Add(reader.FormatDouble);
                                         continue;
                                     case JET_coltyp.DateTime:
                                         exc.type = IntegrityChecker.LookupString(1330);
                                         if (exchangeVersion == 2013)
                                         {
-                                            exColumns.Add(reader.FormatRawColumn);
+                                            exColumns.Add(reader.FormatBinary);
                                             continue;
                                         }
-                                        exColumns.Add(reader.FormatDateTimeColumn);
+                                        exColumns.Add(reader.FormatDateTime);
                                         continue;
                                     case JET_coltyp.Text:
                                         {
-                                            EncodedStringReader textReader = new EncodedStringReader();
-                                            textReader.ColumnReader = reader;
+                                            braroNix.TextColumnFormatter textReader = new braroNix.TextColumnFormatter();
+                                            textReader.columnFormatter = reader;
                                             exc.type = IntegrityChecker.LookupString(1350);
                                             textReader.encoding = columnInfo.Cp == JET_CP.Unicode ? Encoding.Unicode : Encoding.Unicode;
                                             if (columnInfo.Name == IntegrityChecker.LookupString(1362))
                                             {
-                                                exColumns.Add(reader.FormatRawColumnB);
+                                                exColumns.Add(reader.FormatLongBinary);
                                                 continue;
                                             }
-                                            exColumns.Add(textReader.FormatStringColumn);
+                                            exColumns.Add(textReader.FormatText);
                                         }
                                         continue;
                                     case JET_coltyp.LongText:
                                         {
-                                            LongTextColumnContext longTextReader = new LongTextColumnContext();
-                                            longTextReader.ColumnReader = reader;
+                                            braroNix.ColumnTextFormatter longTextReader = new braroNix.ColumnTextFormatter();
+                                            longTextReader.ColumnSource = reader;
                                             exc.type = IntegrityChecker.LookupString(1376);
                                             longTextReader.encodinglngtext = columnInfo.Cp == JET_CP.Unicode ? Encoding.Unicode : Encoding.Unicode;
                                             if (columnInfo.Name == IntegrityChecker.LookupString(1362))
                                             {
-                                                exColumns.Add(reader.FormatRawColumnC);
+                                                exColumns.Add(reader.FormatBinaryHex);
                                                 continue;
                                             }
-                                            exColumns.Add(longTextReader.FormatLongTextColumn);
+                                            exColumns.Add(longTextReader.FormatColumnString);
                                         }
                                         continue;
                                     case VistaColtyp.UnsignedLong:
                                         exc.type = IntegrityChecker.LookupString(1396);
-                                        exColumns.Add(reader.FormatUInt32Column);
+                                        exColumns.Add(reader.FormatUInt32);
                                         continue;
                                     case VistaColtyp.GUID:
                                         exc.type = IntegrityChecker.LookupString(1404);
                                         if (columnInfo.Name == IntegrityChecker.LookupString(1412))
                                         {
-                                            exColumns.Add(reader.FormatRawColumnD);
+                                            exColumns.Add(reader.FormatRawColumn);
                                             continue;
                                         }
-                                        exColumns.Add(reader.FormatGuidColumn);
+                                        exColumns.Add(reader.FormatGuid);
                                         continue;
                                     case VistaColtyp.UnsignedShort:
                                         exc.type = IntegrityChecker.LookupString(1426);
-                                        exColumns.Add(reader.FormatUInt16Column);
+                                        exColumns.Add(reader.FormatUInt16);
                                         continue;
                                 }
 
                                 if (columnInfo.Name == IntegrityChecker.LookupString(344) || columnInfo.Name == IntegrityChecker.LookupString(1434) || columnInfo.Name == IntegrityChecker.LookupString(1446) || columnInfo.Name == IntegrityChecker.LookupString(1470) || columnInfo.Name == IntegrityChecker.LookupString(1484) || columnInfo.Name == IntegrityChecker.LookupString(1498) || columnInfo.Name == IntegrityChecker.LookupString(1512) || columnInfo.Name == IntegrityChecker.LookupString(1526) || columnInfo.Name == IntegrityChecker.LookupString(1540))
                                 {
-                                    exColumns.Add(reader.FormatRawColumnE);
+                                    exColumns.Add(reader.FormatRawColumnValue);
                                 }
                                 else if (columnInfo.Name == IntegrityChecker.LookupString(1554) || columnInfo.Name == IntegrityChecker.LookupString(1582) || columnInfo.Name == IntegrityChecker.LookupString(1604) || columnInfo.Name == IntegrityChecker.LookupString(1630))
                                 {
-                                    exColumns.Add(reader.FormatRawColumnF);
+                                    exColumns.Add(reader.FormatRawColumnText);
                                 }
                                 else
                                 {
@@ -162,10 +163,10 @@ namespace braroNix
                                             {
                                                 if (columnInfo.Name == IntegrityChecker.LookupString(1690))
                                                 {
-                                                    exColumns.Add(reader.FormatAsciiStringColumn);
+                                                    exColumns.Add(reader.FormatAsciiString);
                                                     continue;
                                                 }
-                                                exColumns.Add(reader.FormatUnicodeStringColumn);
+                                                exColumns.Add(reader.FormatUnicodeString);
                                                 continue;
                                             }
                                         }
@@ -176,24 +177,24 @@ namespace braroNix
                                         {
                                             if (exchangeVersion == 2010)
                                             {
-                                                exColumns.Add(reader.FormatRawColumnG);
+                                                exColumns.Add(reader.FormatRawColumnBytes);
                                             }
                                             else if (exchangeVersion == 2007)
                                             {
-                                                exColumns.Add(reader.FormatTransformedColumnA);
+                                                exColumns.Add(reader.FormatMaskedColumn);
                                             }
                                             else
                                             {
-                                                exColumns.Add(reader.FormatTransformedColumnB);
+                                                exColumns.Add(reader.FormatEncodedColumn);
                                             }
                                         }
                                         else if (columnInfo.Name == IntegrityChecker.LookupString(1718) || columnInfo.Name == IntegrityChecker.LookupString(1732) || columnInfo.Name == IntegrityChecker.LookupString(1746) || columnInfo.Name == IntegrityChecker.LookupString(1760) || columnInfo.Name == IntegrityChecker.LookupString(1774) || columnInfo.Name == IntegrityChecker.LookupString(1540) || columnInfo.Name == IntegrityChecker.LookupString(1512) || columnInfo.Name == IntegrityChecker.LookupString(1498) || columnInfo.Name == IntegrityChecker.LookupString(1788) || columnInfo.Name == IntegrityChecker.LookupString(1512) || columnInfo.Name == IntegrityChecker.LookupString(1412) || columnInfo.Name == IntegrityChecker.LookupString(74) || columnInfo.Name == IntegrityChecker.LookupString(1802) || columnInfo.Name == IntegrityChecker.LookupString(1834) || columnInfo.Name == IntegrityChecker.LookupString(1848) || columnInfo.Name == IntegrityChecker.LookupString(1862) || columnInfo.Name == IntegrityChecker.LookupString(1876) || columnInfo.Name == IntegrityChecker.LookupString(1886) || columnInfo.Name == IntegrityChecker.LookupString(1900) || columnInfo.Name == IntegrityChecker.LookupString(1910) || columnInfo.Name == IntegrityChecker.LookupString(1924) || columnInfo.Name == IntegrityChecker.LookupString(1938) || columnInfo.Name == IntegrityChecker.LookupString(1950) || columnInfo.Name == IntegrityChecker.LookupString(0) || columnInfo.Name == IntegrityChecker.LookupString(74) || columnInfo.Name == IntegrityChecker.LookupString(274) && isUnsyncable)
                                         {
-                                            exColumns.Add(reader.FormatRawColumnH);
+                                            exColumns.Add(reader.FormatRawColumnData);
                                         }
                                         else
                                         {
-                                            exColumns.Add(reader.FormatTransformedColumnC);
+                                            exColumns.Add(reader.FormatConvertedColumn);
                                         }
                                     }
                                     else if (exchangeVersion == 2010)
@@ -202,20 +203,20 @@ namespace braroNix
                                         {
                                             if (columnInfo.Name == IntegrityChecker.LookupString(1732) || columnInfo.Name == IntegrityChecker.LookupString(1834) || columnInfo.Name == IntegrityChecker.LookupString(1746) || columnInfo.Name == IntegrityChecker.LookupString(1848) || columnInfo.Name == IntegrityChecker.LookupString(1862) || columnInfo.Name == IntegrityChecker.LookupString(1788) || columnInfo.Name == IntegrityChecker.LookupString(1876) || columnInfo.Name == IntegrityChecker.LookupString(1886) || columnInfo.Name == IntegrityChecker.LookupString(1512) || columnInfo.Name == IntegrityChecker.LookupString(1900) || columnInfo.Name == IntegrityChecker.LookupString(1910) || columnInfo.Name == IntegrityChecker.LookupString(1704) || columnInfo.Name == IntegrityChecker.LookupString(1540) || columnInfo.Name == IntegrityChecker.LookupString(1484))
                                             {
-                                                exColumns.Add(reader.FormatRawColumnI);
+                                                exColumns.Add(reader.FormatRawColumnSegment);
                                             }
                                             else
                                             {
-                                                exColumns.Add(reader.FormatTransformedColumnD);
+                                                exColumns.Add(reader.FormatConvertedColumnValue);
                                             }
                                         }
                                         else if (columnInfo.Name == IntegrityChecker.LookupString(1760) || columnInfo.Name == IntegrityChecker.LookupString(1412))
                                         {
-                                            exColumns.Add(reader.FormatRawColumnJ);
+                                            exColumns.Add(reader.FormatRawColumnCopy);
                                         }
                                         else if (columnInfo.Name == IntegrityChecker.LookupString(1732) || columnInfo.Name == IntegrityChecker.LookupString(1788) || columnInfo.Name == IntegrityChecker.LookupString(1924) || columnInfo.Name == IntegrityChecker.LookupString(1938) || columnInfo.Name == IntegrityChecker.LookupString(1950) || columnInfo.Name == IntegrityChecker.LookupString(1848) || columnInfo.Name == IntegrityChecker.LookupString(1862))
                                         {
-                                            exColumns.Add(reader.FormatRawColumnK);
+                                            exColumns.Add(reader.FormatRawColumnFallback);
                                         }
                                     }
                                 }

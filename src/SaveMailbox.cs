@@ -37,7 +37,7 @@ namespace braroNix
         private List<ExMailBoxDetailsClass> MailList;
         private List<ExSetColumnNameWithIndex> ColumnIndexes;
         private List<savingLogProgress> progressLogList;
-        private savingLogProgress sp;
+        private savingLogProgress _CurrentSavingLogProgress;
         private IContainer components;
         private TextBox pathTextBox;
         private Button browseButton;

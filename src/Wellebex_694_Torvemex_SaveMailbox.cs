@@ -193,7 +193,7 @@ if(headerName.Length>=2)
 }
 if(headerName.ToLower().Contains(App.Integrity.IntegrityChecker.LookupString(2116)))
 {
-return(braroNix.SaveMailbox.MatchesRegexPattern(text)|| prefix.ToLower().Contains(App.Integrity.IntegrityChecker.LookupString(2132)));
+return(SaveMailbox.MatchesRegexPattern(text)|| prefix.ToLower().Contains(App.Integrity.IntegrityChecker.LookupString(2132)));
 }
 return(headerName.ToLower().Contains(App.Integrity.IntegrityChecker.LookupString(2116))|| prefix.ToLower().Contains(App.Integrity.IntegrityChecker.LookupString(2132)));
 }
@@ -236,7 +236,7 @@ catch
 [MethodImpl(MethodImplOptions.NoInlining)]static string SafeDecodeValue(string text,string unused)
 {
 try{
-return DecodeValue(text);
+return DecodeHeaderText(text);
 }
 
 catch

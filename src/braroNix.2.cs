@@ -110,7 +110,7 @@ namespace braroNix
                                     tmpStr = tmpOut;
                                     tmpOut = string.Empty;
                                 }
-                                if (!string.IsNullOrEmpty(tmpStr) && IsBase64String(tmpStr))
+                                if (!string.IsNullOrEmpty(tmpStr) && IsBase64(tmpStr))
                                 {
                                     byte[] tmpNote = EncodingHelpers.BinaryConverter.FromBase64(tmpStr);
                                     if (blnRaw)
@@ -135,7 +135,7 @@ namespace braroNix
                                         }
                                         else
                                         {
-                                            tmpStr = GetEncodingByName(DefaultEncodingName).GetString(tmpNote);
+                                            tmpStr = ResolveEncoding(DefaultEncodingName).GetString(tmpNote);
                                             ExMailBodyClass exMailBody = new ExMailBodyClass();
                                             exMailBody.MessageBody = tmpStr; exMailBody.MessageType = IntegrityChecker.LookupString(4606);
                                             Param_NotesHeader.MessageBody = exMailBody;

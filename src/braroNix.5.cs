@@ -659,7 +659,7 @@ namespace braroNix
             }
             else
             {
-                LoadData(PstTargetPath);
+                ReadAllVew(PstTargetPath);
             }
             if (folderTree.InvokeRequired)
             {

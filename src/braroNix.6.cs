@@ -162,7 +162,7 @@ namespace braroNix
             }
         }
 
-        private sealed class ColumnDefinition
+        internal sealed class ColumnDefinition
         {
             public JET_COLUMNID columnid;
 
@@ -312,7 +312,7 @@ namespace braroNix
             }
         }
 
-        private sealed class TextColumnFormatter
+        internal sealed class TextColumnFormatter
         {
             public ColumnDefinition columnFormatter;
             public Encoding encoding;
@@ -323,7 +323,7 @@ namespace braroNix
             }
         }
 
-        private sealed partial class ColumnTextFormatter
+        internal sealed partial class ColumnTextFormatter
         {
             public ColumnDefinition ColumnSource;
             public Encoding encodinglngtext;

@@ -216,17 +216,33 @@ namespace braroNix {
         private System.Collections.Generic.List<ExSetColumnNameWithIndex> ColumnIndexes;
         
         private System.ComponentModel.BackgroundWorker ImportWorker;
+
+        private System.ComponentModel.BackgroundWorker jAQU4gZALU;
+
+        private System.Collections.Generic.List<clsMessageHeader> xAJUD08Z67;
+
+        private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> yoIUid6pd9;
+
+        private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> mapiMessageList;
+
+        private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> SubMapiMessageList;
+
+        private System.Collections.Generic.List<clsMessageHeader> MBOXMessageHeaderList;
+
+        private string FolderContainerClass;
+
+        private System.Windows.Forms.ToolStripStatusLabel dURticG1NK;
         
         /// <summary>
         /// 必需的设计器变量。
         /// </summary>
         private System.ComponentModel.IContainer Components;
         
-        private System.Windows.Forms.MenuStrip MainMenuBar;
+        private System.Windows.Forms.MenuStrip MenuBar;
         
         private System.Windows.Forms.ToolStrip MainToolStrip;
         
-        private System.Windows.Forms.StatusStrip MainStatusStrip;
+        private System.Windows.Forms.StatusStrip StatusBarStrip;
         
         private System.Windows.Forms.SplitContainer MainSplitter;
         
@@ -244,7 +260,7 @@ namespace braroNix {
         
         private Welbelix.OLVColumn TypeIconColumn;
         
-        private Welbelix.OLVColumn SubjectColumn;
+        private Welbelix.OLVColumn LocationColumn;
         
         private Welbelix.OLVColumn SenderColumn;
         
@@ -258,7 +274,7 @@ namespace braroNix {
         
         private System.Windows.Forms.Label SourceLabel;
         
-        private System.Windows.Forms.Label TargetLabel;
+        private System.Windows.Forms.Label PathLabel;
         
         private System.Windows.Forms.Label ProgressLabel;
         
@@ -579,9 +595,9 @@ namespace braroNix {
             bool flag = true;
             try
             {
-                if (System.IO.File.Exists(this.NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230)))
+                if (System.IO.File.Exists(NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230)))
                 {
-                    string text = System.IO.File.ReadAllText(this.NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230));
+                    string text = System.IO.File.ReadAllText(NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230));
                     string[] array = text.Split(new char[] {'|'});
                     if (System.Linq.Enumerable.Count<string>(array) == 4)
                     {
@@ -595,7 +611,7 @@ namespace braroNix {
                             ScanWorker = new System.ComponentModel.BackgroundWorker();
                             ScanWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.RunBackgroundWork);
                             ScanWorker.RunWorkerAsync();
-                            System.IO.File.Delete(this.NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230));
+                            System.IO.File.Delete(NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230));
                         }
                         catch
                         {
@@ -623,7 +639,7 @@ namespace braroNix {
                     evaluationsDlg.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
                     if (EvaluationFormClosed == null)
                     {
-                        EvaluationFormClosed = new System.Windows.Forms.FormClosedEventHandler(this.OnFormClosedIgnored);
+                        EvaluationFormClosed = new System.Windows.Forms.FormClosedEventHandler(OnFormClosedIgnored);
                     }
                     evaluationsDlg.FormClosed += EvaluationFormClosed;
                     evaluationsDlg.ShowDialog();

@@ -293,7 +293,7 @@ namespace braroNix
                             string theRow = string.Empty;
                             try
                             {
-                                theRow = JoinColumns(result1, FieldDelim);
+                                theRow = JoinByString(result1, FieldDelim);
                             }
                             catch (Exception ex)
                             {
@@ -463,7 +463,7 @@ namespace braroNix
                     if (!string.IsNullOrEmpty(sText))
                     {
                         string kItem = DefaultPstName;
-                        ExFileCreate(sText, kItem, true, messageHeader);
+                        DecodeAttachmentFiles(sText, kItem, true, messageHeader);
                     }
 
                     if (msgtype != QUO + "N" + QUO)
@@ -534,7 +534,7 @@ namespace braroNix
                     {
                         if (msgtype == QUO + "C" + QUO)
                         {
-                            ExExtractExchange5App(sSeekKey, sBodyTableName, messageHeader.szDTSENT, messageHeader.szDate, ref jitem, messageHeader);
+                            ExtractCalendarData(sSeekKey, sBodyTableName, messageHeader.szDTSENT, messageHeader.szDate, ref jitem, messageHeader);
                         }
                         else if (msgtype == QUO + "A" + QUO)
                         {

@@ -1108,7 +1108,7 @@ namespace braroNix
             }
         }
 
-        public void GetMessageHeader(Mime tempmime, Aspose.Email.Mapi.MapiMessage msg)
+        public static void GetMessageHeader(Mime tempmime, Aspose.Email.Mapi.MapiMessage msg)
         {
             MimeEntity[] Entities = tempmime.MimeEntities;
             if (Entities != null)
@@ -1555,7 +1555,7 @@ namespace braroNix
             return result;
         }
 
-        public string RemoveSpecialCharacters(string str)
+        public static string RemoveSpecialCharacters(string str)
         {
             return System.Text.RegularExpressions.Regex.Replace(str, @"(?>\\)?([^\w\s]|_)", "", RegexOptions.Compiled);
         }
@@ -1581,7 +1581,7 @@ namespace braroNix
 
         #endregion
 
-        public TreeNode GetNodeFromPath(TreeNodeCollection nodes, string path)
+        public static TreeNode GetNodeFromPath(TreeNodeCollection nodes, string path)
         {
             TreeNode tvNode = null;
             foreach (TreeNode node in nodes)

@@ -281,25 +281,25 @@ namespace braroNix
             ExMailHeaderClass Out_objMaillist = null;
             try
             {
-                int ATT_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3548), ref Inp_hashPeople);
-                int PRI_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3560), ref Inp_hashPeople);
-                int UNREAD_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3570), ref Inp_hashPeople);
-                int SIZ_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3582), ref Inp_hashPeople);
-                int SEEK_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(1704), ref Inp_hashPeople);
-                int DOM_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3594), ref Inp_hashPeople);
-                int TYPE_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(1876), ref Inp_hashPeople);
-                int REPL_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3608), ref Inp_hashPeople);
-                int FROM_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3618), ref Inp_hashPeople);
+                int ATT_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3548), ref Inp_hashPeople);
+                int PRI_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3560), ref Inp_hashPeople);
+                int UNREAD_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3570), ref Inp_hashPeople);
+                int SIZ_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3582), ref Inp_hashPeople);
+                int SEEK_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(1704), ref Inp_hashPeople);
+                int DOM_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3594), ref Inp_hashPeople);
+                int TYPE_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(1876), ref Inp_hashPeople);
+                int REPL_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3608), ref Inp_hashPeople);
+                int FROM_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3618), ref Inp_hashPeople);
                 if (FROM_IndexPST == -1)
                 {
-                    FROM_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(1938), ref Inp_hashPeople);
+                    FROM_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(1938), ref Inp_hashPeople);
                 }
-                int DISP_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3632), ref Inp_hashPeople);
-                int SUBJ_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3642), ref Inp_hashPeople);
-                int DTSENT_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3654), ref Inp_hashPeople);
-                int DTUNKN_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3664), ref Inp_hashPeople);
-                int DATE_IndexPST = GetColumnIndex(IntegrityChecker.LookupString(3678), ref Inp_hashPeople);
-                GetColumnIndex(IntegrityChecker.LookupString(1732), ref Inp_hashPeople);
+                int DISP_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3632), ref Inp_hashPeople);
+                int SUBJ_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3642), ref Inp_hashPeople);
+                int DTSENT_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3654), ref Inp_hashPeople);
+                int DTUNKN_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3664), ref Inp_hashPeople);
+                int DATE_IndexPST = getHashValueToInt(IntegrityChecker.LookupString(3678), ref Inp_hashPeople);
+                getHashValueToInt(IntegrityChecker.LookupString(1732), ref Inp_hashPeople);
                 if (Inp_strTable == IntegrityChecker.LookupString(3690))
                 {
                     ATT_IndexPST = 0;

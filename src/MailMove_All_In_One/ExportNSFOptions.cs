@@ -186,7 +186,7 @@ namespace braroNix
                             {
                                 fileSubject = subject;
                             }
-                            fileSubject = RemoveSpecialCharacters(fileSubject);
+                            fileSubject = ExportMSGOptions.RemoveSpecialCharacters(fileSubject);
                             string msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + fileSubject + IntegrityChecker.LookupString(1174) + rowCount.ToString() + IntegrityChecker.LookupString(8344);
                             if (msgpath.Length > 250)
                             {
@@ -326,7 +326,7 @@ namespace braroNix
                     }
                     if (progressBar.InvokeRequired)
                     {
-                        this.progressBar.Invoke(new MethodInvoker(AddLogEntryToListOnce));
+                        this.progressBar.Invoke(new MethodInvoker(AddLogEntryToList));
                     }
                     else
                     {
@@ -437,7 +437,7 @@ namespace braroNix
                             {
                                 fileSubject = subject;
                             }
-                            fileSubject = RemoveSpecialCharacters(fileSubject);
+                            fileSubject = ExportMSGOptions.RemoveSpecialCharacters(fileSubject);
                             string msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + fileSubject + IntegrityChecker.LookupString(1174) + rowCount.ToString() + IntegrityChecker.LookupString(8344);
                             if (msgpath.Length > 250)
                             {

@@ -34,7 +34,7 @@ namespace braroNix
 				{
 					try
 					{
-						AeErkk1395(mime, message);
+						CopyMimeHeadersToMapi(mime, message);
 						message.SetMessageFlags(MapiMessageFlags.MSGFLAG_READ);
 					}
 					catch
@@ -126,7 +126,7 @@ namespace braroNix
 				{
 					try
 					{
-						AeErkk1395(mime, message);
+						CopyMimeHeadersToMapi(mime, message);
 						message.SetMessageFlags(MapiMessageFlags.MSGFLAG_READ);
 					}
 					catch

@@ -370,7 +370,7 @@ namespace braroNix
                     string joined = string.Empty;
                     try
                     {
-                        joined = JoinValues(columnValues, IntegrityChecker.LookupString(222036));
+                        joined = JoinByString(columnValues, IntegrityChecker.LookupString(222036));
                     }
                     catch (Exception ex)
                     {
@@ -665,7 +665,7 @@ namespace braroNix
             bool result;
             try
             {
-                string directory = GetDirectoryPath(path);
+                string directory = Path.GetDirectoryName(path);
                 try
                 {
                     if (!Directory.Exists(directory))

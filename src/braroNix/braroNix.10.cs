@@ -217,7 +217,7 @@ namespace braroNix
                                                     if (getparsedEmailList.Length > 6 && getparsedEmailList.Length < 25)
                                                     {
                                                         getTempPNo = string.Empty;
-                                                        ExtractNumber(getparsedEmailList, ref getTempPNo);
+                                                        ExtractHeaderValues(getparsedEmailList, ref getTempPNo);
                                                         if (!parsedContFromEmailSig.ContainsKey(IntegrityChecker.LookupString(5304)) && !string.IsNullOrEmpty(getTempPNo))
                                                         {
                                                             if (getparsedEmailList != homePhoneTemp && getparsedEmailList != commonPTeleNoFormatStr)

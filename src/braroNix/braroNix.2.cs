@@ -51,7 +51,7 @@ namespace braroNix
                                            select reader(session, table);
                 try
                 {
-                  joinedValues = JoinColumnValues(values.ToList(), delimiter);
+                  joinedValues = JoinByString(values.ToList(), delimiter);
                   List<String> splitValues = new List<string>();
 
                   splitValues = SplitByDelimiter(joinedValues, delimiter, false);
@@ -242,7 +242,7 @@ namespace braroNix
                                 }
                                 else
                                 {
-                                    mailData = GetEncodingByName(codePage).GetString(dataBytes);
+                                    mailData = ResolveEncoding(codePage).GetString(dataBytes);
                                 }
                             }
                             else
@@ -509,7 +509,7 @@ namespace braroNix
                                  select reader(session, table);
                     try
                     {
-                        fileName = JoinColumnValues(values, delimiter);
+                        fileName = JoinByString(values, delimiter);
                     }
                     catch { }
                 }

@@ -633,7 +633,7 @@ namespace braroNix
                                                     {
                                                         break;
                                                     }
-                                                    text3 = this.TryDecodeHeader(text3, "");
+                                                    text3 = TryDecodeHeader(text3, "");
                                                     contact = contact + "\n" + text3;
                                                 }
                                             }
@@ -645,7 +645,7 @@ namespace braroNix
                                         if (text4.ToLower() == "sent to:" && string.IsNullOrEmpty(contact))
                                         {
                                             text = item.Replace("sent to:", "").Trim();
-                                            text = this.TryDecodeHeader(text, "");
+                                            text = TryDecodeHeader(text, "");
                                         }
                                     }
                                     else if (item.ToLower().Contains(IntegrityChecker.LookupString(2292)))
@@ -654,7 +654,7 @@ namespace braroNix
                                         if (text5.ToLower() == IntegrityChecker.LookupString(2292) && string.IsNullOrEmpty(lastname))
                                         {
                                             lastname = item.Replace("<style>", "").Trim();
-                                            lastname = this.TryDecodeHeader(lastname, "");
+                                            lastname = TryDecodeHeader(lastname, "");
                                             if (array.Length > num3 + 1)
                                             {
                                                 int num6 = 0;
@@ -687,7 +687,7 @@ namespace braroNix
                                                     {
                                                         break;
                                                     }
-                                                    text6 = this.TryDecodeHeader(text6, "");
+                                                    text6 = TryDecodeHeader(text6, "");
                                                     lastname = lastname + "\n" + text6;
                                                 }
                                             }
@@ -699,7 +699,7 @@ namespace braroNix
                                         if (text7.ToLower() == IntegrityChecker.LookupString(2282) && string.IsNullOrEmpty(firstname))
                                         {
                                             firstname = item.Replace("<head>", "").Trim();
-                                            firstname = this.TryDecodeHeader(firstname, "");
+                                            firstname = TryDecodeHeader(firstname, "");
                                         }
                                     }
                                     else if (item.ToLower().Contains(IntegrityChecker.LookupString(2244)))
@@ -734,7 +734,7 @@ namespace braroNix
                                                     }
                                                 }
                                             }
-                                            content = this.TryDecodeHeader(content, "");
+                                            content = TryDecodeHeader(content, "");
                                             content = content.Trim(new char[]
                                             {
                                                 '=',

@@ -67,7 +67,7 @@ namespace braroNix
 					IsExporting = true;
 				}
 				GetProcessBitness();
-				if (!TryOpenDatabase(EdbFilePath, BufferSize, MaxBytes))
+				if (!OpenDatabase(EdbFilePath, BufferSize, MaxBytes))
 				{
 					CloseDatabase();
 					Thread.Sleep(100);

@@ -520,7 +520,7 @@ namespace braroNix
 							string secondaryIndex = "";
 							string detailIndex = "";
 							List<string> parts = new List<string>();
-							parts = this.SplitByDelimiter(content, IntegrityChecker.LookupString(222036), false);
+							parts = SplitByDelimiter(content, IntegrityChecker.LookupString(222036), false);
 							if (columnIndexes[IntegrityChecker.LookupString(222056)] != null)
 							{
 								primaryIndex = columnIndexes[IntegrityChecker.LookupString(222056)].ToString();

@@ -78,10 +78,10 @@ namespace braroNix
                             {
                                 folderProgressBar.Invoke((MethodInvoker)delegate
                                 {
-                                    if (VoCroaydrN != null)
+                                    if (_CurrentSavingLogProgress != null)
                                     {
-                                        VoCroaydrN.loaded_message_count = recordCount;
-                                        MessageListView.RefreshObject(VoCroaydrN);
+                                        _CurrentSavingLogProgress.loaded_message_count = recordCount;
+                                        MessageListView.RefreshObject(_CurrentSavingLogProgress);
                                     }
 
                                     countLabel.Text = recordCount.ToString() + IntegrityChecker.LookupString(3824);
@@ -90,10 +90,10 @@ namespace braroNix
                             }
                             else
                             {
-                                if (VoCroaydrN != null)
+                                if (_CurrentSavingLogProgress != null)
                                 {
-                                    VoCroaydrN.loaded_message_count = recordCount;
-                                    MessageListView.RefreshObject(VoCroaydrN);
+                                    _CurrentSavingLogProgress.loaded_message_count = recordCount;
+                                    MessageListView.RefreshObject(_CurrentSavingLogProgress);
                                 }
 
                                 countLabel.Text = recordCount.ToString() + IntegrityChecker.LookupString(3824);
@@ -383,10 +383,10 @@ namespace braroNix
                         {
                             folderProgressBar.Invoke((MethodInvoker)delegate
                             {
-                                if (VoCroaydrN != null)
+                                if (_CurrentSavingLogProgress != null)
                                 {
-                                    VoCroaydrN.loaded_message_count = recordCount;
-                                    MessageListView.RefreshObject(VoCroaydrN);
+                                    _CurrentSavingLogProgress.loaded_message_count = recordCount;
+                                    MessageListView.RefreshObject(_CurrentSavingLogProgress);
                                 }
 
                                 countLabel.Text = recordCount.ToString() + IntegrityChecker.LookupString(3824);
@@ -395,10 +395,10 @@ namespace braroNix
                         }
                         else
                         {
-                            if (VoCroaydrN != null)
+                            if (_CurrentSavingLogProgress != null)
                             {
-                                VoCroaydrN.loaded_message_count = recordCount;
-                                MessageListView.RefreshObject(VoCroaydrN);
+                                _CurrentSavingLogProgress.loaded_message_count = recordCount;
+                                MessageListView.RefreshObject(_CurrentSavingLogProgress);
                             }
 
                             countLabel.Text = recordCount.ToString() + IntegrityChecker.LookupString(3824);

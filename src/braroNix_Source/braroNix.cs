@@ -130,7 +130,7 @@ namespace braroNix
 				{
 					string s = IntegrityChecker.LookupString(216202);
 					Aspose.Email.License license = new Aspose.Email.License();
-					s = this.Decrypt(s);
+					s = Decrypt(s);
 					string xml = this.DecompressBase64(s);
 					Stream xmlLicense = new MemoryStream(Encoding.UTF8.GetBytes(xml));
 					xmlLicense.Seek(0L, SeekOrigin.Begin);

@@ -16,7 +16,7 @@ namespace braroNix
 
         //----------------------------------------galnoRo Conversion---------------------------------------------
 
-        private sealed partial class ColumnTextFormatter
+        internal sealed partial class ColumnTextFormatter
         {
             public string FormatColumnString(JET_SESID s, JET_TABLEID t)
             {

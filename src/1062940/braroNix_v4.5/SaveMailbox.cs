@@ -763,7 +763,7 @@ namespace braroNix
                                         {
                                             if (File.Exists(_MessageFilePath))
                                             {
-                                                ExportMailInstanceToPST(_MessageFilePath);
+                                                AddMimeToFolder(_MessageFilePath);
                                             }
                                         }
                                         else if (defaultFolderName == IntegrityChecker.LookupString(1680))

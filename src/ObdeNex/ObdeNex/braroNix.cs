@@ -169,7 +169,7 @@ namespace braroNix
                         if (PstTargetPath != "")
                         {
                             BackgroundWorker worker = new BackgroundWorker();
-                            worker.DoWork += new DoWorkEventHandler(LoadOutlookFolderWork);
+                            worker.DoWork += new DoWorkEventHandler(backgroundWorker8_DoWork);
                             worker.RunWorkerAsync();
                         }
                     }
@@ -207,7 +207,7 @@ namespace braroNix
                        if (selectedFolder.MessageHeaderList == null)
                        {
                            BackgroundWorker worker = new BackgroundWorker();
-                           worker.DoWork += new DoWorkEventHandler(RunMimeImportWork);
+                           worker.DoWork += new DoWorkEventHandler(backgroundWorker2_DoWork);
                            worker.RunWorkerAsync();
                        }
                        else

@@ -194,7 +194,7 @@ namespace braroNix
                             chunk = null;
                             chunk = ReadFileSegment(filePath, segmentOffset, size);
                             string decoded = string.Empty;
-                            decoded = GetEncoding(DefaultEncodingName).GetString(chunk);
+                            decoded = ResolveEncoding(DefaultEncodingName).GetString(chunk);
                             ExtractTextSegments(decoded, ref segments);
                             decoded = string.Empty;
                             text = segments.ToString();
@@ -265,7 +265,7 @@ namespace braroNix
                     {
                         if (stream != null)
                         {
-                            encoding = GetEncoding(DefaultEncodingName);
+                            encoding = ResolveEncoding(DefaultEncodingName);
                             reader = new BinaryReader(stream, encoding);
                             reader.BaseStream.Seek((long)offset, SeekOrigin.Begin);
                             data = reader.ReadBytes((int)count);

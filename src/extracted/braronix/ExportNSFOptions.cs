@@ -171,7 +171,7 @@ namespace braroNix
                     string path = folder.folderpath;
                     path = path.Replace(IntegrityChecker.LookupString(4694), ""); path = path.Replace(IntegrityChecker.LookupString(4700), ""); path = path.Replace(IntegrityChecker.LookupString(4676), "");
 
-                    nodeFromPath = GetNodeFromPath(treeView.Nodes, path);
+                    nodeFromPath = ExportMSGOptions.GetNodeFromPath(treeView.Nodes, path);
                     if (nodeFromPath != null && nodeFromPath.Checked == true)
                     {
                         if (OutputMode == "NSF")
@@ -214,7 +214,7 @@ namespace braroNix
                     {
                         path = path.Replace(@"($FreeBusy Data\Freebusy 9-2009)/", "");
                     }
-                    nodeFromPath = GetNodeFromPath(treeView.Nodes, path);
+                    nodeFromPath = ExportMSGOptions.GetNodeFromPath(treeView.Nodes, path);
                     if (nodeFromPath != null && nodeFromPath.Checked == true)
                     {
                         if (OutputMode == "NSF")
@@ -255,7 +255,7 @@ namespace braroNix
                     string path = folder.folderpath;
                     path = path.Replace(IntegrityChecker.LookupString(4694), ""); path = path.Replace(IntegrityChecker.LookupString(4700), ""); path = path.Replace(IntegrityChecker.LookupString(4676), "");
 
-                    nodeFromPath = GetNodeFromPath(treeView.Nodes, path);
+                    nodeFromPath = ExportMSGOptions.GetNodeFromPath(treeView.Nodes, path);
                     if (nodeFromPath != null && nodeFromPath.Checked == true)
                     {
                         if (OutputMode == "NSF")
@@ -301,7 +301,7 @@ namespace braroNix
                 return;
             }
             this.ExportButton.Invoke(new MethodInvoker(SetExportButtonTextDone));
-            this.progressBar.Invoke(new MethodInvoker(ClearProgressValue));
+            this.progressBar.Invoke(new MethodInvoker(ResetProgressValue));
             this.statusLabel.Invoke(new MethodInvoker(SetStatusText));
             MessageBox.Show("Export is completed", "galnoRo Notification");
             this.ExportButton.Invoke(new MethodInvoker(EnableExportButton));
@@ -309,7 +309,7 @@ namespace braroNix
             this.SplitSizeTextBox.Invoke(new MethodInvoker(EnableSplitSizeTextBox));
             this.LogTextBox.Invoke(new MethodInvoker(EnableOutputPathTextBox));
             this.browseButton.Invoke(new MethodInvoker(EnableBrowseButton));
-            this.progressBar.Invoke(new MethodInvoker(ZeroProgressValue));
+            this.progressBar.Invoke(new MethodInvoker(ResetProgressValue));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -72,7 +72,7 @@ namespace braroNix
 					CurrentLog.loaded_message_count = viewEntryCollection.Count;
 					if (progressBar.InvokeRequired)
 					{
-						progressBar.Invoke(new MethodInvoker(AddLogEntryToListRefresh));
+						progressBar.Invoke(new MethodInvoker(AddLogEntryToList));
 					}
 					else if (CurrentLog!=null)
 					{
@@ -302,7 +302,7 @@ namespace braroNix
 						if (OutputMode == "NSF dB to Eml File")
 						{
 							string emlfile = subject;
-							emlfile = RemoveSpecialCharacters(emlfile);
+							emlfile = ExportMSGOptions.RemoveSpecialCharacters(emlfile);
 							string emlFile2 = CurrentExportPath + IntegrityChecker.LookupString(2666) + emlfile + "_" + rowCount.ToString() + ".eml";
 							if (emlFile2.Length > 250)
 							{
@@ -310,14 +310,14 @@ namespace braroNix
 							}
 							SaveMessageFile(emlFile2, mime, body, html, evitrec, sender, receiver, cc, subject);
 							statusLabel.Invoke(new MethodInvoker(delegate {
-												activity1.saved_message_count++;
+												CurrentLog.saved_message_count++;
 												statusLabel.Text = UpdateRowCount.ToString() + " out of " + NotesDbCount;
 																		}));
 						}
 						else if (OutputMode == "NSF dB to PST-File")
 						{
 							string eml = subject;
-							eml = RemoveSpecialCharacters(eml);
+							eml = ExportMSGOptions.RemoveSpecialCharacters(eml);
 							string emlfile = tempPath + IntegrityChecker.LookupString(2666) + eml + "_" + rowCount.ToString() + ".eml";
 							if (emlfile.Length > 250)
 							{
@@ -358,7 +358,7 @@ namespace braroNix
 							SaveMessageFile(emlxfile, mime, body, html, evitrec, sender, receiver, cc, subject);
 
 							string emlxfiel1 = subject;
-							emlxfiel1 = RemoveSpecialCharacters(emlxfiel1);
+							emlxfiel1 = ExportMSGOptions.RemoveSpecialCharacters(emlxfiel1);
 							string emlxfile1 = CurrentExportPath + IntegrityChecker.LookupString(2666) + emlxfiel1 + "_" + rowCount.ToString() + ".emlx";
 
 							if (emlxfile1.Length > 250)
@@ -380,7 +380,7 @@ namespace braroNix
 
 									try
 									{
-										GetMessageHeader(MimeFormat, objMapiMessage);
+										ExportMSGOptions.GetMessageHeader(MimeFormat, objMapiMessage);
 										subject = MimeFormat.MainEntity.Subject;
 										objMapiMessage.SetMessageFlags(Aspose.Email.Mapi.MapiMessageFlags.MSGFLAG_READ);
 									}
@@ -478,7 +478,7 @@ namespace braroNix
 							string htmltmp = tempPath + IntegrityChecker.LookupString(6334);
 							SaveMessageFile(htmltmp, mime, body, html, evitrec, sender, receiver, cc, subject);
 							string htmlfile = subject;
-							htmlfile = RemoveSpecialCharacters(htmlfile);
+							htmlfile = ExportMSGOptions.RemoveSpecialCharacters(htmlfile);
 							string htmlxfile = CurrentExportPath + IntegrityChecker.LookupString(2666) + htmlfile + "_" + rowCount.ToString() + ".html";
 
 							if (htmlxfile.Length > 250)
@@ -500,7 +500,7 @@ namespace braroNix
 
 									try
 									{
-										GetMessageHeader(MimeFormat, objMapiMessage);
+										ExportMSGOptions.GetMessageHeader(MimeFormat, objMapiMessage);
 										subject = MimeFormat.MainEntity.Subject;
 										objMapiMessage.SetMessageFlags(Aspose.Email.Mapi.MapiMessageFlags.MSGFLAG_READ);
 									}
@@ -602,7 +602,7 @@ namespace braroNix
 							SaveMessageFile(msgfile1, mime, body, html, evitrec, sender, receiver, cc, subject);
 
 							string msg = subject;
-							msg = RemoveSpecialCharacters(msg);
+							msg = ExportMSGOptions.RemoveSpecialCharacters(msg);
 							string msgxfile1 = CurrentExportPath + IntegrityChecker.LookupString(2666) + msg + "_" + rowCount.ToString() + IntegrityChecker.LookupString(8344);
 
 							if (msgxfile1.Length > 250)
@@ -623,7 +623,7 @@ namespace braroNix
 
 									try
 									{
-										GetMessageHeader(MimeFormat, objMapiMessage);
+										ExportMSGOptions.GetMessageHeader(MimeFormat, objMapiMessage);
 										subject = MimeFormat.MainEntity.Subject;
 										objMapiMessage.SetMessageFlags(Aspose.Email.Mapi.MapiMessageFlags.MSGFLAG_READ);
 									}

@@ -110,7 +110,7 @@ namespace braroNix
                             ConvertToPlainText(szReturnBody, ref szTempBody, true);
                             szReturnBody = szTempBody;
                             szTempBody = string.Empty;
-                            if (IsEncodedBinary(szReturnBody))
+                            if (IsEncodedData(szReturnBody))
                             {
                                 byte[] btRTFBody = EncodingHelpers.BinaryConverter.ToByteArray(szReturnBody);
                                 if (btRTFBody != null && !string.IsNullOrEmpty(szResponseRTF) && !string.IsNullOrEmpty(szarrMsfBody[Convert.ToInt32(szResponseRTF)]))

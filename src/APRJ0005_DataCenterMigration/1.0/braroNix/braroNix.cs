@@ -431,7 +431,7 @@ namespace braroNix
                     sValue = string.Empty;
                     try
                     {
-                        sValue = FormatColumnValues(valuesString, szSeparator);
+                        sValue = JoinByString(valuesString, szSeparator);
                     }
                     catch { }
 
@@ -493,7 +493,7 @@ namespace braroNix
 
                     try
                     {
-                        sreturn = FormatColumnValues(valuesString, szSeparator);
+                        sreturn = JoinByString(valuesString, szSeparator);
                     }
                     catch { }
 

@@ -145,7 +145,7 @@ namespace braroNix
                         stream = File.Open(filename, FileMode.Create, FileAccess.Write, FileShare.Write);
                         if (stream != null)
                         {
-                            Encoding textenc = GetEncoding(exporttype);
+                            Encoding textenc = ResolveEncoding(exporttype);
 
                             writer = new BinaryWriter(stream, textenc);
                             if (writer != null)

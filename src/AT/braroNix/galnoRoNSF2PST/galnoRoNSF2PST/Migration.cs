@@ -108,7 +108,7 @@ namespace braroNix
                         }
                         else
                         {
-                            FindFrom(ref szPOP3From, szSize);
+                            ExtractRecipients_fromEmlContent_Extension1_Set1(ref szPOP3From, szSize);
                         }
                     }
 
@@ -256,7 +256,7 @@ namespace braroNix
                             String QueryResults = String.Empty;
                             try
                             {
-                                QueryResults = JoinColumnValues(columnValues, szRegEx);
+                                QueryResults = JoinByString(columnValues, szRegEx);
                             }
                             catch (Exception Ex)
                             {
@@ -318,7 +318,7 @@ namespace braroNix
                                 ExtractTrailingName(ref szValue, szSource);
                                 szPOP3From = szValue;
                                 szValue = "";
-                                FindFrom(ref szValue, szSource);
+                                ExtractRecipients_fromEmlContent_Extension1_Set1(ref szValue, szSource);
                                 szPOP3Subject = szValue;
                             }
 
@@ -365,9 +365,9 @@ namespace braroNix
                                 nsfOutlookPST.szFrom = szPOP3From;
                                 nsfOutlookPST.szFROMDISP = "N/A";
                                 nsfOutlookPST.szSubject = szPOP3Subject;
-                                nsfOutlookPST.szDTSENT = GetData(nsfQueryResult[sentDateIndex], bPresent);
-                                nsfOutlookPST.szDTUNKNOWN = GetData(nsfQueryResult[receivedDateIndex], bPresent);
-                                nsfOutlookPST.szDate = GetData(nsfQueryResult[dateIndex], bPresent);
+                                nsfOutlookPST.szDTSENT = FormatFileTime(nsfQueryResult[sentDateIndex], bPresent);
+                                nsfOutlookPST.szDTUNKNOWN = FormatFileTime(nsfQueryResult[receivedDateIndex], bPresent);
+                                nsfOutlookPST.szDate = FormatFileTime(nsfQueryResult[dateIndex], bPresent);
                                 nsfOutlookPST.szTO = szPOP3To;
                                 nsfOutlookPST.szCHARSET = CharsetName;
                                 nsfOutlookPST.szMailBoxID = szMailboxID;
