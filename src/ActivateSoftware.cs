@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace braroNix
+{
+    public class ActivateSoftware : Form
+    {
+        public Product pd;
+
+        public Lisense lc;
+    }
+}

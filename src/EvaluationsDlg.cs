@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+namespace braroNix
+{
+    public class EvaluationsDlg : Form
+    {
+        public Product ProductInfo { get; set; }
+    }
+}
