@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace braroNix
@@ -11,6 +12,9 @@ namespace braroNix
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             SplashForm.ShowSplashScreen();
+            // Let the splash thread draw its window before this thread builds the main one: under Mono the two
+            // must not lay out text at the same time.
+            Thread.Sleep(1500);
             braroNix mainForm = new braroNix();
             SplashForm.CloseForm();
             Application.Run(mainForm);

@@ -104,10 +104,16 @@ namespace braroNix
 		{
 			string licenseXml = "";
 			string productXml = "";
+			try
+			{
 			foreach (ManagementObject managementObject in new ManagementObjectSearcher(IntegrityChecker.LookupString(211308))
 				.Get())
 			{
 				managementObject[IntegrityChecker.LookupString(211370)].ToString();
+			}
+			}
+			catch
+			{
 			}
 			RegistryKey licenseKey = Registry.CurrentUser.OpenSubKey(LicenseMessage);
 			if (licenseKey == null)
