@@ -250,35 +250,35 @@ namespace braroNix
         {
             if (FileRecoveryType == "edb" )
             {
-                if ((EDBFilePath == "") || (EDBFilePath == null))
+                if (string.IsNullOrEmpty(EDBFilePath) || !System.IO.File.Exists(EDBFilePath) || System.IO.Path.GetExtension(EDBFilePath).ToLower() != ".edb")
                 {
                     System.Windows.Forms.MessageBox.Show("Invalid edb file to be saved", this.ProductInfo.pd_title);
                     return;
                 }
             }else if (FileRecoveryType == "ost" )
             {
-                if ((OSTFilePath == "") || (OSTFilePath == null))
+                if (string.IsNullOrEmpty(OSTFilePath) || !System.IO.File.Exists(OSTFilePath) || System.IO.Path.GetExtension(OSTFilePath).ToLower() != ".ost")
                 {
                     System.Windows.Forms.MessageBox.Show("Invalid OST file to be saved", this.ProductInfo.pd_title);
                     return;
                 }
             }else if (FileRecoveryType == "pst" )
             {
-                if ((PSTFilePath == "") || (PSTFilePath == null))
+                if (string.IsNullOrEmpty(PSTFilePath) || !System.IO.File.Exists(PSTFilePath) || System.IO.Path.GetExtension(PSTFilePath).ToLower() != ".pst")
                 {
                     System.Windows.Forms.MessageBox.Show("Invalid PST file to be saved", this.ProductInfo.pd_title);
                     return;
                 }
             }else if (FileRecoveryType == "nsf" )
             {
-                if ((NSFFilePath == "") || (NSFFilePath == null))
+                if (string.IsNullOrEmpty(NSFFilePath) || !System.IO.File.Exists(NSFFilePath) || System.IO.Path.GetExtension(NSFFilePath).ToLower() != ".nsf")
                 {
                     System.Windows.Forms.MessageBox.Show("Invalid NSF file to be saved", this.ProductInfo.pd_title);
                     return;
                 }
             }else if (FileRecoveryType == "mbox" )
             {
-                if ((MBOXFolderPath == "") || (MBOXFolderPath == null))
+                if (string.IsNullOrEmpty(MBOXFolderPath) || !System.IO.Directory.Exists(MBOXFolderPath))
                 {
                     System.Windows.Forms.MessageBox.Show("Path to save the converted MBOX files is invalid", this.ProductInfo.pd_title);
                     return;
@@ -286,7 +286,7 @@ namespace braroNix
             }
             else if (FileRecoveryType == "eml")
             {
-                if ((EMLFolderPath == "") || (EMLFolderPath == null))
+                if (string.IsNullOrEmpty(EMLFolderPath) || !System.IO.Directory.Exists(EMLFolderPath))
                 {
                     System.Windows.Forms.MessageBox.Show("Path to save the converted EML files is invalid", this.ProductInfo.pd_title);
                     return;
@@ -294,7 +294,7 @@ namespace braroNix
             }
             else if (FileRecoveryType == "msg")
             {
-                if ((MSGFolderPath == "") || (MSGFolderPath == null))
+                if (string.IsNullOrEmpty(MSGFolderPath) || !System.IO.Directory.Exists(MSGFolderPath))
                 {
                     System.Windows.Forms.MessageBox.Show("Path to save the converted MSG files is invalid", this.ProductInfo.pd_title);
                     return;
@@ -440,6 +440,7 @@ namespace braroNix
             this.AddressView.Size = new System.Drawing.Size(418, 16);
             this.AddressView.TabIndex = 11;
             this.AddressView.Text = "C:\\Test\\Outlook\\General.pst";
+            this.AddressView.Click += new System.EventHandler(this.LoadMessageStoreButtonClick);
             // 
             // label2
             // 
@@ -475,7 +476,6 @@ namespace braroNix
             this.ComboLable.Size = new System.Drawing.Size(90, 17);
             this.ComboLable.TabIndex = 19;
             this.ComboLable.Text = global::braroNix.Properties.Resources.braroNix_BrowseLoadDialog_DBOX_File;
-            this.ComboLable.Visible = false;
             // 
             // recoveryTypeCombo
             // 
@@ -494,7 +494,6 @@ namespace braroNix
             this.recoveryTypeCombo.Name = "DestinationFileType";
             this.recoveryTypeCombo.Size = new System.Drawing.Size(325, 21);
             this.recoveryTypeCombo.TabIndex = 20;
-            this.recoveryTypeCombo.Visible = false;
             this.recoveryTypeCombo.SelectedIndexChanged += new System.EventHandler(this.DestinationFileTypeChange);
             
             // 

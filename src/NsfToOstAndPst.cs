@@ -321,23 +321,25 @@ namespace braroNix
 			{
 				progressBar.Visible = true;
 			}
-			if (currentAction == "NSFToOSTFile")
+			// Folder sources: the tree's paths are file-system paths, so they take the system's separator.
+			folderTree.PathSeparator = currentAction == IntegrityChecker.LookupString(11768) || currentAction == IntegrityChecker.LookupString(11780) || currentAction == IntegrityChecker.LookupString(11790) ? Path.DirectorySeparatorChar.ToString() : "\\";
+			if (currentAction == IntegrityChecker.LookupString(11168))
 			{
 				InitializeSource();
 			}
-			else if (currentAction == "NSFToPSTFile")
+			else if (currentAction == IntegrityChecker.LookupString(11316))
 			{
 				OpenPstFile(FolderPathText);
 			}
-			else if (currentAction == "NSFToMSGFile")
+			else if (currentAction == IntegrityChecker.LookupString(11464))
 			{
 				OpenPstFile(StatusText);
 			}
-			else if (currentAction == "NSFToMBOXFile")
+			else if (currentAction == IntegrityChecker.LookupString(11608))
 			{
 				LoadNotesDatabase(SelectedFolderName);
 			}
-			else if (currentAction == "NSFToEMLFile")
+			else if (currentAction == IntegrityChecker.LookupString(11768))
 			{
 				ReloadNodeTree(ProgressText);
 			}
@@ -514,7 +516,7 @@ namespace braroNix
 					{
 						try
 						{
-							string folderName = directory.Substring(directory.LastIndexOf('\\') + 1, directory.Length - directory.LastIndexOf('\\') - 1);
+							string folderName = Path.GetFileName(directory);
 							TreeNode myNode = new TreeNode(folderName);
 							myNode.ImageIndex = 0;
 							myNode.StateImageIndex = 0;

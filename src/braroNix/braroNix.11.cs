@@ -73,12 +73,44 @@ namespace braroNix
 			if(folderTree.Nodes.Count ==0)
 				return;
 			if(currentAction == IntegrityChecker.LookupString(11168))
+			{
+				SaveMailbox frm = new SaveMailbox();
+				frm.Owner = this;
+				frm.EDBFilePath = EdbFilePath;
+				frm.exchangeVersion = outlookVersion;
+				frm.ProductInfo = ProductInfo;
+				frm.SoftwareAs = ConversionMode;
+				frm.LstSpecialCharaters = SelectedItemNames;
+				frm.AllMailBoxDetails = MailBoxDetails;
+				frm.AllMailboxFolderTreeList = FolderTrees;
+				frm.AllTableList = mailBoxTables;
+				frm.ExVeddbSessid = sessionId;
+				frm.session = sessionId;
+				frm.ExVeddbDbid = databaseId;
+				frm.ExVedsAppData = EDBTempPath;
+				frm.HashListOfTables = ColumnIndexMap;
+				frm.MailBoxRecovery = this;
+				frm.treeView = folderTree;
+				frm.StartPosition = FormStartPosition.CenterScreen;
+				frm.ShowDialog();
 				return;
-			if(currentAction == IntegrityChecker.LookupString(11316))
+			}
+			if(currentAction == IntegrityChecker.LookupString(11316) || currentAction == IntegrityChecker.LookupString(11464))
+			{
+				SaveostpstOptions frm = new SaveostpstOptions();
+				frm.Owner = this;
+				frm.SourceOSTPath = currentAction == IntegrityChecker.LookupString(11316) ? FolderPathText : StatusText;
+				frm.DestinationStoreName = Path.GetFileNameWithoutExtension(frm.SourceOSTPath);
+				frm.FolderList = AllFolderItems;
+				frm.treeView = folderTree;
+				frm.tempPath = EDBTempPath;
+				frm.SoftwareAs = ConversionMode;
+				frm.ProductInfo = ProductInfo;
+				frm.StartPosition = FormStartPosition.CenterScreen;
+				frm.ShowDialog();
 				return;
-			if(currentAction == IntegrityChecker.LookupString(11464))
-				return;
-			if(currentAction=="mail_contact")
+			}
+			if(currentAction == IntegrityChecker.LookupString(11608))
 			{
 				ExportNSFOptions frm = new ExportNSFOptions();
 				frm.Owner = this;
@@ -96,17 +128,36 @@ namespace braroNix
 				frm.ShowDialog();
 				return;
 			}
-			if (currentAction == IntegrityChecker.LookupString(11768))
+			if (currentAction == IntegrityChecker.LookupString(11768) || currentAction == IntegrityChecker.LookupString(11780))
 			{
-				string g = new DirectoryInfo(ProgressText).Name;
-			}
-			else if (currentAction == IntegrityChecker.LookupString(11780))
-			{
-				string g = new DirectoryInfo(MailboxName).Name;
+				string source = currentAction == IntegrityChecker.LookupString(11768) ? ProgressText : MailboxName;
+				string g = new DirectoryInfo(source).Name;
+				ExportMboxData frm = new ExportMboxData();
+				frm.Owner = this;
+				frm.SourceFolderPath = source;
+				frm.DestinationStoreName = g;
+				frm.FolderList = AllFolderItems;
+				frm.treeView = folderTree;
+				frm.tempPath = EDBTempPath;
+				frm.SoftwareAs = ConversionMode;
+				frm.ProductInfo = ProductInfo;
+				frm.StartPosition = FormStartPosition.CenterScreen;
+				frm.ShowDialog();
 			}
 			else if (currentAction == IntegrityChecker.LookupString(11790))
 			{
 				string g = new DirectoryInfo(BackupFolderPath).Name;
+				ExportMSGOptions frm = new ExportMSGOptions();
+				frm.Owner = this;
+				frm.SourceFolderPath = BackupFolderPath;
+				frm.DestinationStoreName = g;
+				frm.FolderList = AllFolderItems;
+				frm.treeView = folderTree;
+				frm.tempPath = EDBTempPath;
+				frm.SoftwareAs = ConversionMode;
+				frm.pd = ProductInfo;
+				frm.StartPosition = FormStartPosition.CenterScreen;
+				frm.ShowDialog();
 			}
 		}
 		#endregion

@@ -14,6 +14,7 @@ using System.Xml.Linq;
 using System.Text.RegularExpressions;
 using Microsoft.Isam.Esent.Interop;
 using Microsoft.Isam.Esent.Interop.Vista;
+using App.Integrity;
 
 
 namespace braroNix
@@ -223,7 +224,7 @@ namespace braroNix
             object selelist = MessageListView.SelectedObject;
             if (selelist == null)
                 return;
-            if (currentAction == "EML(*.eml)")
+            if (currentAction == IntegrityChecker.LookupString(11168))
             {
                 ExMailHeaderClass expath = (ExMailHeaderClass)selelist;
                 if (expath != null)
@@ -235,27 +236,27 @@ namespace braroNix
                     jAQU4gZALU.RunWorkerAsync(SelectedWebPath);
                 }
             }
-            else if (currentAction == "VCF(*.vcf)" || currentAction == "VCF4(*.vcf)")
+            else if (currentAction == IntegrityChecker.LookupString(11316) || currentAction == IntegrityChecker.LookupString(11464))
             {
                 ExMailHeaderClass ExMailHeader = (ExMailHeaderClass)selelist;
                 ShowMessage(ExMailHeader);
             }
-            else if (currentAction == "ICS(*.ics)")
+            else if (currentAction == IntegrityChecker.LookupString(11608))
             {
                 MailLinkList mllist = (MailLinkList)selelist;
                 ShowMessage(mllist);
             }
-            else if (currentAction == "MIME(*.nsf)")
+            else if (currentAction == IntegrityChecker.LookupString(11768))
             {
                 clsMessageHeader messageheader = (clsMessageHeader)selelist;
                 ShowCachedMboxMessage(messageheader);
             }
-            else if (currentAction == "OUTLOOK(*.pst)")
+            else if (currentAction == IntegrityChecker.LookupString(11780))
             {
                 clsMessageHeader messageheader = (clsMessageHeader)selelist;
                 ShowMboxMessage(messageheader);
             }
-            else if (currentAction == "EX_IMPORT(*.nsf)")
+            else if (currentAction == IntegrityChecker.LookupString(11790))
             {
                 clsMessageHeader messageheader = (clsMessageHeader)selelist;
                 ShowMsgMessage(messageheader);

@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Windows.Forms;
 using App.Integrity;
 using Xunit;
@@ -12,7 +11,7 @@ namespace braroNix.Tests
         {
             global::braroNix.braroNix form = null;
 
-            bool trialDialogShown = Ui.Run(() => form = new global::braroNix.braroNix(), f => Application.OpenForms.OfType<EvaluationsDlg>().Any());
+            bool trialDialogShown = Ui.Run(() => form = new global::braroNix.braroNix(), 60, f => Ui.Open<EvaluationsDlg>() != null);
 
             Assert.True(trialDialogShown);
             Assert.Equal(IntegrityChecker.LookupString(14124), Ui.Get<string>(form, "ConversionMode"));

@@ -9,12 +9,14 @@ using Xunit;
 
 namespace braroNix.Tests
 {
-    // Runs a form's message loop the way the program does, and reads the forms' private members.
+    // Runs a form's message loop the way the program does, steps through it as a user would, and reads the forms'
+    // private members.
     internal static class Ui
     {
-        // Creates and runs a form on its own UI thread until done(form) holds (polled on that thread, also inside
-        // modal dialogs) or the time runs out, then closes every open form; returns whether done(form) held.
-        public static bool Run(Func<Form> create, Func<Form, bool> done, int seconds = 60)
+        // Creates and runs a form on its own UI thread. Each step is polled on that thread (also inside modal dialogs)
+        // until it returns true, then the next one; when all have held or the time runs out, every open form is
+        // closed, the topmost first. Returns whether all steps held.
+        public static bool Run(Func<Form> create, int seconds, params Func<Form, bool>[] steps)
         {
             bool result = false;
             Exception error = null;
@@ -22,7 +24,7 @@ namespace braroNix.Tests
             {
                 try
                 {
-                    result = RunHere(create(), done, seconds);
+                    result = RunHere(create(), seconds, steps);
                 }
                 catch (Exception e)
                 {
@@ -39,22 +41,36 @@ namespace braroNix.Tests
             return result;
         }
 
-        private static bool RunHere(Form form, Func<Form, bool> done, int seconds)
+        private static bool RunHere(Form form, int seconds, Func<Form, bool>[] steps)
         {
-            bool result = false;
+            int step = 0;
+            bool busy = false;
+            bool closing = false;
+            Exception error = null;
             DateTime until = DateTime.Now.AddSeconds(seconds);
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-            bool closing = false;
             timer.Tick += (sender, e) =>
             {
-                if (!closing)
+                if (busy)
                 {
-                    result = done(form);
-                    closing = result || DateTime.Now > until;
+                    return;
                 }
+                busy = true;
+                try
+                {
+                    while (!closing && step < steps.Length && steps[step](form))
+                    {
+                        step++;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                    closing = true;
+                }
+                closing = closing || step == steps.Length || DateTime.Now > until;
                 if (closing)
                 {
-                    // One form a tick, the topmost first: a modal dialog's loop must end before its owner closes.
                     Form[] open = Application.OpenForms.Cast<Form>().ToArray();
                     if (open.Length <= 1)
                     {
@@ -62,14 +78,36 @@ namespace braroNix.Tests
                     }
                     if (open.Length > 0)
                     {
-                        open[open.Length - 1].Close();
+                        Form top = open[open.Length - 1];
+                        top.BeginInvoke((MethodInvoker)top.Close);
                     }
                 }
+                busy = false;
             };
             timer.Start();
             Application.Run(form);
             timer.Dispose();
-            return result;
+            if (error != null)
+            {
+                throw error;
+            }
+            return step == steps.Length;
+        }
+
+        public static T Open<T>() where T : Form
+        {
+            return Application.OpenForms.OfType<T>().FirstOrDefault();
+        }
+
+        // Closes an open form of type T (the way its user would dismiss it); true once one was closed.
+        public static bool Dismiss<T>() where T : Form
+        {
+            T form = Open<T>();
+            if (form != null)
+            {
+                form.BeginInvoke((MethodInvoker)form.Close);
+            }
+            return form != null;
         }
 
         public static T Get<T>(object owner, string name)
@@ -93,9 +131,11 @@ namespace braroNix.Tests
             owner.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
         }
 
-        public static object Call(object owner, string name, params object[] args)
+        // Calls a member later on the form's thread, as a click would: modal dialogs it opens don't block the caller.
+        public static void Post(Form form, string method, params object[] args)
         {
-            return owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, args);
+            MethodInfo info = form.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            form.BeginInvoke((MethodInvoker)(() => info.Invoke(form, args)));
         }
     }
 }

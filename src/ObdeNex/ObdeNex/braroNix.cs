@@ -21,7 +21,7 @@ namespace braroNix
         void OnFolderSelected(object sender, TreeViewEventArgs e)
         {
             
-            if (currentAction == "NSF")
+            if (currentAction == IntegrityChecker.LookupString(11168))
             {
                 if (HasImportedFile == false)
                 {
@@ -40,11 +40,11 @@ namespace braroNix
                 ImportWorker.RunWorkerAsync();
 
             }
-           else if (currentAction == "MIME DIR" || currentAction == "EML DIR")
+           else if (currentAction == IntegrityChecker.LookupString(11316) || currentAction == IntegrityChecker.LookupString(11464))
            {
                try
                {
-                   if (currentAction == "MIME DIR")
+                   if (currentAction == IntegrityChecker.LookupString(11316))
                    {
                        PstFilePath = FolderPathText;
                    }
@@ -103,7 +103,7 @@ namespace braroNix
                
            
            }
-          else  if (currentAction == "Microsoft Outlook")
+          else  if (currentAction == IntegrityChecker.LookupString(11608))
             {
                 try
                 {
@@ -179,7 +179,7 @@ namespace braroNix
                 {
                 }
             }
-          else if (currentAction == "MBOX")
+          else if (currentAction == IntegrityChecker.LookupString(11768))
           {
 
               try
