@@ -103,7 +103,7 @@ namespace braroNix
                 {
                     try
                     {
-                        string text2 = text.Substring(text.LastIndexOf('\\') + 1, text.Length - text.LastIndexOf('\\') - 1);
+                        string text2 = Path.GetFileName(text);
                         TreeNode newFileTN = new TreeNode(text2);
                         newFileTN.ImageIndex = 0;
                         newFileTN.StateImageIndex = 0;
