@@ -324,7 +324,7 @@ namespace braroNix
 
                     if (mimeMessage.BodyHtml != null)
                     {
-                        previewPath = EDBTempPath + @"\test.html";
+                        previewPath = Path.Combine(EDBTempPath, "test.html");
                         if (File.Exists(previewPath))
                             File.Delete(previewPath);
                         using (StreamWriter writer = new StreamWriter(previewPath, false, Encoding.UTF8))
@@ -335,7 +335,7 @@ namespace braroNix
                     }
                     else if (mimeMessage.BodyText != null)
                     {
-                        previewPath = EDBTempPath + @"\test.txt";
+                        previewPath = Path.Combine(EDBTempPath, "test.txt");
                         if (File.Exists(previewPath))
                             File.Delete(previewPath);
                         using (StreamWriter writer = new StreamWriter(previewPath, false, Encoding.UTF8))
@@ -346,7 +346,7 @@ namespace braroNix
                     }
                     else
                     {
-                        previewPath = EDBTempPath + @"\test.txt";
+                        previewPath = Path.Combine(EDBTempPath, "test.txt");
                         if (File.Exists(previewPath))
                             File.Delete(previewPath);
 
@@ -451,7 +451,7 @@ namespace braroNix
                         }
                         if (message.BodyHtml != null)
                         {
-                            mBOXWebPath = EDBTempPath + @"\test.html";
+                            mBOXWebPath = Path.Combine(EDBTempPath, "test.html");
                             if (File.Exists(mBOXWebPath))
                                 File.Delete(mBOXWebPath);
                             using (StreamWriter outputFile = new StreamWriter(mBOXWebPath, false, Encoding.UTF8))
@@ -462,7 +462,7 @@ namespace braroNix
                         }
                         else if (message.BodyText != null)
                         {
-                            mBOXWebPath = EDBTempPath + @"\test.txt";
+                            mBOXWebPath = Path.Combine(EDBTempPath, "test.txt");
                             if (File.Exists(mBOXWebPath))
                                 File.Delete(mBOXWebPath);
                             using (StreamWriter outputFile = new StreamWriter(mBOXWebPath, false, Encoding.UTF8))
@@ -473,7 +473,7 @@ namespace braroNix
                         }
                         else
                         {
-                            mBOXWebPath = EDBTempPath + @"\test.txt";
+                            mBOXWebPath = Path.Combine(EDBTempPath, "test.txt");
                             if (File.Exists(mBOXWebPath))
                                 File.Delete(mBOXWebPath);
 

@@ -579,6 +579,9 @@ namespace braroNix
 
                                         tempheader.szFrom = from;
                                         tempheader.szSubject = subject;
+                                        tempheader.szTO = to;
+                                        tempheader.szCC = cc;
+                                        tempheader.szBCC = bcc;
 
                                         if (this.MessageListView.InvokeRequired)
                                         {
