@@ -340,9 +340,9 @@ namespace braroNix
                             string sourcePath = "";
 
                             string szFolderTo = "";
-                            if (fInfo.MessageHeaderList != null)
+                            if (fInfo.MBOXMessageHeaderList != null)
                             {
-                                if (fInfo.MessageHeaderList.Count == 1)
+                                if (fInfo.MBOXMessageHeaderList.Count == 1)
                                 {
                                     sourcePath = this.SourceFolderPath;
                                     szFolderTo = fInfo.TreeNode.Parent.FullPath;
@@ -353,14 +353,14 @@ namespace braroNix
                                     szFolderTo = fInfo.TreeNode.FullPath;
                                 }
 
-                                string saveto_path = szPSTPath + IntegrityChecker.LookupString(2666) + szFolderTo.Replace(this.SourceFolderPath, "");
+                                string saveto_path = szPSTPath + Path.DirectorySeparatorChar + szFolderTo.Replace(this.SourceFolderPath, "");
                                 saveto_path = saveto_path.Replace(IntegrityChecker.LookupString(4190), IntegrityChecker.LookupString(2666));
                                 System.IO.Directory.CreateDirectory(saveto_path);
                                 try
                                 {
-                                    if (fInfo.MessageList.Count() > 0)
+                                    if (fInfo.MBOXMessageList.Count() > 0)
                                     {
-                                        int countfile = fInfo.MessageList.Count();
+                                        int countfile = fInfo.MBOXMessageList.Count();
                                         MethodInvoker showTarget = delegate
                                         {
                                             pb.Maximum = countfile;
@@ -440,7 +440,7 @@ namespace braroNix
                                                         catch { }
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
-                                                    outlookRes.Save(saveto_path + IntegrityChecker.LookupString(2666) + fileName + IntegrityChecker.LookupString(8344));
+                                                    outlookRes.Save(saveto_path + Path.DirectorySeparatorChar + fileName + IntegrityChecker.LookupString(8344));
                                                     currentMailboxProgress.saved_message_count = ((counti - 1));
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
@@ -496,9 +496,9 @@ namespace braroNix
                             string sourcePath = "";
 
                             string szFolderTo = "";
-                            if (fInfo.MessageHeaderList != null)
+                            if (fInfo.MBOXMessageHeaderList != null)
                             {
-                                if (fInfo.MessageHeaderList.Count == 1)
+                                if (fInfo.MBOXMessageHeaderList.Count == 1)
                                 {
                                     sourcePath = this.SourceFolderPath;
                                     szFolderTo = fInfo.TreeNode.Parent.FullPath;
@@ -509,14 +509,14 @@ namespace braroNix
                                     szFolderTo = fInfo.TreeNode.FullPath;
                                 }
 
-                                string saveto_path = szPSTPath + IntegrityChecker.LookupString(2666) + szFolderTo.Replace(this.SourceFolderPath, "");
+                                string saveto_path = szPSTPath + Path.DirectorySeparatorChar + szFolderTo.Replace(this.SourceFolderPath, "");
                                 saveto_path = saveto_path.Replace(IntegrityChecker.LookupString(4190), IntegrityChecker.LookupString(2666));
                                 System.IO.Directory.CreateDirectory(saveto_path);
                                 try
                                 {
-                                    if (fInfo.MessageList.Count() > 0)
+                                    if (fInfo.MBOXMessageList.Count() > 0)
                                     {
-                                        int countfile = fInfo.MessageList.Count();
+                                        int countfile = fInfo.MBOXMessageList.Count();
                                         MethodInvoker showTarget = delegate
                                         {
                                             pb.Maximum = countfile;
@@ -597,7 +597,7 @@ namespace braroNix
                                                         
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
-                                                    outlookRes.Save(saveto_path + IntegrityChecker.LookupString(2666) + fileName + IntegrityChecker.LookupString(8356), SaveOptions.DefaultEml);
+                                                    outlookRes.Save(saveto_path + Path.DirectorySeparatorChar + fileName + IntegrityChecker.LookupString(8356), SaveOptions.DefaultEml);
                                                     currentMailboxProgress.saved_message_count = ((counti - 1));
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
@@ -653,9 +653,9 @@ namespace braroNix
                             string sourcePath = "";
 
                             string szFolderTo = "";
-                            if (fInfo.MessageHeaderList != null)
+                            if (fInfo.MBOXMessageHeaderList != null)
                             {
-                                if (fInfo.MessageHeaderList.Count == 1)
+                                if (fInfo.MBOXMessageHeaderList.Count == 1)
                                 {
                                     sourcePath = this.SourceFolderPath;
                                     szFolderTo = fInfo.TreeNode.Parent.FullPath;
@@ -666,14 +666,14 @@ namespace braroNix
                                     szFolderTo = fInfo.TreeNode.FullPath;
                                 }
 
-                                string saveto_path = szPSTPath + IntegrityChecker.LookupString(2666) + szFolderTo.Replace(this.SourceFolderPath, "");
+                                string saveto_path = szPSTPath + Path.DirectorySeparatorChar + szFolderTo.Replace(this.SourceFolderPath, "");
                                 saveto_path = saveto_path.Replace(IntegrityChecker.LookupString(4190), IntegrityChecker.LookupString(2666));
                                 System.IO.Directory.CreateDirectory(saveto_path);
                                 try
                                 {
-                                    if (fInfo.MessageList.Count() > 0)
+                                    if (fInfo.MBOXMessageList.Count() > 0)
                                     {
-                                        int countfile = fInfo.MessageList.Count();
+                                        int countfile = fInfo.MBOXMessageList.Count();
                                         MethodInvoker showTarget = delegate
                                         {
                                             pb.Maximum = countfile;
@@ -754,7 +754,7 @@ namespace braroNix
                                                         
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
-                                                    outlookRes.Save(saveto_path + IntegrityChecker.LookupString(2666) + fileName + IntegrityChecker.LookupString(8368), SaveOptions.DefaultHtml);
+                                                    outlookRes.Save(saveto_path + Path.DirectorySeparatorChar + fileName + IntegrityChecker.LookupString(8368), SaveOptions.DefaultHtml);
                                                     currentMailboxProgress.saved_message_count = ((counti - 1));
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
@@ -1473,7 +1473,7 @@ namespace braroNix
         }      
         public string getPSTPath(string SelectedFolder)
         {
-            string szFilasePath = szPSTPath + IntegrityChecker.LookupString(2666) + DestinationStoreName + IntegrityChecker.LookupString(4830);
+            string szFilasePath = szPSTPath + Path.DirectorySeparatorChar + DestinationStoreName + IntegrityChecker.LookupString(4830);
             if (File.Exists(szFilasePath))
             {
                 string szResults;
@@ -1483,7 +1483,7 @@ namespace braroNix
                 szResults = szResults.Replace(IntegrityChecker.LookupString(2666), "");
                 szResults = szResults.Replace(IntegrityChecker.LookupString(4754), "");
                 szResults = szResults.Replace(IntegrityChecker.LookupString(4184), "");
-                szFilasePath = szPSTPath + IntegrityChecker.LookupString(2666) + DestinationStoreName + szResults + IntegrityChecker.LookupString(4830);
+                szFilasePath = szPSTPath + Path.DirectorySeparatorChar + DestinationStoreName + szResults + IntegrityChecker.LookupString(4830);
             }
             return szFilasePath;
         }

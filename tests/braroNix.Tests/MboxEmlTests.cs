@@ -52,12 +52,39 @@ namespace braroNix.Tests
         // Closes a message box with the given caption shown by the program (on any thread); true once one was closed.
         internal static bool DismissMessage(Form owner, string caption)
         {
-            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o != owner && o.Text == caption && !(o is BrowseLoadDialog));
+            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o != owner && o.Text == caption && !(o is BrowseLoadDialog) && !(o is ExportMboxData) && !(o is global::braroNix.braroNix));
             if (box != null)
             {
                 box.BeginInvoke((MethodInvoker)box.Close);
             }
             return box != null;
+        }
+
+        // Opens the source, ticks its whole tree, opens the export dialog, picks the output folder (as Browse would) and
+        // the export type, presses Start and waits until the export has finished (its trial note and closing message
+        // dismissed).
+        internal static bool Convert(string type, string property, string root, string exportTo, string output)
+        {
+            ExportMboxData dialog = null;
+            string title = null;
+            return Ui.Run(() => new global::braroNix.braroNix(), 90,
+                f => Ui.Dismiss<EvaluationsDlg>(),
+                f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
+                OpenSourceTests.Pick(type, property, root),
+                f => DismissMessage(f, title = Ui.Get<Product>(f, "ProductInfo").pd_title),
+                f => { Ui.Get<TreeView>(f, "folderTree").Nodes[0].Checked = true; Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
+                f => (dialog = Ui.Open<ExportMboxData>()) != null,
+                f =>
+                {
+                    Ui.Set(dialog, "szPSTPath", output);
+                    Ui.Get<TextBox>(dialog, "txtDataStores").Text = output;
+                    ComboBox types = Ui.Get<ComboBox>(dialog, "cboExportTo");
+                    types.SelectedIndex = types.FindStringExact(exportTo);
+                    Ui.Post(dialog, "btnStart_Click", null, EventArgs.Empty);
+                    return true;
+                },
+                f => DismissMessage(dialog, title),
+                f => Ui.Get<Button>(dialog, "btnStart").Text == App.Integrity.IntegrityChecker.LookupString(8452) && DismissMessage(dialog, title));
         }
 
         internal static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
@@ -128,6 +155,37 @@ namespace braroNix.Tests
             Assert.Contains("bob@example.org", to);
             Assert.Equal(new[] { "notes.txt" }, attachments);
             Assert.Contains("See the file.", preview);
+        }
+    
+        [Fact]
+        public void MboxConvertsToAPstNamedAfterTheSourceWithTheFolderPathAndTheAttachment()
+        {
+            string root = MakeMboxTree(Mail("First", "One."), MailWithAttachment("Second"), Mail("Third", "Three."));
+            string output = Path.Combine(root + "-out");
+            Directory.CreateDirectory(output);
+
+            Assert.True(Convert("MBOX", "MBOXFolderPath", root, "PST (*.pst)", output));
+
+            string pst = Path.Combine(output, Path.GetFileName(root) + ".pst");
+            using (Aspose.Email.Storage.Pst.PersonalStorage store = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(pst))
+            {
+                Aspose.Email.Storage.Pst.FolderInfo inbox = Folders(store.RootFolder).Single(f => f.RetrieveFullPath().EndsWith(@"Local\Inbox"));
+                Aspose.Email.Mapi.MapiMessage[] mails = inbox.GetContents().Select(store.ExtractMessage).ToArray();
+                Assert.Equal(new[] { "First", "Second", "Third" }, mails.Select(m => m.Subject).ToArray());
+                Assert.Equal("notes.txt", mails[1].Attachments.Single().FileName);
+            }
+        }
+
+        internal static System.Collections.Generic.IEnumerable<Aspose.Email.Storage.Pst.FolderInfo> Folders(Aspose.Email.Storage.Pst.FolderInfo folder)
+        {
+            yield return folder;
+            foreach (Aspose.Email.Storage.Pst.FolderInfo sub in folder.EnumerateFolders())
+            {
+                foreach (Aspose.Email.Storage.Pst.FolderInfo f in Folders(sub))
+                {
+                    yield return f;
+                }
+            }
         }
     }
 }
