@@ -187,5 +187,25 @@ namespace braroNix.Tests
                 }
             }
         }
+    
+        [Theory]
+        [InlineData("EML (*.eml)", ".eml")]
+        [InlineData("MSG (*.msg)", ".msg")]
+        [InlineData("HTML(*.html)", ".html")]
+        public void EmlFolderConvertsToTheChosenFileTypeUnderTheRelativeFolderPath(string exportTo, string extension)
+        {
+            string root = OpenSourceTests.MakeEmlTree();
+            File.WriteAllText(Path.Combine(root, "Inbox", "2.eml"), MailWithAttachment("With file"));
+            string output = root + "-out";
+            Directory.CreateDirectory(output);
+
+            Assert.True(Convert("EML", "EMLFolderPath", root, exportTo, output));
+
+            string inbox = Path.Combine(output, "Inbox");
+            Assert.Equal(new[] { "Hello from Inbox" + extension, "With file" + extension }, Directory.GetFiles(inbox).Select(Path.GetFileName).OrderBy(n => n).ToArray());
+            string written = Path.Combine(inbox, "With file" + extension);
+            string text = extension == ".msg" ? Aspose.Email.Mapi.MapiMessage.FromFile(written).Body : File.ReadAllText(written);
+            Assert.Contains("See the file.", text);
+        }
     }
 }
