@@ -207,5 +207,36 @@ namespace braroNix.Tests
             string text = extension == ".msg" ? Aspose.Email.Mapi.MapiMessage.FromFile(written).Body : File.ReadAllText(written);
             Assert.Contains("See the file.", text);
         }
+    
+        // The mbox file Local/Inbox with the given text: the subjects listed when its leaf is selected, or null when
+        // the tree has no leaf for it.
+        internal static string[] Split(string mbox)
+        {
+            string root = MakeMboxTree();
+            File.WriteAllText(Path.Combine(root, "Local", "Inbox"), mbox);
+            string[] subjects = null;
+            TreeNode leaf = null;
+            bool done = Ui.Run(() => new global::braroNix.braroNix(), 60,
+                f => Ui.Dismiss<EvaluationsDlg>(),
+                f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
+                OpenSourceTests.Pick("MBOX", "MBOXFolderPath", root),
+                f => DismissMessage(f, Ui.Get<Product>(f, "ProductInfo").pd_title),
+                f => (leaf = Nodes(Ui.Get<TreeView>(f, "folderTree").Nodes).FirstOrDefault(n => n.Text == "Inbox")) == null || (Ui.Get<TreeView>(f, "folderTree").SelectedNode = leaf) != null,
+                f => leaf == null || Ui.Get<clsFolderList>(f, "selectedFolder").MBOXMessageList != null,
+                f => { subjects = leaf == null ? null : Subjects((global::braroNix.braroNix)f); return true; });
+            Assert.True(done);
+            return subjects;
+        }
+
+        [Theory]
+        [InlineData("From - Tue Mar 01 10:00:00 2022\r\n{0}", "Only")]
+        [InlineData("From - Tue Mar 01 10:00:00 2022\r\n{1}\r\nFrom - Tue Mar 01 10:00:00 2022\r\n{2}\r\n", "First|Second")]
+        [InlineData("", null)]
+        public void MboxFileIsSplitOnItsFromDashLinesOnly(string mbox, string subjects)
+        {
+            string text = string.Format(mbox, Mail("Only", "Just one."), Mail("First", "From here on a line of the body."), Mail("Second", "Two."));
+
+            Assert.Equal(subjects == null ? null : subjects.Split('|'), Split(text));
+        }
     }
 }
