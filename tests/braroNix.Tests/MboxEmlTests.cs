@@ -167,12 +167,40 @@ namespace braroNix.Tests
             Assert.True(Convert("MBOX", "MBOXFolderPath", root, "PST (*.pst)", output));
 
             string pst = Path.Combine(output, Path.GetFileName(root) + ".pst");
-            using (Aspose.Email.Storage.Pst.PersonalStorage store = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(pst))
+            using (Aspose.Email.Storage.Pst.PersonalStorage store = Open(pst))
             {
                 Aspose.Email.Storage.Pst.FolderInfo inbox = Folders(store.RootFolder).Single(f => f.RetrieveFullPath().EndsWith(@"Local\Inbox"));
                 Aspose.Email.Mapi.MapiMessage[] mails = inbox.GetContents().Select(store.ExtractMessage).ToArray();
                 Assert.Equal(new[] { "First", "Second", "Third" }, mails.Select(m => m.Subject).ToArray());
                 Assert.Equal("notes.txt", mails[1].Attachments.Single().FileName);
+            }
+        }
+
+        [Fact]
+        public void TrialConvertWritesAtMost30MessagesOfAFolder()
+        {
+            string root = MakeMboxTree(Enumerable.Range(1, 31).Select(i => Mail("Mail " + i, "Body.")).ToArray());
+            string output = root + "-out";
+            Directory.CreateDirectory(output);
+
+            Assert.True(Convert("MBOX", "MBOXFolderPath", root, "EML (*.eml)", output));
+
+            Assert.Equal(30, Directory.GetFiles(Path.Combine(output, "Local", "Inbox")).Length);
+        }
+
+        // The store once the export has closed it (it is closed just after its closing message).
+        internal static Aspose.Email.Storage.Pst.PersonalStorage Open(string pst)
+        {
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    return Aspose.Email.Storage.Pst.PersonalStorage.FromFile(pst);
+                }
+                catch (Exception) when (i < 50)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
             }
         }
 
