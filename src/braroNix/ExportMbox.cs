@@ -285,7 +285,7 @@ namespace braroNix
 
                                                     }
                                                     finfo_pst.AddMessage(outlookRes);
-                                                    currentMailboxProgress.saved_message_count = ((counti - 1));
+                                                    currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
                                                     {
@@ -441,7 +441,7 @@ namespace braroNix
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
                                                     outlookRes.Save(saveto_path + Path.DirectorySeparatorChar + fileName + IntegrityChecker.LookupString(8344));
-                                                    currentMailboxProgress.saved_message_count = ((counti - 1));
+                                                    currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
                                                     {
@@ -598,7 +598,7 @@ namespace braroNix
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
                                                     outlookRes.Save(saveto_path + Path.DirectorySeparatorChar + fileName + IntegrityChecker.LookupString(8356), SaveOptions.DefaultEml);
-                                                    currentMailboxProgress.saved_message_count = ((counti - 1));
+                                                    currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
                                                     {
@@ -755,7 +755,7 @@ namespace braroNix
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
                                                     outlookRes.Save(saveto_path + Path.DirectorySeparatorChar + fileName + IntegrityChecker.LookupString(8368), SaveOptions.DefaultHtml);
-                                                    currentMailboxProgress.saved_message_count = ((counti - 1));
+                                                    currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
                                                     {
@@ -1945,7 +1945,7 @@ namespace braroNix
                                     cHeader.szFrom = sFrom;
                                     cHeader.szSubject = cSubject;
                                     lstMessageHeaders.Add(cHeader);
-                                    currentMailboxProgress.loaded_message_count = countEachMail;
+                                    currentMailboxProgress.loaded_message_count = countEachMail + 1;
                                     MethodInvoker showMessage = delegate
                                     {
                                         olvLogs.RefreshObject(currentMailboxProgress);

@@ -65,9 +65,15 @@ namespace braroNix.Tests
         // dismissed).
         internal static bool Convert(string type, string property, string root, string exportTo, string output)
         {
+            return Convert(type, property, root, exportTo, output, out savingLogProgress[] log);
+        }
+
+        internal static bool Convert(string type, string property, string root, string exportTo, string output, out savingLogProgress[] log)
+        {
             ExportMboxData dialog = null;
             string title = null;
-            return Ui.Run(() => new global::braroNix.braroNix(), 90,
+            savingLogProgress[] rows = null;
+            bool done = Ui.Run(() => new global::braroNix.braroNix(), 90,
                 f => Ui.Dismiss<EvaluationsDlg>(),
                 f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
                 OpenSourceTests.Pick(type, property, root),
@@ -84,7 +90,10 @@ namespace braroNix.Tests
                     return true;
                 },
                 f => DismissMessage(dialog, title),
-                f => Ui.Get<Button>(dialog, "btnStart").Text == App.Integrity.IntegrityChecker.LookupString(8452) && DismissMessage(dialog, title));
+                f => Ui.Get<Button>(dialog, "btnStart").Text == App.Integrity.IntegrityChecker.LookupString(8452) && DismissMessage(dialog, title),
+                f => (rows = Ui.Get<Welbelix.FastObjectListView>(dialog, "olvLogs").Items.Cast<ListViewItem>().Select(i => (savingLogProgress)i.Tag).ToArray()) != null);
+            log = rows;
+            return done;
         }
 
         internal static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
@@ -164,7 +173,9 @@ namespace braroNix.Tests
             string output = Path.Combine(root + "-out");
             Directory.CreateDirectory(output);
 
-            Assert.True(Convert("MBOX", "MBOXFolderPath", root, "PST (*.pst)", output));
+            Assert.True(Convert("MBOX", "MBOXFolderPath", root, "PST (*.pst)", output, out savingLogProgress[] log));
+            savingLogProgress row = log.Single(r => r.folder_path == Path.Combine(root, "Local", "Inbox"));
+            Assert.Equal(new[] { 3L, 3L }, new[] { row.loaded_message_count, row.saved_message_count });
 
             string pst = Path.Combine(output, Path.GetFileName(root) + ".pst");
             using (Aspose.Email.Storage.Pst.PersonalStorage store = Open(pst))
