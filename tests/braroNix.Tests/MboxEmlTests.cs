@@ -40,6 +40,7 @@ namespace braroNix.Tests
                 f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
                 OpenSourceTests.Pick(type, property, root),
                 f => DismissMessage(f, Ui.Get<Product>(f, "ProductInfo").pd_title),
+                f => Message(f, Ui.Get<Product>(f, "ProductInfo").pd_title) == null,
                 f => (selected = Nodes(Ui.Get<TreeView>(f, "folderTree").Nodes).FirstOrDefault(n => n.FullPath == Path.Combine(root, node))) != null,
                 f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = selected; list = Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView"); return true; },
                 f => Ui.Get<clsFolderList>(f, "selectedFolder").MBOXMessageList != null,
@@ -52,12 +53,19 @@ namespace braroNix.Tests
         // Closes a message box with the given caption shown by the program (on any thread); true once one was closed.
         internal static bool DismissMessage(Form owner, string caption)
         {
-            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o != owner && o.Text == caption && !(o is BrowseLoadDialog) && !(o is ExportMboxData) && !(o is global::braroNix.braroNix));
+            Form box = Message(owner, caption);
             if (box != null)
             {
                 box.BeginInvoke((MethodInvoker)box.Close);
             }
             return box != null;
+        }
+
+        // The open message box with the given caption. The scan's box runs on a worker thread: the next step waits
+        // until it is gone (two threads drawing at once can hang Mono's X11 driver).
+        internal static Form Message(Form owner, string caption)
+        {
+            return Application.OpenForms.Cast<Form>().FirstOrDefault(o => o != owner && o.Text == caption && !(o is BrowseLoadDialog) && !(o is ExportMboxData) && !(o is global::braroNix.braroNix));
         }
 
         // Opens the source, ticks its whole tree, opens the export dialog, picks the output folder (as Browse would) and
@@ -78,6 +86,7 @@ namespace braroNix.Tests
                 f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
                 OpenSourceTests.Pick(type, property, root),
                 f => DismissMessage(f, title = Ui.Get<Product>(f, "ProductInfo").pd_title),
+                f => Message(f, title) == null,
                 f => { Ui.Get<TreeView>(f, "folderTree").Nodes[0].Checked = true; Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
                 f => (dialog = Ui.Open<ExportMboxData>()) != null,
                 f =>
@@ -260,6 +269,7 @@ namespace braroNix.Tests
                 f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
                 OpenSourceTests.Pick("MBOX", "MBOXFolderPath", root),
                 f => DismissMessage(f, Ui.Get<Product>(f, "ProductInfo").pd_title),
+                f => Message(f, Ui.Get<Product>(f, "ProductInfo").pd_title) == null,
                 f => (leaf = Nodes(Ui.Get<TreeView>(f, "folderTree").Nodes).FirstOrDefault(n => n.Text == "Inbox")) == null || (Ui.Get<TreeView>(f, "folderTree").SelectedNode = leaf) != null,
                 f => leaf == null || Ui.Get<clsFolderList>(f, "selectedFolder").MBOXMessageList != null,
                 f => { subjects = leaf == null ? null : Subjects((global::braroNix.braroNix)f); return true; });
