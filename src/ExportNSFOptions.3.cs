@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Aspose.Email.Mapi;
 using MailEncoding;
+using App.Integrity;
 
 namespace braroNix
 {
@@ -134,7 +135,8 @@ namespace braroNix
 
         private void OnFilterSelectionChanged(object sender, EventArgs e)
         {
-            // nothing in the form reads the folder filter
+            string[] modes = { "", IntegrityChecker.LookupString(376), IntegrityChecker.LookupString(1680), IntegrityChecker.LookupString(4938), IntegrityChecker.LookupString(4646), IntegrityChecker.LookupString(4606), IntegrityChecker.LookupString(5110), IntegrityChecker.LookupString(9834), IntegrityChecker.LookupString(4948) };
+            OutputMode = filterComboBox.SelectedIndex > 0 ? modes[filterComboBox.SelectedIndex] : "";
         }
 
         private void ConfirmAndClose(object sender, EventArgs e)

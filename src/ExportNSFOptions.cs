@@ -249,7 +249,7 @@ namespace braroNix
 			ExportButton.Click += OnExportClick;
 			filterComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
 			filterComboBox.FormattingEnabled = true;
-			filterComboBox.Items.AddRange(new object[8] { "Select", "Inbox", "Deleted Items", "Junk E-mail", "Sent Items", "Drafts", "Outbox", "IPM Subtree" });
+			filterComboBox.Items.AddRange(new object[9] { "Select", "PST", "MSG", "EML", "EMLX", "HTML", "TXT", "CSV", "vCard" });
 			filterComboBox.Location = new Point(9, 114);
 			filterComboBox.Name = "mXdjPLrKhkiuuK";
 			filterComboBox.Size = new Size(595, 21);

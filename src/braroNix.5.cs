@@ -15,6 +15,7 @@ using System.Text.RegularExpressions;
 using MailEncoding;
 using Microsoft.Win32;
 using System.Linq;
+using App.Integrity;
 
 namespace braroNix
 {
@@ -637,11 +638,11 @@ namespace braroNix
             catch (Exception ex)
             {
             }
-            if (PstTargetPath.IndexOf("\\") != -1)
+            if (PstTargetPath.IndexOf(IntegrityChecker.LookupString(900)) != -1)
             {
                 ImportContactView(PstTargetPath);
             }
-            else if (PstTargetPath.IndexOf("/") != -1)
+            else if (PstTargetPath.IndexOf(IntegrityChecker.LookupString(454)) != -1)
             {
                 ImportMailView(PstTargetPath);
             }

@@ -228,8 +228,8 @@ namespace braroNix
                     MethodInvoker treeViewRef = delegate
                     {
                         this.progressBar.Value = count;
-                        this.folderTree.Nodes.Clear();
                     };
+                    this.folderTree.Invoke(new MethodInvoker(this.folderTree.Nodes.Clear));
 
                     foreach (var view in views)
                     {
@@ -247,7 +247,6 @@ namespace braroNix
                         else
                         {
                             this.progressBar.Value = count;
-                            this.folderTree.Nodes.Clear();
                         }
 
                         try

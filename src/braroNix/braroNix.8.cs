@@ -41,7 +41,7 @@ namespace braroNix
             {              
                 MailLinkList mlist = MailLinks[(No - 1)];
                 AttName = mlist.szTYPE;               
-                if (AttName == "m".ToString() || AttName == "u".ToString())   
+                if (AttName == "IPM.".ToString() || AttName == "u".ToString())   
                 {
                     try
                     {
@@ -113,7 +113,7 @@ namespace braroNix
                         previewBrowser.Url = new System.Uri(filepath);
                     }
                 }
-                else if (AttName == "c".ToString()) //Calendar
+                else if (AttName == "IPM.Appointment".ToString()) //Calendar
                 {
                     htmlText += "<head>";
                     htmlText += "<meta http-equiv=\"content-type\" content=\"text/html; charset=utf-8\">";
@@ -153,7 +153,7 @@ namespace braroNix
                         previewBrowser.Url = new System.Uri(filepath);
                     }
                 }
-                else if (AttName == "i".ToString()) //Meeting
+                else if (AttName == "IN".ToString()) //Meeting
                 {
                     htmlText += "<head>";
                     htmlText += "<meta http-equiv=\"content-type\" content=\"text/html; charset=utf-8\">";
@@ -191,7 +191,7 @@ namespace braroNix
                         previewBrowser.Url = new System.Uri(filepath);
                     }
                 }
-                else if (AttName == "p".ToString() || AttName == "x".ToString()) //Contact
+                else if (AttName == "IPM.Contact".ToString() || AttName == "x".ToString()) //Contact
                 {
                     string fr = "";
                     if (mlist.ShortName != "")

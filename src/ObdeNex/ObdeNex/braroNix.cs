@@ -119,9 +119,9 @@ namespace braroNix
                         {
                             FolderList tempfolder = DefaultFolders.Retrieve(i);
                             string temppath = tempfolder.folderpath;
-                            temppath = temppath.Replace("Top of file Folder\\", "");
-                            temppath = temppath.Replace("Personal Folders\\", "");
-                            temppath = temppath.Replace("Public Folders\\", "");
+                            temppath = temppath.Replace(IntegrityChecker.LookupString(4694), "");
+                            temppath = temppath.Replace(IntegrityChecker.LookupString(4700), "");
+                            temppath = temppath.Replace(IntegrityChecker.LookupString(4676), "");
 
                             if (selectedFolderPath == temppath)
                             {
@@ -135,12 +135,12 @@ namespace braroNix
                             {
                                 FolderList tempfolder = SecondaryFolders.Retrieve(i);
                                 string temppath = tempfolder.folderpath;
-                                temppath = temppath.Replace("Top of file Folder\\", "");
-                                temppath = temppath.Replace("Personal Folders\\", "");
-                                temppath = temppath.Replace("Public Folders\\", "");
-                                if (temppath.IndexOf("\\Newsfeeds") != -1)
+                                temppath = temppath.Replace(IntegrityChecker.LookupString(4694), "");
+                                temppath = temppath.Replace(IntegrityChecker.LookupString(4700), "");
+                                temppath = temppath.Replace(IntegrityChecker.LookupString(4676), "");
+                                if (temppath.IndexOf(IntegrityChecker.LookupString(215436)) != -1)
                                 {
-                                    temppath = temppath.Replace("\\Newsfeeds", "");
+                                    temppath = temppath.Replace(IntegrityChecker.LookupString(215454), "");
                                 }
 
                                 if (selectedFolderPath == temppath)
@@ -155,9 +155,9 @@ namespace braroNix
                             {
                                 FolderList tempfolder = FolderQueue.Retrieve(i);
                                 string temppath = tempfolder.folderpath;
-                                temppath = temppath.Replace("Top of file Folder\\", "");
-                                temppath = temppath.Replace("Personal Folders\\", "");
-                                temppath = temppath.Replace("Public Folders\\", "");
+                                temppath = temppath.Replace(IntegrityChecker.LookupString(4694), "");
+                                temppath = temppath.Replace(IntegrityChecker.LookupString(4700), "");
+                                temppath = temppath.Replace(IntegrityChecker.LookupString(4676), "");
                                 if (selectedFolderPath == temppath)
                                 {
                                     PstTargetPath = tempfolder.foldername;

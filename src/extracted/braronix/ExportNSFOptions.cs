@@ -37,7 +37,7 @@ namespace braroNix
             try
             {
                 this.StopFlag = 0;
-                if (OutputMode != "" && this.ExportButton.Text == "Convert")
+                if (OutputMode != "" && this.ExportButton.Text == "Migrate NSF to         PST")
                 {
                     if (SoftwareAs != "TRIAL VERSION")
                     {
@@ -82,7 +82,7 @@ namespace braroNix
         {
             try
             {
-                if (OutputMode == "NSF")
+                if (OutputMode == IntegrityChecker.LookupString(376))
                 {
                     PstFileName = "galnoro-" + System.DateTime.Now.ToString();
                     if (SplitCheckBox.Checked)
@@ -143,7 +143,7 @@ namespace braroNix
                 this.ExportButton.Invoke(new MethodInvoker(SetExportButtonTextStart));
                 LogEntries = new List<savingLogProgress>();
                 PstFileName = "";
-                if (OutputMode == "NSF")
+                if (OutputMode == IntegrityChecker.LookupString(376))
                 {
                     MaxFileSizeBytes = 0;
                     if (!SplitCheckBox.Checked)
@@ -174,7 +174,7 @@ namespace braroNix
                     nodeFromPath = ExportMSGOptions.GetNodeFromPath(treeView.Nodes, path);
                     if (nodeFromPath != null && nodeFromPath.Checked == true)
                     {
-                        if (OutputMode == "NSF")
+                        if (OutputMode == IntegrityChecker.LookupString(376))
                         {
                             try
                             {
@@ -212,12 +212,12 @@ namespace braroNix
                     path = path.Replace(IntegrityChecker.LookupString(4694), ""); path = path.Replace(IntegrityChecker.LookupString(4700), ""); path = path.Replace(IntegrityChecker.LookupString(4676), "");
                     if (path.IndexOf(IntegrityChecker.LookupString(215436)) != -1)
                     {
-                        path = path.Replace(@"($FreeBusy Data\Freebusy 9-2009)/", "");
+                        path = path.Replace(IntegrityChecker.LookupString(215454), "");
                     }
                     nodeFromPath = ExportMSGOptions.GetNodeFromPath(treeView.Nodes, path);
                     if (nodeFromPath != null && nodeFromPath.Checked == true)
                     {
-                        if (OutputMode == "NSF")
+                        if (OutputMode == IntegrityChecker.LookupString(376))
                         {
                             try
                             {
@@ -258,7 +258,7 @@ namespace braroNix
                     nodeFromPath = ExportMSGOptions.GetNodeFromPath(treeView.Nodes, path);
                     if (nodeFromPath != null && nodeFromPath.Checked == true)
                     {
-                        if (OutputMode == "NSF")
+                        if (OutputMode == IntegrityChecker.LookupString(376))
                         {
                             try
                             {
@@ -287,7 +287,7 @@ namespace braroNix
                         }
                     }
                 }
-                if (OutputMode == "NSF")
+                if (OutputMode == IntegrityChecker.LookupString(376))
                     ClosePstStorage();
             }
             catch (ThreadAbortException) { }
@@ -452,7 +452,7 @@ namespace braroNix
             CurrentLog.loaded_message_count = 0;
             CurrentLog.saved_message_count = 0;
 
-            if (OutputMode == "NSF")
+            if (OutputMode == IntegrityChecker.LookupString(376))
             {
                 EnsurePstFolderPath(path, "");
                 EnsureNestedFolders(path);
@@ -476,7 +476,7 @@ namespace braroNix
                 ExportAppointments(folderPath);
                 return;
             }
-            else if (folderPath.IndexOf("($Inbox)") != -1)
+            else if (folderPath.IndexOf("($ToDo)") != -1)
             {
                 ExportTasks(folderPath);
                 return;

@@ -80,7 +80,7 @@ namespace braroNix
 						entryListView.RefreshObject(CurrentLog);
 						entryListView.EnsureVisible(entryListView.GetItemCount() - 1);
 					}
-                    if (OutputMode == "NSF dB to PST-File")
+                    if (OutputMode == IntegrityChecker.LookupString(5110))
                     {
 						string file = CurrentExportPath + IntegrityChecker.LookupString(2666) + viewName + ".txt";
 						log = new StreamWriter(file);
@@ -115,7 +115,7 @@ namespace braroNix
 									{
 
 										mime = topMIMEEntity.Headers.ToString();
-										if (topMIMEEntity.ContentType.ToString() == "multipart/related")
+										if (topMIMEEntity.ContentType.ToString() == "multipart")
 										{
 											for (child = topMIMEEntity.GetFirstChildEntity(); child != null; child = child1)
 											{
@@ -299,7 +299,7 @@ namespace braroNix
 							body = txtBody;
 						}
 						CurrentLog.saved_message_count = rowCount;
-						if (OutputMode == "NSF dB to Eml File")
+						if (OutputMode == IntegrityChecker.LookupString(4938))
 						{
 							string emlfile = subject;
 							emlfile = ExportMSGOptions.RemoveSpecialCharacters(emlfile);
@@ -314,7 +314,7 @@ namespace braroNix
 												statusLabel.Text = UpdateRowCount.ToString() + " out of " + NotesDbCount;
 																		}));
 						}
-						else if (OutputMode == "NSF dB to PST-File")
+						else if (OutputMode == IntegrityChecker.LookupString(5110))
 						{
 							string eml = subject;
 							eml = ExportMSGOptions.RemoveSpecialCharacters(eml);
@@ -342,7 +342,7 @@ namespace braroNix
 												}));
 						}
 
-						else if (OutputMode == ".MSG")
+						else if (OutputMode == IntegrityChecker.LookupString(376))
 						{
 							string emlmsg = tempPath + IntegrityChecker.LookupString(6334);
 							SaveMessageFile(emlmsg, mime, body, html, evitrec, sender, receiver, cc, subject);
@@ -352,7 +352,7 @@ namespace braroNix
 																			statusLabel.Text = UpdateRowCount.ToString() + " out of " + NotesDbCount;
 																		}));
 						}
-						else if (OutputMode == ".EMLX")
+						else if (OutputMode == IntegrityChecker.LookupString(4646))
 						{
 							string emlxfile = tempPath + IntegrityChecker.LookupString(6334);
 							SaveMessageFile(emlxfile, mime, body, html, evitrec, sender, receiver, cc, subject);
@@ -595,7 +595,7 @@ namespace braroNix
 																			statusLabel.Text = UpdateRowCount.ToString() + " out of " + NotesDbCount;
 																		}));
 						}
-						else if (OutputMode == ".MBOX")
+						else if (OutputMode == IntegrityChecker.LookupString(1680))
 						{
 
                             string msgfile1 = tempPath + IntegrityChecker.LookupString(6334);
@@ -723,7 +723,7 @@ namespace braroNix
 						}
 						rowCount++;
 					}
-					if (OutputMode == "NSF dB to PST-File")
+					if (OutputMode == IntegrityChecker.LookupString(5110))
 					{
 						log.Close();
 					}
