@@ -82,7 +82,7 @@ namespace braroNix
                     }
                     filepath = EDBTempPath + "temp.html";
                     var wr = new System.IO.StreamWriter(filepath);
-                    if (fileContent != null)
+                    if (!string.IsNullOrEmpty(fileContent))
                     {
                         fileContent = fileContent.Replace("<BR>",  "");
                         fileContent = fileContent.Replace("<BODY>",  "");

@@ -9,8 +9,8 @@ namespace braroNix.Tests
     public class NsfTests
     {
         // A Notes mail database in the Domino stand-in's XML form: inbox (an HTML mail with an attachment and a plain
-        // one), sent, contacts and calendar views, a user folder and a hidden view.
-        internal static string MakeNsf()
+        // one), sent, contacts and calendar views, a user folder, a hidden view and a log view.
+        internal static string MakeNsf(string moreViews = "")
         {
             string dir = Path.Combine(Path.GetTempPath(), "braroNix-nsf-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -88,7 +88,23 @@ Step one.
     </document>
   </view>
   <view name=""($Rules)"">
+    <document>
+      <item name=""Subject""><text>Rule one</text></item>
+      <item name=""Body""><mime><![CDATA[Content-Type: text/plain; charset=utf-8
+
+Rule text.
+]]></mime></item>
+    </document>
   </view>
+  <view name=""($Log)"">
+    <document>
+      <item name=""Subject""><text>Logged</text></item>
+      <item name=""Body""><mime><![CDATA[Content-Type: text/plain; charset=utf-8
+
+Log entry.
+]]></mime></item>
+    </document>
+  </view>" + moreViews + @"
 </database>
 ");
             return path;
@@ -110,16 +126,60 @@ Step one.
             return box != null;
         }
 
+        // Opens the database as the user does (type NSF, the file and a temp folder of its own in the open dialog) and
+        // waits for the tree and the closing message.
         private static Func<Form, bool>[] OpenNsf(string nsf)
         {
+            string temp = Path.Combine(Path.GetDirectoryName(nsf), "temp") + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(temp);
             return new Func<Form, bool>[]
             {
                 f => Ui.Dismiss<EvaluationsDlg>(),
                 f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
-                OpenSourceTests.Pick("NSF", "NSFFilePath", nsf),
-                f => Find(Ui.Get<TreeView>(f, "folderTree"), @"System Folders\Calendar") != null,
+                f => { bool picked = OpenSourceTests.Pick("NSF", "NSFFilePath", nsf)(f); if (picked) Ui.Open<BrowseLoadDialog>().EDBTempPath = temp; return picked; },
                 f => DismissMessage(),
             };
+        }
+
+        // Ticks the whole tree, opens the export dialog, picks the output folder, the output type (and the split size)
+        // and exports; then closes the dialog.
+        private static Func<Form, bool>[] Export(string type, string dir, string splitMegabytes = null)
+        {
+            return new Func<Form, bool>[]
+            {
+                f => { Ui.Get<TreeView>(f, "folderTree").Nodes[0].Checked = true; Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
+                f => Ui.Open<ExportNSFOptions>() != null,
+                f =>
+                {
+                    ExportNSFOptions dialog = Ui.Open<ExportNSFOptions>();
+                    Ui.Set(dialog, "OutputFolder", dir);
+                    ComboBox types = Ui.Get<ComboBox>(dialog, "filterComboBox");
+                    types.SelectedIndex = types.FindStringExact(type);
+                    if (splitMegabytes != null)
+                    {
+                        Ui.Get<CheckBox>(dialog, "SplitCheckBox").Checked = true;
+                        Ui.Get<TextBox>(dialog, "SplitSizeTextBox").Text = splitMegabytes;
+                    }
+                    Ui.Post(dialog, "OnExportClick", null, EventArgs.Empty);
+                    return true;
+                },
+                f => DismissMessage(),
+                f => Ui.Get<Button>(Ui.Open<ExportNSFOptions>(), "ExportButton").Text == "Close" && DismissMessage(),
+                f => Ui.Get<Button>(Ui.Open<ExportNSFOptions>(), "browseButton").Enabled && Ui.Dismiss<ExportNSFOptions>(),
+                f => Ui.Open<ExportNSFOptions>() == null,
+            };
+        }
+
+        // The files an export wrote: under Mono the program's Windows separators stay in the names, so the files lie
+        // beside the output folder "out", named "out\<folder path>\<file>".
+        private static string[] Written(string dir)
+        {
+            return Directory.GetFiles(Path.GetDirectoryName(dir), Path.GetFileName(dir) + "\\*").Select(Path.GetFileName).OrderBy(n => n).ToArray();
+        }
+
+        private static Func<Form, bool> Select(string treePath)
+        {
+            return f => { TreeView tree = Ui.Get<TreeView>(f, "folderTree"); tree.SelectedNode = Find(tree, treePath); return tree.SelectedNode != null; };
         }
 
         [Fact]
@@ -127,21 +187,123 @@ Step one.
         {
             string nsf = MakeNsf();
             global::braroNix.braroNix form = null;
-            Welbelix.FastObjectListView list = null;
 
-            bool shown = Ui.Run(() => form = new global::braroNix.braroNix(), 90, OpenNsf(nsf).Concat(new Func<Form, bool>[]
+            bool shown = Ui.Run(() => form = new global::braroNix.braroNix(), 60, OpenNsf(nsf).Concat(new Func<Form, bool>[]
             {
-                f => { TreeView tree = Ui.Get<TreeView>(f, "folderTree"); tree.SelectedNode = Find(tree, @"System Folders\Inbox"); return true; },
-                f => (list = Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView")).GetItemCount() == 2 && Ui.Get<TreeView>(f, "folderTree").Enabled,
-                f => { list.Items[0].Selected = true; return true; },
+                Select(@"System Folders\Inbox"),
+                f => Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").GetItemCount() == 2 && Ui.Get<TreeView>(f, "folderTree").Enabled,
+                f => { Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[0].Selected = true; return true; },
                 f => Ui.Get<ListView>(f, "AttachmentList").Items.Count == 1,
             }).ToArray());
 
             Assert.True(shown);
             Assert.Equal("Quarterly report", Ui.Get<TextBox>(form, "PasswordTextBox").Text);
             Assert.Equal("ann@example.org", Ui.Get<TextBox>(form, "FromTextBox").Text);
+            Assert.Equal("bob@example.org", Ui.Get<TextBox>(form, "TargetTextBox").Text);
             Assert.Equal("report.txt", Ui.Get<ListView>(form, "AttachmentList").Items[0].Text);
             Assert.Contains("<b>up</b>", File.ReadAllText(Ui.Get<string>(form, "EDBTempPath") + "temp.html"));
+        }
+
+        // Each kind of view lands in its folder list and tree path, and selecting its node lists it with its loader
+        // and previews its first item.
+        [Theory]
+        [InlineData("($Log)", "DefaultFolders", @"System Folders\Log", "Log entry.")]
+        [InlineData("($Sent)", "DefaultFolders", @"System Folders\Sent", "Fine.")]
+        [InlineData("($Contacts)", "DefaultFolders", @"System Folders\Contacts", "Full Name: Dave Person")]
+        [InlineData("($Calendar)", "DefaultFolders", @"System Folders\Calendar", "Subject: Team meeting")]
+        [InlineData("Projects", "FolderQueue", @"System Folders\Folders\Projects", "Step one.")]
+        [InlineData("($Rules)", "SecondaryFolders", @"System Folders\Rules", "Rule text.")]
+        public void EachViewIsSortedListedAndPreviewed(string view, string list, string treePath, string preview)
+        {
+            string nsf = MakeNsf();
+            string html = Path.Combine(Path.GetDirectoryName(nsf), "temp", "temp.html");
+            global::braroNix.braroNix form = null;
+
+            bool shown = Ui.Run(() => form = new global::braroNix.braroNix(), 60, OpenNsf(nsf).Concat(new Func<Form, bool>[]
+            {
+                Select(treePath),
+                f => Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").GetItemCount() == 1 && Ui.Get<TreeView>(f, "folderTree").Enabled,
+                f => { Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[0].Selected = true; return true; },
+                f => File.Exists(html) && File.ReadAllText(html).Contains(preview),
+            }).ToArray());
+
+            Assert.True(shown);
+            ListOfFolder folders = Ui.Get<ListOfFolder>(form, list);
+            Assert.Contains(view, Enumerable.Range(0, folders.Count).Select(i => folders.Retrieve(i).foldername));
+        }
+
+        [Fact]
+        public void ExportWritesEmlFilesAndAPstStoreWithTheTrialLimit()
+        {
+            string bulk = "<view name=\"Bulk\">" + string.Concat(Enumerable.Range(1, 31).Select(i => "<document><item name=\"Subject\"><text>Item " + i + "</text></item></document>")) + "</view>";
+            string nsf = MakeNsf(bulk);
+            string eml = Path.Combine(Path.GetDirectoryName(nsf), "eml", "out");
+            string pst = Path.Combine(Path.GetDirectoryName(nsf), "pst", "out");
+            Directory.CreateDirectory(eml);
+            Directory.CreateDirectory(pst);
+
+            bool done = Ui.Run(() => new global::braroNix.braroNix(), 120, OpenNsf(nsf).Concat(Export("EML", eml)).Concat(Export("PST", pst)).ToArray());
+
+            Assert.True(done);
+            string[] emls = Written(eml);
+            Assert.Equal(30, emls.Count(n => n.Contains(@"\Bulk\")));
+            MailEncoding.Mime mail = MailEncoding.Mime.Parse(Path.Combine(Path.GetDirectoryName(eml), @"out\System Folders\Inbox\Quarterly report_1.eml"));
+            Assert.Equal("Quarterly report", mail.MainEntity.Subject);
+            Assert.Contains("<b>up</b>", mail.BodyHtml);
+            Assert.Contains("This reserved version just an example", mail.BodyHtml);
+            Assert.Equal("report.txt", mail.Attachments.Single().ContentDisposition_FileName);
+            Assert.Equal("Report file content\n", System.Text.Encoding.UTF8.GetString(mail.Attachments.Single().Data));
+
+            string store = Directory.GetFiles(Path.GetDirectoryName(pst), "out\\*.pst").Single();
+            using (Aspose.Email.Storage.Pst.PersonalStorage storage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(store))
+            {
+                var folders = storage.RootFolder.EnumerateFolders().ToDictionary(x => x.DisplayName);
+                Assert.Equal(2, folders["Inbox"].ContentCount);
+                Assert.Equal(30, folders["Bulk"].ContentCount);
+                Aspose.Email.Mapi.MapiMessage first = storage.ExtractMessage(folders["Inbox"].GetContents().First());
+                Assert.Equal("Quarterly report", first.Subject);
+                Assert.Equal("report.txt", first.Attachments.Single().FileName);
+                Assert.Equal("IPM.Contact", storage.ExtractMessage(folders["Contacts"].GetContents().Single()).MessageClass);
+                Assert.Equal("IPM.Appointment", storage.ExtractMessage(folders["Calendar"].GetContents().Single()).MessageClass);
+            }
+        }
+
+        // The type picked in the dialog decides what each view becomes: mail views one file per mail (or one text file
+        // per view), contacts and calendar their own formats where the type has one.
+        [Theory]
+        [InlineData("MSG", ".msg", 8)]
+        [InlineData("EMLX", ".emlx", 6)]
+        [InlineData("HTML", ".html", 6)]
+        [InlineData("TXT", ".txt", 5)]
+        [InlineData("CSV", ".csv", 1)]
+        [InlineData("vCard", ".vcf", 1)]
+        public void TheOutputTypeDecidesTheFilesWritten(string type, string extension, int count)
+        {
+            string nsf = MakeNsf();
+            string dir = Path.Combine(Path.GetDirectoryName(nsf), "out");
+            Directory.CreateDirectory(dir);
+
+            bool done = Ui.Run(() => new global::braroNix.braroNix(), 60, OpenNsf(nsf).Concat(Export(type, dir)).ToArray());
+
+            Assert.True(done);
+            string[] files = Written(dir);
+            Assert.Equal(count, files.Length);
+            Assert.All(files, n => Assert.EndsWith(extension, n));
+        }
+
+        [Fact]
+        public void PstExportStartsANewStoreWhenTheSplitSizeIsReached()
+        {
+            byte[] big = new byte[1536 * 1024];
+            new Random(1).NextBytes(big);
+            string nsf = MakeNsf("<view name=\"($Drafts)\"><document><item name=\"Subject\"><text>Big</text></item><attachment name=\"big.bin\">" + Convert.ToBase64String(big) + "</attachment></document></view>");
+            string dir = Path.Combine(Path.GetDirectoryName(nsf), "out");
+            Directory.CreateDirectory(dir);
+
+            bool done = Ui.Run(() => new global::braroNix.braroNix(), 120, OpenNsf(nsf).Concat(Export("PST", dir, "1")).ToArray());
+
+            Assert.True(done);
+            Assert.True(Written(dir).Count(n => n.EndsWith(".pst")) >= 2);
         }
     }
 }
