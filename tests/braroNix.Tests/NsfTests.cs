@@ -9,7 +9,7 @@ namespace braroNix.Tests
     public class NsfTests
     {
         // A Notes mail database in the Domino stand-in's XML form: inbox (an HTML mail with an attachment and a plain
-        // one), sent, contacts and calendar views, a user folder, a hidden view and a log view.
+        // one), sent, contacts, calendar and to-do views, a user folder, a hidden view and a log view.
         internal static string MakeNsf(string moreViews = "")
         {
             string dir = Path.Combine(Path.GetTempPath(), "braroNix-nsf-" + Guid.NewGuid().ToString("N"));
@@ -104,6 +104,12 @@ Rule text.
 Log entry.
 ]]></mime></item>
     </document>
+  </view>
+  <view name=""($ToDo)"">
+    <document>
+      <item name=""Subject""><text>Write report</text></item>
+      <item name=""StartDateTime""><date>2024-03-05T09:00:00</date></item>
+    </document>
   </view>" + moreViews + @"
 </database>
 ");
@@ -142,16 +148,17 @@ Log entry.
         }
 
         // Ticks the whole tree, opens the export dialog, picks the output folder, the output type (and the split size)
-        // and exports; then closes the dialog.
+        // and exports; then closes the dialog. The closed dialog is disposed while its owner lives: Mono's form
+        // finalizer would otherwise lay out the owner after its fonts are gone and end the test run.
         private static Func<Form, bool>[] Export(string type, string dir, string splitMegabytes = null)
         {
+            ExportNSFOptions dialog = null;
             return new Func<Form, bool>[]
             {
                 f => { Ui.Get<TreeView>(f, "folderTree").Nodes[0].Checked = true; Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
-                f => Ui.Open<ExportNSFOptions>() != null,
+                f => (dialog = Ui.Open<ExportNSFOptions>()) != null,
                 f =>
                 {
-                    ExportNSFOptions dialog = Ui.Open<ExportNSFOptions>();
                     Ui.Set(dialog, "OutputFolder", dir);
                     ComboBox types = Ui.Get<ComboBox>(dialog, "filterComboBox");
                     types.SelectedIndex = types.FindStringExact(type);
@@ -164,9 +171,10 @@ Log entry.
                     return true;
                 },
                 f => DismissMessage(),
-                f => Ui.Get<Button>(Ui.Open<ExportNSFOptions>(), "ExportButton").Text == "Close" && DismissMessage(),
-                f => Ui.Get<Button>(Ui.Open<ExportNSFOptions>(), "browseButton").Enabled && Ui.Dismiss<ExportNSFOptions>(),
+                f => Ui.Get<Button>(dialog, "ExportButton").Text == "Close" && DismissMessage(),
+                f => Ui.Get<Button>(dialog, "browseButton").Enabled && Ui.Dismiss<ExportNSFOptions>(),
                 f => Ui.Open<ExportNSFOptions>() == null,
+                f => { dialog.Dispose(); return true; },
             };
         }
 
@@ -265,13 +273,14 @@ Log entry.
                 Assert.Equal("report.txt", first.Attachments.Single().FileName);
                 Assert.Equal("IPM.Contact", storage.ExtractMessage(folders["Contacts"].GetContents().Single()).MessageClass);
                 Assert.Equal("IPM.Appointment", storage.ExtractMessage(folders["Calendar"].GetContents().Single()).MessageClass);
+                Assert.Equal("IPM.Task", storage.ExtractMessage(folders["ToDo"].GetContents().Single()).MessageClass);
             }
         }
 
         // The type picked in the dialog decides what each view becomes: mail views one file per mail (or one text file
         // per view), contacts and calendar their own formats where the type has one.
         [Theory]
-        [InlineData("MSG", ".msg", 8)]
+        [InlineData("MSG", ".msg", 9)]
         [InlineData("EMLX", ".emlx", 6)]
         [InlineData("HTML", ".html", 6)]
         [InlineData("TXT", ".txt", 5)]
@@ -289,6 +298,27 @@ Log entry.
             string[] files = Written(dir);
             Assert.Equal(count, files.Length);
             Assert.All(files, n => Assert.EndsWith(extension, n));
+        }
+
+        [Fact]
+        public void ExportWithoutAnOutputTypeClosesTheDialogAndWritesNothing()
+        {
+            string nsf = MakeNsf();
+            string dir = Path.Combine(Path.GetDirectoryName(nsf), "out");
+            Directory.CreateDirectory(dir);
+            ExportNSFOptions dialog = null;
+
+            bool closed = Ui.Run(() => new global::braroNix.braroNix(), 60, OpenNsf(nsf).Concat(new Func<Form, bool>[]
+            {
+                f => { Ui.Get<TreeView>(f, "folderTree").Nodes[0].Checked = true; Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
+                f => (dialog = Ui.Open<ExportNSFOptions>()) != null,
+                f => { Ui.Set(dialog, "OutputFolder", dir); Ui.Post(dialog, "OnExportClick", null, EventArgs.Empty); return true; },
+                f => Ui.Open<ExportNSFOptions>() == null,
+                f => { dialog.Dispose(); return true; },
+            }).ToArray());
+
+            Assert.True(closed);
+            Assert.Empty(Written(dir));
         }
 
         [Fact]
