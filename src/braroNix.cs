@@ -221,8 +221,6 @@ namespace braroNix {
 
         private System.Collections.Generic.List<clsMessageHeader> xAJUD08Z67;
 
-        private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> yoIUid6pd9;
-
         private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> mapiMessageList;
 
         private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> SubMapiMessageList;

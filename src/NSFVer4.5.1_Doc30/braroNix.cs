@@ -406,7 +406,7 @@ namespace braroNix {
                                     MapiMessage message = OutputPstStorage.ExtractMessage(messageInfo);
 
 
-                                    yoIUid6pd9.Add(message);// MapiMessage 객체
+                                    SubMapiMessageList.Add(message);// MapiMessage 객체
                                     ExMailHeaderClass tempheader = new ExMailHeaderClass();
                                     if (message.Attachments.Count > 0)
                                     {
@@ -471,7 +471,7 @@ namespace braroNix {
                             }
                         }
                     }
-                    folderList.MessageList = yoIUid6pd9;
+                    folderList.MessageList = SubMapiMessageList;
                     folderList.MessageHeaderList = tempMessageHeaderList;
                 }
             }

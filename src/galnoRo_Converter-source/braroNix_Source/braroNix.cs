@@ -57,7 +57,7 @@ namespace braroNix
 						PasswordTextBox.Text = header.szSubject;
 						DateTextBox.Text = header.szDate;
 						TargetTextBox.Text = szTo;
-						SourceLabel.Text = szCC;
+						CcTextBox.Text = szCC;
 						AttachmentList.Items.Clear();
 						if(mapiMessage.Attachments.Count>0)
 						{

@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Pst;
+using Xunit;
+
+namespace braroNix.Tests
+{
+    public class PstTests
+    {
+        // A store made through the Aspose stand-in: Inbox (32 mails, the first with HTML body, To/Cc and an attachment)
+        // with a sub-folder, Contacts (one contact) and Calendar (one appointment).
+        internal static string MakeStore(string extension)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "braroNix-pst-" + Guid.NewGuid().ToString("N") + extension);
+            using (PersonalStorage pst = PersonalStorage.Create(path, FileFormatVersion.Unicode))
+            {
+                FolderInfo inbox = pst.RootFolder.AddSubFolder("Inbox", "IPF.Note");
+                for (int i = 1; i <= 32; i++)
+                {
+                    MapiMessage mail = new MapiMessage { Subject = "Mail " + i, SenderName = "Ann", SenderEmailAddress = "ann@example.com", DeliveryTime = new DateTime(2024, 5, 1, 10, 0, 0) };
+                    if (i == 1)
+                    {
+                        mail.SetBodyContent("<p>Numbers are <b>up</b>.</p>", BodyContentType.Html);
+                        mail.Recipients.Add("bob@example.com", "Bob", MapiRecipientType.MAPI_TO);
+                        mail.Recipients.Add("cy@example.com", "Cy", MapiRecipientType.MAPI_CC);
+                        mail.Attachments.Add("report.csv", new byte[] { 49, 44, 50 });
+                    }
+                    else
+                    {
+                        mail.SetBodyContent("Plain " + i, BodyContentType.PlainText);
+                    }
+                    inbox.AddMessage(mail);
+                }
+                FolderInfo sub = inbox.AddSubFolder("Projects", "IPF.Note");
+                MapiMessage note = new MapiMessage { Subject = "Plan" };
+                note.SetBodyContent("Plan body", BodyContentType.PlainText);
+                sub.AddMessage(note);
+                MapiContact contact = new MapiContact { Body = "Met at the fair." };
+                contact.NameInfo.DisplayName = "Carla Cruz";
+                contact.ElectronicAddresses.Email1 = "carla@example.com";
+                pst.RootFolder.AddSubFolder("Contacts", "IPF.Contact").AddMapiMessageItem(contact);
+                pst.RootFolder.AddSubFolder("Calendar", "IPF.Appointment").AddMapiMessageItem(new MapiCalendar { Subject = "Review", Location = "Room 1", StartDate = new DateTime(2024, 5, 2, 9, 0, 0), EndDate = new DateTime(2024, 5, 2, 10, 0, 0) });
+            }
+            return path;
+        }
+
+        private static TreeNode Folder(global::braroNix.braroNix form, string name)
+        {
+            TreeView tree = Ui.Get<TreeView>(form, "folderTree");
+            return tree.Nodes.Count == 0 ? null : tree.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Name == name);
+        }
+
+        // Closes an open message box (the program's notices), as its user would press OK; true once one was closed.
+        internal static bool DismissMessage()
+        {
+            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm");
+            if (box != null)
+            {
+                box.BeginInvoke((MethodInvoker)box.Close);
+            }
+            return box != null;
+        }
+
+        // Opens the store in the main form (as a user would through the open dialog) and waits for its folder tree.
+        internal static Func<Form, bool>[] OpenStore(string type, string property, string path)
+        {
+            return new Func<Form, bool>[]
+            {
+                f => Ui.Dismiss<EvaluationsDlg>(),
+                f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
+                OpenSourceTests.Pick(type, property, path),
+                f => Folder((global::braroNix.braroNix)f, "Calendar") != null,
+                f => DismissMessage()
+            };
+        }
+
+        [Fact]
+        public void PstPickedInTheOpenDialogShowsTreeListAndPreview()
+        {
+            string path = MakeStore(".pst");
+            global::braroNix.braroNix form = null;
+            Welbelix.FastObjectListView list = null;
+
+            bool shown = Ui.Run(() => form = new global::braroNix.braroNix(), 90, OpenStore("PST", "PSTFilePath", path).Concat(new Func<Form, bool>[]
+            {
+                f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = Folder(form, "Inbox"); return true; },
+                f => (list = Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView")).GetItemCount() == 32 && Ui.Get<TreeView>(f, "folderTree").Enabled,
+                f => { list.Items[0].Selected = true; return true; },
+                f => Ui.Get<ListView>(f, "AttachmentList").Items.Count == 1
+            }).ToArray());
+
+            Assert.True(shown);
+            Assert.Equal(new[] { "Inbox(32)", "Contacts(1)", "Calendar(1)" }, Ui.Get<TreeView>(form, "folderTree").Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+            Assert.Equal("Projects(1)", Folder(form, "Inbox").Nodes[0].Text);
+            Assert.Equal("Bob<bob@example.com>;", Ui.Get<TextBox>(form, "TargetTextBox").Text);
+            Assert.Equal("Cy<cy@example.com>;", Ui.Get<TextBox>(form, "CcTextBox").Text);
+            Assert.Equal("report.csv", Ui.Get<ListView>(form, "AttachmentList").Items[0].Text);
+            Assert.Equal("<p>Numbers are <b>up</b>.</p>", File.ReadAllText(Path.Combine(Path.GetTempPath(), "mapibody.htm")));
+        }
+    }
+}
