@@ -431,13 +431,13 @@ namespace braroNix
                 targetPst.Store.ChangeDisplayName(storeName);
                 try
                 {
-                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(454), StandardIpmFolder.Journal);
-                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(474), StandardIpmFolder.DeletedItems);
-                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(494), StandardIpmFolder.Outbox);
-                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(512), StandardIpmFolder.Appointments);
-                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(526), StandardIpmFolder.Tasks);
-                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(542), StandardIpmFolder.Notes);
-                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(566), StandardIpmFolder.Inbox);
+                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(454), StandardIpmFolder.Appointments);
+                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(474), StandardIpmFolder.Contacts);
+                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(494), StandardIpmFolder.Journal);
+                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(512), StandardIpmFolder.Inbox);
+                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(526), StandardIpmFolder.Outbox);
+                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(542), StandardIpmFolder.SentItems);
+                    targetPst.CreatePredefinedFolder(IntegrityChecker.LookupString(566), StandardIpmFolder.Drafts);
                 }
                 catch
                 {
@@ -480,7 +480,7 @@ namespace braroNix
         {
             try
             {
-                string[] folderNames = folderPath.Split(new char[] { Path.DirectorySeparatorChar });
+                string[] folderNames = folderPath.Split(new char[] { '\\' });
                 FolderInfo current = targetPst.RootFolder;
                 foreach (string folderName in folderNames)
                 {
@@ -518,7 +518,7 @@ namespace braroNix
 
         private string CreateFolderWithClass(string folderPath, string containerClass)
         {
-            string[] folderNames = folderPath.Split(new char[] { Path.DirectorySeparatorChar });
+            string[] folderNames = folderPath.Split(new char[] { '\\' });
 
             if (containerClass == null)
                 containerClass = "";
@@ -1419,7 +1419,7 @@ namespace braroNix
 
         public string getPSTPath(string SelectedFolder)
         {
-            string pstPath = TargetMailFolderPath + "\\" + DestinationStoreName + IntegrityChecker.LookupString(4830);
+            string pstPath = TargetMailFolderPath + Path.DirectorySeparatorChar + DestinationStoreName + IntegrityChecker.LookupString(4830);
             if (File.Exists(pstPath))
             {
                 string timeStamp = DateTime.Now.ToString();
@@ -1427,7 +1427,7 @@ namespace braroNix
                 timeStamp = timeStamp.Replace("\\", "");
                 timeStamp = timeStamp.Replace("/", "");
                 timeStamp = timeStamp.Replace(IntegrityChecker.LookupString(4184), "");
-                pstPath = TargetMailFolderPath + "\\" + DestinationStoreName + timeStamp + IntegrityChecker.LookupString(4830);
+                pstPath = TargetMailFolderPath + Path.DirectorySeparatorChar + DestinationStoreName + timeStamp + IntegrityChecker.LookupString(4830);
             }
             return pstPath;
         }
@@ -1534,12 +1534,12 @@ namespace braroNix
                                             foreach (MessageInfo messageInfo in messageInfoCollection)
                                             {
                                                 counter = counter + 1;
-                                                currentLog.saved_message_count = counter;
 
                                                 if (SoftwareAs != IntegrityChecker.LookupString(3850) && counter > 30)
                                                 {
                                                     break;
                                                 }
+                                                currentLog.saved_message_count = counter;
 
                                                 try
                                                 {
@@ -1601,7 +1601,7 @@ namespace braroNix
                                     FolderInfo folderInfo = sourcePst.GetFolderById(folder.folderInfo.EntryId);
 
                                     //Create SubFolder with Name
-                                    string folderPath = TargetMailFolderPath + "\\" + TrimMailboxName(folderInfo.RetrieveFullPath().ToString());
+                                    string folderPath = TargetMailFolderPath + Path.DirectorySeparatorChar + TrimMailboxName(folderInfo.RetrieveFullPath().ToString()).Replace('\\', Path.DirectorySeparatorChar);
                                     Directory.CreateDirectory(folderPath);
 
                                     currentLog = new savingLogProgress();
@@ -1688,7 +1688,7 @@ namespace braroNix
                                                         {
                                                             MapiContact converted_contact = new MapiContact();
                                                             converted_contact = (MapiContact)message.ToMapiMessageItem();
-                                                            converted_contact.Save(folderPath + "\\" + subject + ".vcf", ContactSaveFormat.VCard);
+                                                            converted_contact.Save(folderPath + Path.DirectorySeparatorChar + subject + ".vcf", ContactSaveFormat.VCard);
                                                         }
                                                         catch
                                                         {
@@ -1700,7 +1700,7 @@ namespace braroNix
                                                         {
                                                             MapiCalendar mapiCalendar = new MapiCalendar();
                                                             mapiCalendar = (MapiCalendar)message.ToMapiMessageItem();
-                                                            mapiCalendar.Save(folderPath + "\\" + subject + ".ics", AppointmentSaveFormat.Ics);
+                                                            mapiCalendar.Save(folderPath + Path.DirectorySeparatorChar + subject + ".ics", AppointmentSaveFormat.Ics);
                                                         }
                                                         catch
                                                         {
@@ -1711,7 +1711,7 @@ namespace braroNix
                                                         try
                                                         {
                                                             //Save As MSG 
-                                                            message.Save(folderPath + "\\" + subject + ".msg");
+                                                            message.Save(folderPath + Path.DirectorySeparatorChar + subject + ".msg");
                                                         }
                                                         catch
                                                         {
@@ -1773,7 +1773,7 @@ namespace braroNix
                                 try
                                 {
                                     FolderInfo folderInfo = sourcePst.GetFolderById(folder.folderInfo.EntryId);
-                                    string folderPath = TargetMailFolderPath + "\\" + TrimMailboxName(folderInfo.RetrieveFullPath().ToString());
+                                    string folderPath = TargetMailFolderPath + Path.DirectorySeparatorChar + TrimMailboxName(folderInfo.RetrieveFullPath().ToString()).Replace('\\', Path.DirectorySeparatorChar);
 
                                     currentLog = new savingLogProgress();
                                     currentLog.mailbox_name = DestinationStoreName;
@@ -1861,7 +1861,7 @@ namespace braroNix
                                                         && !message.MessageClass.ToLower().Contains(IntegrityChecker.LookupString(726)))
                                                     {
                                                         string subject = message.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace("\\", IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace("/", IntegrityChecker.LookupString(412));
-                                                        message.Save(folderPath + "\\" + subject + ".eml", Aspose.Email.SaveOptions.DefaultEml);
+                                                        message.Save(folderPath + Path.DirectorySeparatorChar + subject + ".eml", Aspose.Email.SaveOptions.DefaultEml);
                                                     }
 
                                                     if (lblDestination.InvokeRequired)
@@ -1919,8 +1919,8 @@ namespace braroNix
                                 try
                                 {
                                     FolderInfo folderInfo = sourcePst.GetFolderById(folder.folderInfo.EntryId);
-                                    string folderPath = TargetMailFolderPath + "\\" + TrimMailboxName(folderInfo.RetrieveFullPath().ToString());
-                                    folderPath = folderPath.Replace("/", IntegrityChecker.LookupString(412));
+                                    string folderPath = TrimMailboxName(folderInfo.RetrieveFullPath().ToString());
+                                    folderPath = TargetMailFolderPath + Path.DirectorySeparatorChar + folderPath.Replace("/", IntegrityChecker.LookupString(412)).Replace('\\', Path.DirectorySeparatorChar);
 
                                     currentLog = new savingLogProgress();
                                     currentLog.mailbox_name = DestinationStoreName;
@@ -1937,7 +1937,7 @@ namespace braroNix
                                         && !folderInfo.ContainerClass.ToLower().Contains(IntegrityChecker.LookupString(726)))
                                     {
                                         string folderName = folderInfo.DisplayName.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace("\\", IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace("/", IntegrityChecker.LookupString(412));
-                                        string outputFile = folderPath + "\\" + folderName + IntegrityChecker.LookupString(242434);
+                                        string outputFile = folderPath + Path.DirectorySeparatorChar + folderName + IntegrityChecker.LookupString(242434);
                                         textWriter = new StreamWriter(outputFile);
 
                                         try
@@ -2018,7 +2018,7 @@ namespace braroNix
                                                             && !message.MessageClass.ToLower().Contains(IntegrityChecker.LookupString(726)))
                                                         {
                                                             string subject = message.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace("\\", IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace("/", IntegrityChecker.LookupString(412));
-                                                            string emlPath = folderPath + "\\" + subject + ".eml";
+                                                            string emlPath = folderPath + Path.DirectorySeparatorChar + subject + ".eml";
                                                             message.Save(emlPath, Aspose.Email.SaveOptions.DefaultEml);
 
                                                             try
@@ -2100,7 +2100,7 @@ namespace braroNix
                                 try
                                 {
                                     FolderInfo folderInfo = sourcePst.GetFolderById(folder.folderInfo.EntryId);
-                                    string folderPath = TargetMailFolderPath + "\\" + TrimMailboxName(folderInfo.RetrieveFullPath().ToString());
+                                    string folderPath = TargetMailFolderPath + Path.DirectorySeparatorChar + TrimMailboxName(folderInfo.RetrieveFullPath().ToString()).Replace('\\', Path.DirectorySeparatorChar);
                                     Directory.CreateDirectory(folderPath);
 
                                     currentLog = new savingLogProgress();
@@ -2187,7 +2187,7 @@ namespace braroNix
                                                         && !message.MessageClass.ToLower().Contains(IntegrityChecker.LookupString(726)))
                                                     {
                                                         string subject = message.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace("\\", IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace("/", IntegrityChecker.LookupString(412));
-                                                        message.Save(folderPath + "\\" + subject + IntegrityChecker.LookupString(250710), Aspose.Email.SaveOptions.CreateSaveOptions(Aspose.Email.MailMessageSaveType.EmlxFormat));
+                                                        message.Save(folderPath + Path.DirectorySeparatorChar + subject + IntegrityChecker.LookupString(250710), Aspose.Email.SaveOptions.CreateSaveOptions(Aspose.Email.MailMessageSaveType.EmlxFormat));
                                                     }
 
                                                     if (lblDestination.InvokeRequired)
@@ -2245,7 +2245,7 @@ namespace braroNix
                                 try
                                 {
                                     FolderInfo folderInfo = sourcePst.GetFolderById(folder.folderInfo.EntryId);
-                                    string folderPath = TargetMailFolderPath + "\\" + TrimMailboxName(folderInfo.RetrieveFullPath().ToString());
+                                    string folderPath = TargetMailFolderPath + Path.DirectorySeparatorChar + TrimMailboxName(folderInfo.RetrieveFullPath().ToString()).Replace('\\', Path.DirectorySeparatorChar);
                                     Directory.CreateDirectory(folderPath);
 
                                     currentLog = new savingLogProgress();
@@ -2332,7 +2332,7 @@ namespace braroNix
                                                         && !message.MessageClass.ToLower().Contains(IntegrityChecker.LookupString(726)))
                                                     {
                                                         string subject = message.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace("\\", IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace("/", IntegrityChecker.LookupString(412));
-                                                        message.Save(folderPath + "\\" + subject + ".html", Aspose.Email.SaveOptions.DefaultHtml);
+                                                        message.Save(folderPath + Path.DirectorySeparatorChar + subject + ".html", Aspose.Email.SaveOptions.DefaultHtml);
                                                     }
 
                                                     if (lblDestination.InvokeRequired)

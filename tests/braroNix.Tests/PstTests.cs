@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
+using MailEncoding;
 using Xunit;
 
 namespace braroNix.Tests
@@ -99,6 +101,84 @@ namespace braroNix.Tests
             Assert.Equal("Cy<cy@example.com>;", Ui.Get<TextBox>(form, "CcTextBox").Text);
             Assert.Equal("report.csv", Ui.Get<ListView>(form, "AttachmentList").Items[0].Text);
             Assert.Equal("<p>Numbers are <b>up</b>.</p>", File.ReadAllText(Path.Combine(Path.GetTempPath(), "mapibody.htm")));
+        }
+
+        // Opens the store, presses Export with all folders ticked, picks the destination (as Browse would) and the format
+        // in the save dialog, presses Export Now, passes the trial notice and waits for the closing notice. Returns the
+        // dialog's log rows.
+        private static List<savingLogProgress> Save(string path, string format, string target)
+        {
+            SaveostpstOptions dialog = null;
+            string type = Path.GetExtension(path).Substring(1).ToUpper();
+            bool saved = Ui.Run(() => new global::braroNix.braroNix(), 120, OpenStore(type, type + "FilePath", path).Concat(new Func<Form, bool>[]
+            {
+                f => { Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
+                f => (dialog = Ui.Open<SaveostpstOptions>()) != null && Ui.Get<ComboBox>(dialog, "cbSelectOption").SelectedIndex >= 0,
+                f =>
+                {
+                    ComboBox formats = Ui.Get<ComboBox>(dialog, "cbSelectOption");
+                    formats.SelectedIndex = formats.FindStringExact(format);
+                    Ui.Set(dialog, "TargetMailFolderPath", target);
+                    Ui.Post(dialog, "btnExportMail_Click", null, EventArgs.Empty);
+                    return true;
+                },
+                f => DismissMessage(),
+                f => Ui.Get<Welbelix.FastObjectListView>(dialog, "olvSavingLog").GetItemCount() > 0 && DismissMessage()
+            }).ToArray());
+
+            Assert.True(saved);
+            return Ui.Get<Welbelix.FastObjectListView>(dialog, "olvSavingLog").Items.Cast<ListViewItem>().Select(i => (savingLogProgress)i.Tag).ToList();
+        }
+
+        private static string NewFolder()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "braroNix-out-" + Guid.NewGuid().ToString("N"))).FullName;
+        }
+
+        private static string Classes(FolderInfo folder)
+        {
+            return string.Join(";", folder.GetSubFolders().OrderBy(f => f.DisplayName).Select(f => f.DisplayName + "=" + f.ContainerClass + "/" + f.ContentCount + Classes(f)));
+        }
+
+        [Fact]
+        public void ExportToPstWritesAStoreWithTheSameFoldersAndAtMost30ItemsEach()
+        {
+            string path = MakeStore(".pst");
+            string target = NewFolder();
+
+            List<savingLogProgress> log = Save(path, "PST", target);
+
+            string written = Path.Combine(target, Path.GetFileNameWithoutExtension(path) + ".pst");
+            using (PersonalStorage pst = PersonalStorage.FromFile(written))
+            {
+                Assert.Equal("Calendar=IPF.Appointment/1;Contacts=IPF.Contact/1;Drafts=IPF.Note/0;Inbox=IPF.Note/30Projects=IPF.Note/1;Journal=IPF.Journal/0;Outbox=IPF.Note/0;Sent Items=IPF.Note/0", Classes(pst.RootFolder));
+            }
+            Assert.Equal(new[] { "Inbox 32/30", "Inbox\\Projects 1/1", "Contacts 1/1", "Calendar 1/1" }, log.Select(l => l.folder_path + " " + l.loaded_message_count + "/" + l.saved_message_count).ToArray());
+        }
+
+        public static IEnumerable<object[]> Formats()
+        {
+            Func<string, string> text = File.ReadAllText;
+            yield return new object[] { "EML Message", "Inbox/Mail 1.eml", 30, "Mail 1", (Func<string, string>)(p => Mime.Parse(p).MainEntity.Subject) };
+            yield return new object[] { "MSG Message", "Contacts/Carla Cruz.msg", 1, "IPM.Contact", (Func<string, string>)(p => MapiMessage.FromFile(p).MessageClass) };
+            yield return new object[] { "MSG Message", "Inbox/Projects/Plan.msg", 1, "Plan", (Func<string, string>)(p => MapiMessage.FromFile(p).Subject) };
+            yield return new object[] { "vCard (*.vcf)", "Contacts/Carla Cruz.vcf", 1, "EMAIL", text };
+            yield return new object[] { "iCal (*.ics)", "Calendar/Review.ics", 1, "SUMMARY:Review", text };
+            yield return new object[] { "EMLX Message", "Inbox/Mail 2.emlx", 30, "Plain 2", text };
+            yield return new object[] { "Text (*.txt)", "Inbox/Inbox.txt", 1, "Subject: Mail 30", text };
+        }
+
+        [Theory]
+        [MemberData(nameof(Formats))]
+        public void ExportWritesOneFilePerItemOrPerFolderInTheChosenFormat(string format, string file, int count, string expected, Func<string, string> read)
+        {
+            string target = NewFolder();
+
+            Save(MakeStore(".ost"), format, target);
+
+            string written = Path.Combine(target, file);
+            Assert.Contains(expected, read(written));
+            Assert.Equal(count, Directory.GetFiles(Path.GetDirectoryName(written), "*" + Path.GetExtension(file)).Length);
         }
     }
 }
