@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
@@ -179,6 +180,42 @@ namespace braroNix.Tests
             string written = Path.Combine(target, file);
             Assert.Contains(expected, read(written));
             Assert.Equal(count, Directory.GetFiles(Path.GetDirectoryName(written), "*" + Path.GetExtension(file)).Length);
+        }
+
+        // The PST export makes each ticked folder in the new store (CreateFolderWithClass) with the kind its class or,
+        // lacking one, its name says; the folders every new store starts with keep their kinds.
+        [Theory]
+        [InlineData("Inbox", "IPF.Note", "IPF.Note")]
+        [InlineData("Calendar", "IPF.Appointment", "IPF.Appointment")]
+        [InlineData("Contacts", "IPF.Contact", "IPF.Contact")]
+        [InlineData("Meetings", "IPF.Appointment", "IPF.Appointment")]
+        [InlineData("Diary", "IPF.Journal", "IPF.Activity")]
+        [InlineData("Todo", "IPF.Task", "IPF.Task")]
+        [InlineData("Stickies", "IPF.StickyNote", "IPF.StickyNote")]
+        [InlineData("People", "IPF.Contact", "IPF.Contact")]
+        [InlineData("Notes", "", "IPF.StickyNote")]
+        [InlineData("Tasks", "", "IPF.Task")]
+        [InlineData("Archive", "", "IPF.Note")]
+        [InlineData("Archive\\Friends", "IPF.Contact", "IPF.Contact")]
+        public void PstExportMakesEachFolderWithTheKindItsClassOrNameSays(string folderPath, string containerClass, string expected)
+        {
+            string path = Path.Combine(NewFolder(), "out.pst");
+            SaveostpstOptions dialog = new SaveostpstOptions();
+            MethodInfo[] methods = typeof(SaveostpstOptions).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic);
+
+            methods.First(m => m.Name == "CreateTemporaryPST").Invoke(dialog, new object[] { path, "out" });
+            methods.First(m => m.Name == "CreateFolderWithClass").Invoke(dialog, new object[] { folderPath, containerClass });
+            methods.First(m => m.Name == "DisposeOfPST").Invoke(dialog, null);
+
+            using (PersonalStorage pst = PersonalStorage.FromFile(path))
+            {
+                FolderInfo folder = pst.RootFolder;
+                foreach (string name in folderPath.Split('\\'))
+                {
+                    folder = folder.GetSubFolders().Single(f => f.DisplayName == name);
+                }
+                Assert.Equal(expected, folder.ContainerClass);
+            }
         }
     }
 }
