@@ -381,6 +381,10 @@ namespace braroNix
 			frm.lc = this.License;
             frm.FormClosed+=new FormClosedEventHandler(OnAboutFormClosed);
 			frm.ShowDialog();
+			if (frm.DialogResult == DialogResult.OK)
+			{
+				SaveLicenseKey(frm.LicenseKey);
+			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Dispose( bool disposing )
