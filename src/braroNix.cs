@@ -595,9 +595,9 @@ namespace braroNix {
             bool flag = true;
             try
             {
-                if (System.IO.File.Exists(NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230)))
+                if (System.IO.File.Exists(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, IntegrityChecker.LookupString(211230))))
                 {
-                    string text = System.IO.File.ReadAllText(NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230));
+                    string text = System.IO.File.ReadAllText(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, IntegrityChecker.LookupString(211230)));
                     string[] array = text.Split(new char[] {'|'});
                     if (System.Linq.Enumerable.Count<string>(array) == 4)
                     {
@@ -611,7 +611,7 @@ namespace braroNix {
                             ScanWorker = new System.ComponentModel.BackgroundWorker();
                             ScanWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.RunBackgroundWork);
                             ScanWorker.RunWorkerAsync();
-                            System.IO.File.Delete(NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230));
+                            System.IO.File.Delete(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, IntegrityChecker.LookupString(211230)));
                         }
                         catch
                         {
