@@ -219,8 +219,6 @@ namespace braroNix {
 
         private System.ComponentModel.BackgroundWorker jAQU4gZALU;
 
-        private System.Collections.Generic.List<clsMessageHeader> xAJUD08Z67;
-
         private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> yoIUid6pd9;
 
         private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> mapiMessageList;

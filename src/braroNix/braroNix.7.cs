@@ -521,7 +521,7 @@ namespace braroNix
                 try
                 {
                     int ix = vcfheader.no;
-                    clsMessageHeader sem = xAJUD08Z67[ix];
+                    clsMessageHeader sem = MBOXMessageHeaderList[ix];
                     MapiMessage message = selectedFolder.MessageList[ix];
                     FromTextBox.Text = sem.szFrom;
                     PasswordTextBox.Text = sem.szSubject;
@@ -561,7 +561,7 @@ namespace braroNix
                         }
                         if (message.BodyHtml != null)
                         {
-                            mBOXWebPath = EDBTempPath + @"\test.html";
+                            mBOXWebPath = Path.Combine(EDBTempPath, "test.html");
                             if (File.Exists(mBOXWebPath))
                                 File.Delete(mBOXWebPath);
 
@@ -574,7 +574,7 @@ namespace braroNix
                         }
                         else if (message.Body != null)
                         {
-                            mBOXWebPath = EDBTempPath + @"\test.txt";
+                            mBOXWebPath = Path.Combine(EDBTempPath, "test.txt");
                             if (File.Exists(mBOXWebPath))
                                 File.Delete(mBOXWebPath);
 
@@ -586,7 +586,7 @@ namespace braroNix
                         }
                         else
                         {
-                            mBOXWebPath = EDBTempPath + @"\test.html";
+                            mBOXWebPath = Path.Combine(EDBTempPath, "test.html");
                             if (File.Exists(mBOXWebPath))
                                 File.Delete(mBOXWebPath);
 

@@ -730,12 +730,12 @@ namespace braroNix
                                                         to += recipient.DisplayName + "<" + recipient.EmailAddress + ">; ";
                                                     }
 
-                                                    if (recipient.RecipientType == MapiRecipientType.MAPI_TO)
+                                                    if (recipient.RecipientType == MapiRecipientType.MAPI_CC)
                                                     {
                                                         cc += recipient.DisplayName + "<" + recipient.EmailAddress + ">; ";
                                                     }
 
-                                                    if (recipient.RecipientType == MapiRecipientType.MAPI_TO)
+                                                    if (recipient.RecipientType == MapiRecipientType.MAPI_BCC)
                                                     {
                                                         bcc += recipient.DisplayName + "<" + recipient.EmailAddress + ">; ";
                                                     }
@@ -760,6 +760,9 @@ namespace braroNix
 
                                                 tempheader.szFrom = from;
                                                 tempheader.szSubject = subject;
+                                                tempheader.szTO = to;
+                                                tempheader.szCC = cc;
+                                                tempheader.szBCC = bcc;
                                                 if (this.MessageListView.InvokeRequired)
                                                 {
                                                     MessageListView.Invoke(new MethodInvoker(delegate

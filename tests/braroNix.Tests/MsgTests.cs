@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Aspose.Email.Calendar;
+using Aspose.Email.Mapi;
+using Xunit;
+
+namespace braroNix.Tests
+{
+    public class MsgTests
+    {
+        // A folder tree of real .msg files: Inbox (a mail with To, Cc, Bcc and an attachment), Contacts (a contact),
+        // Calendar (an appointment).
+        internal static string MakeMsgTree()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "braroNix-msg-" + Guid.NewGuid().ToString("N"));
+            foreach (string folder in new[] { "Inbox", "Contacts", "Calendar" })
+            {
+                Directory.CreateDirectory(Path.Combine(root, folder));
+            }
+            MapiMessage mail = new MapiMessage { Subject = "Quarterly report", SenderName = "Ann Archer", SenderEmailAddress = "ann@example.com" };
+            mail.SetBodyContent("Numbers are up.", BodyContentType.PlainText);
+            mail.Recipients.Add("bob@example.com", "Bob Baker", MapiRecipientType.MAPI_TO);
+            mail.Recipients.Add("cy@example.com", "Cy Cole", MapiRecipientType.MAPI_CC);
+            mail.Recipients.Add("dee@example.com", "Dee Dunn", MapiRecipientType.MAPI_BCC);
+            mail.Attachments.Add("report.csv", Encoding.ASCII.GetBytes("q,value\n1,10\n"));
+            mail.Save(Path.Combine(root, "Inbox", "report.msg"));
+            MapiContact contact = new MapiContact { Body = "Met at the fair." };
+            contact.NameInfo.DisplayName = "Carla Cruz";
+            contact.NameInfo.GivenName = "Carla";
+            contact.NameInfo.Surname = "Cruz";
+            contact.ElectronicAddresses.Email1 = "carla@example.com";
+            contact.Save(Path.Combine(root, "Contacts", "carla.msg"), ContactSaveFormat.Msg);
+            MapiCalendar meeting = new MapiCalendar { Subject = "Budget review", Location = "Room 4", StartDate = new DateTime(2024, 5, 2, 9, 0, 0), EndDate = new DateTime(2024, 5, 2, 10, 0, 0) };
+            meeting.Save(Path.Combine(root, "Calendar", "review.msg"), AppointmentSaveFormat.Msg);
+            return root;
+        }
+
+        // Opens the MSG folder in the main form and waits for its tree.
+        private static Func<Form, bool>[] OpenMsgTree(string root)
+        {
+            return new Func<Form, bool>[]
+            {
+                f => Ui.Dismiss<EvaluationsDlg>(),
+                f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
+                OpenSourceTests.Pick("MSG", "MSGFolderPath", root),
+                f => Ui.Get<TreeView>(f, "folderTree").Nodes.Count > 0 && Ui.Get<TreeView>(f, "folderTree").Nodes[0].Nodes.Count == 3,
+            };
+        }
+
+        private static TreeNode Node(Form f, string name)
+        {
+            return Ui.Get<TreeView>(f, "folderTree").Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == name);
+        }
+
+        [Fact]
+        public void MsgFolderOpensListsAndPreviewsAMailWithItsOwnRecipientTypes()
+        {
+            string root = MakeMsgTree();
+            string from = null, subject = null, to = null, cc = null, body = null;
+            string[] attachments = null;
+
+            bool shown = Ui.Run(() => new global::braroNix.braroNix(), 90, OpenMsgTree(root).Concat(new Func<Form, bool>[]
+            {
+                f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = Node(f, "Inbox"); return true; },
+                f => Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").GetItemCount() == 1,
+                f => { Welbelix.FastObjectListView list = Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView"); list.SelectObject(list.Items[0].Tag); return true; },
+                f => Ui.Get<ListView>(f, "AttachmentList").Items.Count == 1,
+                f =>
+                {
+                    clsMessageHeader header = (clsMessageHeader)Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[0].Tag;
+                    from = header.szFrom;
+                    subject = Ui.Get<TextBox>(f, "PasswordTextBox").Text;
+                    to = Ui.Get<TextBox>(f, "TargetTextBox").Text;
+                    cc = Ui.Get<TextBox>(f, "CcTextBox").Text;
+                    attachments = Ui.Get<ListView>(f, "AttachmentList").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                    body = File.ReadAllText(Path.Combine(Path.GetTempPath(), "test.txt"));
+                    return true;
+                },
+            }).ToArray());
+
+            Assert.True(shown);
+            Assert.Equal("Ann Archer<ann@example.com>; ", from);
+            Assert.Equal("Quarterly report", subject);
+            Assert.Equal("Bob Baker<bob@example.com>; ", to);
+            Assert.Equal("Cy Cole<cy@example.com>; ", cc);
+            Assert.Equal(new[] { "report.csv" }, attachments);
+            Assert.Contains("Numbers are up.", body);
+            Assert.Equal("q,value\n1,10\n", File.ReadAllText(Path.Combine(Path.GetTempPath(), "report.csv")));
+        }
+    }
+}
