@@ -160,6 +160,7 @@ namespace braroNix
             this.startbutton.Text = "Exit";
             this.startbutton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.startbutton.UseVisualStyleBackColor = true;
+            this.startbutton.Click += new System.EventHandler(this.OnCancelButtonClick);
             this.startbutton.Click += new System.EventHandler(this.pictureBox5_Click);
             // 
             // pb1
@@ -538,7 +539,7 @@ namespace braroNix
                 #endregion
 
                 #region EML
-                if (destinationtype == "1")
+                if (destinationtype == "1" || destinationtype == "6")
                 {
                     foreach (clsFolderList fol in this.FolderList)
                     {
@@ -611,11 +612,11 @@ namespace braroNix
                                                 }
                                                 try
                                                 {
-                                                    newfilename = newfilename + @"\" + f.Name;
-                                                    newfilename = newfilename.Replace(ext, ".eml");
+                                                    newfilename = newfilename + Path.DirectorySeparatorChar + f.Name;
+                                                    newfilename = newfilename.Replace(ext, destinationtype == "1" ? ".eml" : ".msg");
                                                     Aspose.Email.Mapi.MapiMessage msg = Aspose.Email.Mapi.MapiMessage.FromFile(f.FullName);
                                                     string subject = msg.Subject;
-                                                    msg.Save(newfilename, Aspose.Email.SaveOptions.DefaultEml);
+                                                    msg.Save(newfilename, destinationtype == "1" ? Aspose.Email.SaveOptions.DefaultEml : Aspose.Email.SaveOptions.DefaultMsgUnicode);
                                                     saveProgress.loaded_message_count = counti-1;
                                                     saveProgress.saved_message_count = counti-1;
                                                     if (pb1.InvokeRequired)
@@ -737,8 +738,8 @@ namespace braroNix
                                                 }
                                                 try
                                                 {
-                                                    newfilename = newfilename + @"\" + f.Name;
-                                                    newfilename = newfilename.Replace(ext, ".ics");
+                                                    newfilename = newfilename + Path.DirectorySeparatorChar + f.Name;
+                                                    newfilename = newfilename.Replace(ext, ".vcf");
                                                     Aspose.Email.Mapi.MapiMessage msg = Aspose.Email.Mapi.MapiMessage.FromFile(f.FullName);
                                                     string subject = msg.Subject;
                                                     try
@@ -870,7 +871,7 @@ namespace braroNix
                                                 }
                                                 try
                                                 {
-                                                    newfilename = newfilename + @"\" + f.Name;
+                                                    newfilename = newfilename + Path.DirectorySeparatorChar + f.Name;
                                                     newfilename = newfilename.Replace(ext, ".ics");
                                                     Aspose.Email.Mapi.MapiMessage msg = Aspose.Email.Mapi.MapiMessage.FromFile(f.FullName);
                                                     string subject = msg.Subject;
@@ -972,7 +973,7 @@ namespace braroNix
                             System.IO.Directory.CreateDirectory(newPath);
                             try
                             {
-                                String newFilePath = newPath + @"\" + fol.TreeNode.Text + ".mbox";
+                                String newFilePath = newPath + Path.DirectorySeparatorChar + fol.TreeNode.Text + ".mbox";
                                 sw = new StreamWriter(newFilePath);
 
                                 var d = new System.IO.DirectoryInfo(fol.TreeNode.FullPath);
@@ -1670,37 +1671,37 @@ namespace braroNix
             }
             if (comboBox4.Text == "MSG Files")
             {
-                destinationtype = "0";
+                destinationtype = "6";
                 return;
             }
             if (comboBox4.Text == "EML Files")
             {
-                destinationtype = "5";
+                destinationtype = "1";
                 return;
             }
             if (comboBox4.Text == "PST Files")
             {
-                destinationtype = "6";
+                destinationtype = "0";
                 return;
             }
             if (comboBox4.Text == "iCal Files")
             {
-                destinationtype = "1";
+                destinationtype = "3";
                 return;
             }
             if (comboBox4.Text == "CSV Files")
             {
-                destinationtype = "3";
+                destinationtype = "4";
                 return;
             }
             if (comboBox4.Text == "VCard Files")
             {
-                destinationtype = "4";
+                destinationtype = "2";
                 return;
             }
             if (comboBox4.Text == "MBOX Files")
             {
-                destinationtype = "2";
+                destinationtype = "5";
                 return;
             }
             destinationtype = "0";

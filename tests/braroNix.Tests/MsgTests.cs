@@ -55,6 +55,40 @@ namespace braroNix.Tests
             return Ui.Get<TreeView>(f, "folderTree").Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == name);
         }
 
+        private static Form MessageBoxWithCaption(string caption)
+        {
+            return Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm" && o.Text == caption);
+        }
+
+        // Opens the MSG folder, ticks all its folders, presses Export, picks the output folder and the combo entry in
+        // ExportMSGOptions, presses its Export, dismisses the trial note and waits for the closing note.
+        internal static string ConvertThroughProgram(string root, string entry)
+        {
+            string output = Path.Combine(Path.GetTempPath(), "braroNix-msg-out-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(output);
+            bool finished = Ui.Run(() => new global::braroNix.braroNix(), 90, OpenMsgTree(root).Concat(new Func<Form, bool>[]
+            {
+                f => { Ui.Get<TreeView>(f, "folderTree").Nodes[0].Checked = true; Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
+                f =>
+                {
+                    ExportMSGOptions dialog = Ui.Open<ExportMSGOptions>();
+                    if (dialog == null)
+                    {
+                        return false;
+                    }
+                    Ui.Set(dialog, "DestFolderPath", output);
+                    ComboBox types = Ui.Get<ComboBox>(dialog, "comboBox4");
+                    types.SelectedIndex = types.FindStringExact(entry);
+                    Ui.Post(dialog, "OnBrowseButtonClick", null, EventArgs.Empty);
+                    return true;
+                },
+                f => { Form note = MessageBoxWithCaption(""); note?.Close(); return note != null; },
+                f => MessageBoxWithCaption("Successfully") != null,
+            }).ToArray());
+            Assert.True(finished);
+            return output;
+        }
+
         [Fact]
         public void MsgFolderOpensListsAndPreviewsAMailWithItsOwnRecipientTypes()
         {
@@ -89,6 +123,36 @@ namespace braroNix.Tests
             Assert.Equal(new[] { "report.csv" }, attachments);
             Assert.Contains("Numbers are up.", body);
             Assert.Equal("q,value\n1,10\n", File.ReadAllText(Path.Combine(Path.GetTempPath(), "report.csv")));
+        }
+
+        [Fact]
+        public void ExportOfTickedMsgFoldersAsEmlWritesEachMessageUnderItsFolder()
+        {
+            string output = ConvertThroughProgram(MakeMsgTree(), "EML Files");
+
+            MailEncoding.Mime mail = MailEncoding.Mime.Parse(Path.Combine(output, "Inbox", "report.eml"));
+            Assert.Equal("Quarterly report", mail.MainEntity.Subject);
+            Assert.Equal("bob@example.com", mail.MainEntity.To[0].EmailAddress);
+            Assert.Equal("cy@example.com", mail.MainEntity.Cc[0].EmailAddress);
+            Assert.Equal("report.csv", mail.Attachments.Single().ContentDisposition_FileName);
+            Assert.True(File.Exists(Path.Combine(output, "Contacts", "carla.eml")));
+            Assert.True(File.Exists(Path.Combine(output, "Calendar", "review.eml")));
+        }
+
+        // Each entry of the type combo writes what it names, through the branch that writes that format.
+        [Theory]
+        [InlineData("MSG Files", "Inbox/report.msg", "Quarterly report", 3)]
+        [InlineData("iCal Files", "Calendar/review.ics", "SUMMARY:Budget review", 1)]
+        [InlineData("VCard Files", "Contacts/carla.vcf", "FN:Carla Cruz", 1)]
+        [InlineData("MBOX Files", "Inbox/Inbox.mbox", "Subject: Quarterly report", 3)]
+        public void EachComboEntryWritesTheFormatItNames(string entry, string file, string content, int count)
+        {
+            string output = ConvertThroughProgram(MakeMsgTree(), entry);
+
+            string path = Path.Combine(output, file.Replace('/', Path.DirectorySeparatorChar));
+            string text = entry == "MSG Files" ? MapiMessage.FromFile(path).Subject : File.ReadAllText(path);
+            Assert.Contains(content, text);
+            Assert.Equal(Enumerable.Repeat(Path.GetExtension(file), count), Directory.GetFiles(output, "*", SearchOption.AllDirectories).Select(Path.GetExtension));
         }
     }
 }
