@@ -46,7 +46,7 @@ namespace braroNix.Tests
                 f => Ui.Dismiss<EvaluationsDlg>(),
                 f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
                 OpenSourceTests.Pick("MSG", "MSGFolderPath", root),
-                f => Ui.Get<TreeView>(f, "folderTree").Nodes.Count > 0 && Ui.Get<TreeView>(f, "folderTree").Nodes[0].Nodes.Count == 3,
+                f => Ui.Get<TreeView>(f, "folderTree").Nodes.Count > 0 && Ui.Get<TreeView>(f, "folderTree").Nodes[0].Nodes.Count == Directory.GetDirectories(root).Length,
             };
         }
 
@@ -153,6 +153,23 @@ namespace braroNix.Tests
             string text = entry == "MSG Files" ? MapiMessage.FromFile(path).Subject : File.ReadAllText(path);
             Assert.Contains(content, text);
             Assert.Equal(Enumerable.Repeat(Path.GetExtension(file), count), Directory.GetFiles(output, "*", SearchOption.AllDirectories).Select(Path.GetExtension));
+        }
+
+        [Fact]
+        public void TrialModeConvertsAtMostThirtyMessagesPerFolder()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "braroNix-msg-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "Inbox"));
+            for (int i = 0; i < 31; i++)
+            {
+                MapiMessage mail = new MapiMessage { Subject = "Mail " + i, SenderEmailAddress = "ann@example.com" };
+                mail.SetBodyContent("Body " + i, BodyContentType.PlainText);
+                mail.Save(Path.Combine(root, "Inbox", i + ".msg"));
+            }
+
+            string output = ConvertThroughProgram(root, "EML Files");
+
+            Assert.Equal(30, Directory.GetFiles(Path.Combine(output, "Inbox"), "*.eml").Length);
         }
     }
 }
