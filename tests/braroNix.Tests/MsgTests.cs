@@ -20,7 +20,7 @@ namespace braroNix.Tests
             {
                 Directory.CreateDirectory(Path.Combine(root, folder));
             }
-            MapiMessage mail = new MapiMessage { Subject = "Quarterly report", SenderName = "Ann Archer", SenderEmailAddress = "ann@example.com" };
+            MapiMessage mail = new MapiMessage { Subject = "Quarterly report", SenderName = "Ann Archer", SenderEmailAddress = "ann@example.com", DeliveryTime = new DateTime(2024, 5, 1, 10, 0, 5) };
             mail.SetBodyContent("Numbers are up.", BodyContentType.PlainText);
             mail.Recipients.Add("bob@example.com", "Bob Baker", MapiRecipientType.MAPI_TO);
             mail.Recipients.Add("cy@example.com", "Cy Cole", MapiRecipientType.MAPI_CC);
@@ -94,7 +94,7 @@ namespace braroNix.Tests
         {
             string root = MakeMsgTree();
             string from = null, subject = null, to = null, cc = null, body = null;
-            string[] attachments = null;
+            string[] listed = null, attachments = null;
 
             bool shown = Ui.Run(() => new global::braroNix.braroNix(), 90, OpenMsgTree(root).Concat(new Func<Form, bool>[]
             {
@@ -104,8 +104,9 @@ namespace braroNix.Tests
                 f => Ui.Get<ListView>(f, "AttachmentList").Items.Count == 1,
                 f =>
                 {
-                    clsMessageHeader header = (clsMessageHeader)Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[0].Tag;
-                    from = header.szFrom;
+                    ListViewItem row = Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[0];
+                    listed = new[] { row.SubItems[3].Text, row.SubItems[4].Text, row.SubItems[5].Text };
+                    from = Ui.Get<TextBox>(f, "FromTextBox").Text;
                     subject = Ui.Get<TextBox>(f, "PasswordTextBox").Text;
                     to = Ui.Get<TextBox>(f, "TargetTextBox").Text;
                     cc = Ui.Get<TextBox>(f, "CcTextBox").Text;
@@ -116,6 +117,7 @@ namespace braroNix.Tests
             }).ToArray());
 
             Assert.True(shown);
+            Assert.Equal(new[] { "Quarterly report", "Ann Archer<ann@example.com>; ", new DateTime(2024, 5, 1, 10, 0, 5).ToString() }, listed);
             Assert.Equal("Ann Archer<ann@example.com>; ", from);
             Assert.Equal("Quarterly report", subject);
             Assert.Equal("Bob Baker<bob@example.com>; ", to);
