@@ -13,8 +13,8 @@ namespace braroNix.Tests
 {
     public class PstTests
     {
-        // A store made through the Aspose stand-in: Inbox (32 mails, the first with HTML body, To/Cc and an attachment)
-        // with a sub-folder, Contacts (one contact) and Calendar (one appointment).
+        // A store made through the Aspose stand-in: Inbox (32 mails, the first with HTML body, To/Cc and an attachment,
+        // the others plain text) with a sub-folder holding an RTF mail, Contacts (one contact) and Calendar (one appointment).
         internal static string MakeStore(string extension)
         {
             string path = Path.Combine(Path.GetTempPath(), "braroNix-pst-" + Guid.NewGuid().ToString("N") + extension);
@@ -39,7 +39,7 @@ namespace braroNix.Tests
                 }
                 FolderInfo sub = inbox.AddSubFolder("Projects", "IPF.Note");
                 MapiMessage note = new MapiMessage { Subject = "Plan" };
-                note.SetBodyContent("Plan body", BodyContentType.PlainText);
+                note.SetBodyContent("{\\rtf1\\ansi Plan {\\b body}\\par}", BodyContentType.Rtf);
                 sub.AddMessage(note);
                 MapiContact contact = new MapiContact { Body = "Met at the fair." };
                 contact.NameInfo.DisplayName = "Carla Cruz";
@@ -54,6 +54,30 @@ namespace braroNix.Tests
         {
             TreeView tree = Ui.Get<TreeView>(form, "folderTree");
             return tree.Nodes.Count == 0 ? null : tree.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Name == name);
+        }
+
+        // The preview writes the body by its type (HTML, text, RTF through the converter) and, for a contact or an
+        // appointment, its details to the temp folder.
+        [Theory]
+        [InlineData("Inbox", 1, "mapibody.txt", "Plain 2")]
+        [InlineData("Inbox/Projects", 0, "mapibody.htm", "<strong>body</strong>")]
+        [InlineData("Contacts", 0, "contact.txt", "Carla Cruz")]
+        [InlineData("Calendar", 0, "contact.txt", "Room 1")]
+        public void PreviewWritesTheBodyOrTheItemsDetails(string folder, int item, string file, string expected)
+        {
+            string path = MakeStore(".pst");
+            File.Delete(Path.Combine(Path.GetTempPath(), file));
+
+            bool shown = Ui.Run(() => new global::braroNix.braroNix(), 90, OpenStore("PST", "PSTFilePath", path).Concat(new Func<Form, bool>[]
+            {
+                f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = folder.Split('/').Aggregate(Ui.Get<TreeView>(f, "folderTree").Nodes[0], (n, name) => n.Nodes[name]); return true; },
+                f => Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").GetItemCount() > item && Ui.Get<TreeView>(f, "folderTree").Enabled,
+                f => { Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[item].Selected = true; return true; },
+                f => File.Exists(Path.Combine(Path.GetTempPath(), file))
+            }).ToArray());
+
+            Assert.True(shown);
+            Assert.Contains(expected, File.ReadAllText(Path.Combine(Path.GetTempPath(), file)));
         }
 
         // Closes an open message box (the program's notices), as its user would press OK; true once one was closed.

@@ -401,7 +401,7 @@ namespace braroNix
 								strInfo = strInfo + "<绰号>" + NICK_NAME + "\r\n";
 							}
 
-							string szCDOBodyTempPath = EDBTempPath + @"\contact.txt";
+							string szCDOBodyTempPath = Path.Combine(EDBTempPath, "contact.txt");
 							if(File.Exists(szCDOBodyTempPath))
 							{File.Delete(szCDOBodyTempPath);}
 							using (StreamWriter outfile = new StreamWriter(szCDOBodyTempPath,false, System.Text.Encoding.UTF8))
@@ -413,7 +413,7 @@ namespace braroNix
 							strHtmlBody = strHtmlBody + "<link rel=\"File-List\" href=\"" + szBodyTempPath + "\">";
 							strHtmlBody += "</head><body><p>&nbsp;</p></body></html>";
 							try{
-							szHtmlTempPath = EDBTempPath + "\\mapibody.htm";
+							szHtmlTempPath = Path.Combine(EDBTempPath, "mapibody.htm");
 							if(File.Exists(szHtmlTempPath))
 							{File.Delete(szHtmlTempPath);}
 							using (StreamWriter outfile = new StreamWriter(szHtmlTempPath,false, System.Text.Encoding.UTF8))
@@ -461,7 +461,7 @@ namespace braroNix
 								}
 							}
 
-							string szCDOBodyTempPath = EDBTempPath + @"\contact.txt";
+							string szCDOBodyTempPath = Path.Combine(EDBTempPath, "contact.txt");
 							if(File.Exists(szCDOBodyTempPath))
 							{File.Delete(szCDOBodyTempPath);}
 							using (StreamWriter outfile = new StreamWriter(szCDOBodyTempPath,false, System.Text.Encoding.UTF8))
@@ -473,7 +473,7 @@ namespace braroNix
 							strHtmlBody = strHtmlBody + "<link rel=\"File-List\" href=\"" + szBodyTempPath + "\">";
 							strHtmlBody += "</head><body><p>&nbsp;</p></body></html>";
 							try{
-							szHtmlTempPath = EDBTempPath + "\\mapibody.htm";
+							szHtmlTempPath = Path.Combine(EDBTempPath, "mapibody.htm");
 							if(File.Exists(szHtmlTempPath))
 							{File.Delete(szHtmlTempPath);}
 							using (StreamWriter outfile = new StreamWriter(szHtmlTempPath,false, System.Text.Encoding.UTF8))
@@ -513,7 +513,7 @@ namespace braroNix
 								}
 							}
 
-							string szCDOBodyTempPath = EDBTempPath + @"\contact.txt";
+							string szCDOBodyTempPath = Path.Combine(EDBTempPath, "contact.txt");
 							if(File.Exists(szCDOBodyTempPath))
 							{File.Delete(szCDOBodyTempPath);}
 							using (StreamWriter outfile = new StreamWriter(szCDOBodyTempPath,false, System.Text.Encoding.UTF8))
@@ -525,7 +525,7 @@ namespace braroNix
 							strHtmlBody = strHtmlBody + "<link rel=\"File-List\" href=\"" + szBodyTempPath + "\">";
 							strHtmlBody += "</head><body><p>&nbsp;</p></body></html>";
 							try{
-							szHtmlTempPath = EDBTempPath + "\\mapibody.htm";
+							szHtmlTempPath = Path.Combine(EDBTempPath, "mapibody.htm");
 							if(File.Exists(szHtmlTempPath))
 							{File.Delete(szHtmlTempPath);}
 							using (StreamWriter outfile = new StreamWriter(szHtmlTempPath,false, System.Text.Encoding.UTF8))
