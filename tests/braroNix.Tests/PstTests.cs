@@ -122,6 +122,7 @@ namespace braroNix.Tests
             Assert.True(shown);
             Assert.Equal(new[] { "Inbox(32)", "Contacts(1)", "Calendar(1)" }, Ui.Get<TreeView>(form, "folderTree").Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
             Assert.Equal("Projects(1)", Folder(form, "Inbox").Nodes[0].Text);
+            Assert.Equal(new[] { 2, 4, 3 }, Ui.Get<TreeView>(form, "folderTree").Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.ImageIndex).ToArray());
             Assert.Equal("Bob<bob@example.com>;", Ui.Get<TextBox>(form, "TargetTextBox").Text);
             Assert.Equal("Cy<cy@example.com>;", Ui.Get<TextBox>(form, "CcTextBox").Text);
             Assert.Equal("report.csv", Ui.Get<ListView>(form, "AttachmentList").Items[0].Text);
