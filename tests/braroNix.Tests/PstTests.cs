@@ -56,30 +56,6 @@ namespace braroNix.Tests
             return tree.Nodes.Count == 0 ? null : tree.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Name == name);
         }
 
-        // The preview writes the body by its type (HTML, text, RTF through the converter) and, for a contact or an
-        // appointment, its details to the temp folder.
-        [Theory]
-        [InlineData("Inbox", 1, "mapibody.txt", "Plain 2")]
-        [InlineData("Inbox/Projects", 0, "mapibody.htm", "<strong>body</strong>")]
-        [InlineData("Contacts", 0, "contact.txt", "Carla Cruz")]
-        [InlineData("Calendar", 0, "contact.txt", "Room 1")]
-        public void PreviewWritesTheBodyOrTheItemsDetails(string folder, int item, string file, string expected)
-        {
-            string path = MakeStore(".pst");
-            File.Delete(Path.Combine(Path.GetTempPath(), file));
-
-            bool shown = Ui.Run(() => new global::braroNix.braroNix(), 90, OpenStore("PST", "PSTFilePath", path).Concat(new Func<Form, bool>[]
-            {
-                f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = folder.Split('/').Aggregate(Ui.Get<TreeView>(f, "folderTree").Nodes[0], (n, name) => n.Nodes[name]); return true; },
-                f => Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").GetItemCount() > item && Ui.Get<TreeView>(f, "folderTree").Enabled,
-                f => { Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[item].Selected = true; return true; },
-                f => File.Exists(Path.Combine(Path.GetTempPath(), file))
-            }).ToArray());
-
-            Assert.True(shown);
-            Assert.Contains(expected, File.ReadAllText(Path.Combine(Path.GetTempPath(), file)));
-        }
-
         // Closes an open message box (the program's notices), as its user would press OK; true once one was closed.
         internal static bool DismissMessage()
         {
@@ -129,6 +105,30 @@ namespace braroNix.Tests
             Assert.Equal("<p>Numbers are <b>up</b>.</p>", File.ReadAllText(Path.Combine(Path.GetTempPath(), "mapibody.htm")));
         }
 
+        // The preview writes the body by its type (HTML, text, RTF through the converter) and, for a contact or an
+        // appointment, its details to the temp folder.
+        [Theory]
+        [InlineData("Inbox", 1, "mapibody.txt", "Plain 2")]
+        [InlineData("Inbox/Projects", 0, "mapibody.htm", "<strong>body</strong>")]
+        [InlineData("Contacts", 0, "contact.txt", "Carla Cruz")]
+        [InlineData("Calendar", 0, "contact.txt", "Room 1")]
+        public void PreviewWritesTheBodyOrTheItemsDetails(string folder, int item, string file, string expected)
+        {
+            string path = MakeStore(".pst");
+            File.Delete(Path.Combine(Path.GetTempPath(), file));
+
+            bool shown = Ui.Run(() => new global::braroNix.braroNix(), 90, OpenStore("PST", "PSTFilePath", path).Concat(new Func<Form, bool>[]
+            {
+                f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = folder.Split('/').Aggregate(Ui.Get<TreeView>(f, "folderTree").Nodes[0], (n, name) => n.Nodes[name]); return true; },
+                f => Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").GetItemCount() > item && Ui.Get<TreeView>(f, "folderTree").Enabled,
+                f => { Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[item].Selected = true; return true; },
+                f => File.Exists(Path.Combine(Path.GetTempPath(), file))
+            }).ToArray());
+
+            Assert.True(shown);
+            Assert.Contains(expected, File.ReadAllText(Path.Combine(Path.GetTempPath(), file)));
+        }
+
         // Opens the store, presses Export with all folders ticked, picks the destination (as Browse would) and the format
         // in the save dialog, presses Export Now, passes the trial notice and waits for the closing notice. Returns the
         // dialog's log rows.
@@ -163,7 +163,7 @@ namespace braroNix.Tests
 
         private static string Classes(FolderInfo folder)
         {
-            return string.Join(";", folder.GetSubFolders().OrderBy(f => f.DisplayName).Select(f => f.DisplayName + "=" + f.ContainerClass + "/" + f.ContentCount + Classes(f)));
+            return string.Join(";", folder.GetSubFolders().OrderBy(f => f.DisplayName).Select(f => f.DisplayName + "=" + f.ContainerClass + "/" + f.ContentCount + (f.GetSubFolders().Any() ? "{" + Classes(f) + "}" : "")));
         }
 
         [Fact]
@@ -177,7 +177,7 @@ namespace braroNix.Tests
             string written = Path.Combine(target, Path.GetFileNameWithoutExtension(path) + ".pst");
             using (PersonalStorage pst = PersonalStorage.FromFile(written))
             {
-                Assert.Equal("Calendar=IPF.Appointment/1;Contacts=IPF.Contact/1;Drafts=IPF.Note/0;Inbox=IPF.Note/30Projects=IPF.Note/1;Journal=IPF.Journal/0;Outbox=IPF.Note/0;Sent Items=IPF.Note/0", Classes(pst.RootFolder));
+                Assert.Equal("Calendar=IPF.Appointment/1;Contacts=IPF.Contact/1;Drafts=IPF.Note/0;Inbox=IPF.Note/30{Projects=IPF.Note/1};Journal=IPF.Journal/0;Outbox=IPF.Note/0;Sent Items=IPF.Note/0", Classes(pst.RootFolder));
             }
             Assert.Equal(new[] { "Inbox 32/30", "Inbox\\Projects 1/1", "Contacts 1/1", "Calendar 1/1" }, log.Select(l => l.folder_path + " " + l.loaded_message_count + "/" + l.saved_message_count).ToArray());
         }
