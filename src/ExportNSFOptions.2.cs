@@ -473,7 +473,7 @@ namespace braroNix
 											attachmentNames = attachmentNames + itemValues[0].ToString() + IntegrityChecker.LookupString(2472);
 											attachmentFolder = tempPath + progressScope.rowCount.ToString();
 											Directory.CreateDirectory(attachmentFolder);
-											attachmentFile = attachmentFolder + IntegrityChecker.LookupString(2666) + Path.GetFileName(itemValues[0].ToString());
+											attachmentFile = attachmentFolder + Path.DirectorySeparatorChar + Path.GetFileName(itemValues[0].ToString());
 											notesDocument.GetAttachment(itemValues[0].ToString()).ExtractFile(attachmentFile);
 											try
 											{
@@ -500,10 +500,10 @@ namespace braroNix
 									msgFileName = firstName;
 								}
 								msgFileName = ExportMSGOptions.RemoveSpecialCharacters(msgFileName);
-								statusScope.msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + msgFileName + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(8344);
+								statusScope.msgpath = CurrentExportPath + Path.DirectorySeparatorChar + msgFileName + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(8344);
 								if (statusScope.msgpath.Length > 250)
 								{
-									statusScope.msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + msgFileName.Substring(0, 50) + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(8344);
+									statusScope.msgpath = CurrentExportPath + Path.DirectorySeparatorChar + msgFileName.Substring(0, 50) + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(8344);
 								}
 								msgContact = new MapiContact();
 								if (nickname != "")
@@ -681,7 +681,7 @@ namespace braroNix
 											attachmentNames = attachmentNames + msgItemValues[0].ToString() + IntegrityChecker.LookupString(2472);
 											msgAttachmentFolder = tempPath + progressScope.rowCount.ToString();
 											Directory.CreateDirectory(msgAttachmentFolder);
-											msgAttachmentFile = msgAttachmentFolder + IntegrityChecker.LookupString(2666) + Path.GetFileName(msgItemValues[0].ToString());
+											msgAttachmentFile = msgAttachmentFolder + Path.DirectorySeparatorChar + Path.GetFileName(msgItemValues[0].ToString());
 											notesDocument.GetAttachment(msgItemValues[0].ToString()).ExtractFile(msgAttachmentFile);
 											try
 											{
@@ -708,10 +708,10 @@ namespace braroNix
 									vcardFileName = firstName;
 								}
 								vcardFileName = ExportMSGOptions.RemoveSpecialCharacters(vcardFileName);
-								archiveScope.msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + vcardFileName + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(250698);
+								archiveScope.msgpath = CurrentExportPath + Path.DirectorySeparatorChar + vcardFileName + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(250698);
 								if (archiveScope.msgpath.Length > 250)
 								{
-									archiveScope.msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + vcardFileName.Substring(0, 50) + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(250698);
+									archiveScope.msgpath = CurrentExportPath + Path.DirectorySeparatorChar + vcardFileName.Substring(0, 50) + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(250698);
 								}
 								vcardContact = new MapiContact();
 								if (nickname != "")
@@ -889,7 +889,7 @@ namespace braroNix
 											attachmentNames = attachmentNames + vcardItemValues[0].ToString() + IntegrityChecker.LookupString(2472);
 											vcardAttachmentFolder = tempPath + progressScope.rowCount.ToString();
 											Directory.CreateDirectory(vcardAttachmentFolder);
-											vcardAttachmentFile = vcardAttachmentFolder + IntegrityChecker.LookupString(2666) + Path.GetFileName(vcardItemValues[0].ToString());
+											vcardAttachmentFile = vcardAttachmentFolder + Path.DirectorySeparatorChar + Path.GetFileName(vcardItemValues[0].ToString());
 											notesDocument.GetAttachment(vcardItemValues[0].ToString()).ExtractFile(vcardAttachmentFile);
 											try
 											{

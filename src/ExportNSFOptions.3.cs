@@ -233,7 +233,7 @@ namespace braroNix
                 attachmentEntity.ContentType = MediaType_enum.Application_octet_stream;
                 attachmentEntity.ContentDisposition = ContentDisposition_enum.Attachment;
                 attachmentEntity.ContentTransferEncoding = ContentTransferEncoding_enum.Base64;
-                attachmentEntity.ContentDisposition_FileName = file.Substring(file.LastIndexOf('\\') + 1);
+                attachmentEntity.ContentDisposition_FileName = Path.GetFileName(file);
                 attachmentEntity.DataFromFile(file);
             }
             message.ToFile(path);

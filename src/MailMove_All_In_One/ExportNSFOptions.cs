@@ -152,7 +152,7 @@ namespace braroNix
                                                 string attachment = itemValueString[0].ToString();
                                                 string sourcepath = tempPath + rowCount.ToString();
                                                 Directory.CreateDirectory(sourcepath);
-                                                string readPath = sourcepath + IntegrityChecker.LookupString(2666) + Path.GetFileName(attachment);
+                                                string readPath = sourcepath + Path.DirectorySeparatorChar + Path.GetFileName(attachment);
                                                 Domino.NotesEmbeddedObject doeEmbeddedObject = (NotesEmbeddedObject)nDoc.GetAttachment(itemValueString[0].ToString());
                                                 doeEmbeddedObject.ExtractFile(readPath);
                                                 try
@@ -187,10 +187,10 @@ namespace braroNix
                                 fileSubject = subject;
                             }
                             fileSubject = ExportMSGOptions.RemoveSpecialCharacters(fileSubject);
-                            string msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + fileSubject + IntegrityChecker.LookupString(1174) + rowCount.ToString() + IntegrityChecker.LookupString(8344);
+                            string msgpath = CurrentExportPath + Path.DirectorySeparatorChar + fileSubject + IntegrityChecker.LookupString(1174) + rowCount.ToString() + IntegrityChecker.LookupString(8344);
                             if (msgpath.Length > 250)
                             {
-                                msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + fileSubject.Substring(0, Math.Min(50, fileSubject.Length)) + IntegrityChecker.LookupString(1174) + rowCount.ToString() + IntegrityChecker.LookupString(8344);
+                                msgpath = CurrentExportPath + Path.DirectorySeparatorChar + fileSubject.Substring(0, Math.Min(50, fileSubject.Length)) + IntegrityChecker.LookupString(1174) + rowCount.ToString() + IntegrityChecker.LookupString(8344);
                             }
 
                             Aspose.Email.Mapi.MapiTask mapiTask2 = new Aspose.Email.Mapi.MapiTask();
@@ -237,7 +237,7 @@ namespace braroNix
                                                 string attachment = itemValueString[0].ToString();
                                                 string sourcepath = tempPath + rowCount.ToString();
                                                 Directory.CreateDirectory(sourcepath);
-                                                string readPath = sourcepath + IntegrityChecker.LookupString(2666) + Path.GetFileName(attachment);
+                                                string readPath = sourcepath + Path.DirectorySeparatorChar + Path.GetFileName(attachment);
                                                 Domino.NotesEmbeddedObject doeEmbeddedObject = (NotesEmbeddedObject)nDoc.GetAttachment(itemValueString[0].ToString());
                                                 doeEmbeddedObject.ExtractFile(readPath);
                                                 try
@@ -403,7 +403,7 @@ namespace braroNix
                                             string attachment = itemValueString[0].ToString();
                                             string sourcepath = tempPath + rowCount.ToString();
                                             Directory.CreateDirectory(sourcepath);
-                                            string readPath = sourcepath + IntegrityChecker.LookupString(2666) + Path.GetFileName(attachment);
+                                            string readPath = sourcepath + Path.DirectorySeparatorChar + Path.GetFileName(attachment);
                                             Domino.NotesEmbeddedObject doeEmbeddedObject = (NotesEmbeddedObject)nDoc.GetAttachment(itemValueString[0].ToString());
                                             doeEmbeddedObject.ExtractFile(readPath);
                                             try
@@ -438,10 +438,10 @@ namespace braroNix
                                 fileSubject = subject;
                             }
                             fileSubject = ExportMSGOptions.RemoveSpecialCharacters(fileSubject);
-                            string msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + fileSubject + IntegrityChecker.LookupString(1174) + rowCount.ToString() + IntegrityChecker.LookupString(8344);
+                            string msgpath = CurrentExportPath + Path.DirectorySeparatorChar + fileSubject + IntegrityChecker.LookupString(1174) + rowCount.ToString() + IntegrityChecker.LookupString(8344);
                             if (msgpath.Length > 250)
                             {
-                                msgpath = CurrentExportPath + IntegrityChecker.LookupString(2666) + fileSubject.Substring(0, Math.Min(50, fileSubject.Length)) + IntegrityChecker.LookupString(1174) + rowCount.ToString() + IntegrityChecker.LookupString(8344);
+                                msgpath = CurrentExportPath + Path.DirectorySeparatorChar + fileSubject.Substring(0, Math.Min(50, fileSubject.Length)) + IntegrityChecker.LookupString(1174) + rowCount.ToString() + IntegrityChecker.LookupString(8344);
                             }
 
                             Aspose.Email.Mapi.MapiCalendar calenderitem = new Aspose.Email.Mapi.MapiCalendar();
@@ -490,7 +490,7 @@ namespace braroNix
                                             string attachment = itemValueString[0].ToString();
                                             string sourcepath = tempPath + rowCount.ToString();
                                             Directory.CreateDirectory(sourcepath);
-                                            string readPath = sourcepath + IntegrityChecker.LookupString(2666) + Path.GetFileName(attachment);
+                                            string readPath = sourcepath + Path.DirectorySeparatorChar + Path.GetFileName(attachment);
                                             Domino.NotesEmbeddedObject doeEmbeddedObject = (NotesEmbeddedObject)nDoc.GetAttachment(itemValueString[0].ToString());
                                             doeEmbeddedObject.ExtractFile(readPath);
                                             try

@@ -178,11 +178,10 @@ Log entry.
             };
         }
 
-        // The files an export wrote: under Mono the program's Windows separators stay in the names, so the files lie
-        // beside the output folder "out", named "out\<folder path>\<file>".
+        // The files an export wrote under the output folder, as "<folder path>/<file>".
         private static string[] Written(string dir)
         {
-            return Directory.GetFiles(Path.GetDirectoryName(dir), Path.GetFileName(dir) + "\\*").Select(Path.GetFileName).OrderBy(n => n).ToArray();
+            return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(n => n.Substring(dir.Length + 1)).OrderBy(n => n).ToArray();
         }
 
         private static Func<Form, bool> Select(string treePath)
@@ -254,15 +253,15 @@ Log entry.
 
             Assert.True(done);
             string[] emls = Written(eml);
-            Assert.Equal(30, emls.Count(n => n.Contains(@"\Bulk\")));
-            MailEncoding.Mime mail = MailEncoding.Mime.Parse(Path.Combine(Path.GetDirectoryName(eml), @"out\System Folders\Inbox\Quarterly report_1.eml"));
+            Assert.Equal(30, emls.Count(n => n.Contains("Bulk/")));
+            MailEncoding.Mime mail = MailEncoding.Mime.Parse(Path.Combine(eml, "System Folders", "Inbox", "Quarterly report_1.eml"));
             Assert.Equal("Quarterly report", mail.MainEntity.Subject);
             Assert.Contains("<b>up</b>", mail.BodyHtml);
             Assert.Contains("This reserved version just an example", mail.BodyHtml);
             Assert.Equal("report.txt", mail.Attachments.Single().ContentDisposition_FileName);
             Assert.Equal("Report file content\n", System.Text.Encoding.UTF8.GetString(mail.Attachments.Single().Data));
 
-            string store = Directory.GetFiles(Path.GetDirectoryName(pst), "out\\*.pst").Single();
+            string store = Directory.GetFiles(pst, "*.pst").Single();
             using (Aspose.Email.Storage.Pst.PersonalStorage storage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(store))
             {
                 var folders = storage.RootFolder.EnumerateFolders().ToDictionary(x => x.DisplayName);

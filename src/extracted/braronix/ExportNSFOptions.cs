@@ -92,7 +92,7 @@ namespace braroNix
                     }
                     PstFileName = PstFileName.Replace("/", "");
                     PstFileName = PstFileName.Replace(":", "");
-                    PstFilePath = this.OutputFolder + @"\" + PstFileName + ".pst";
+                    PstFilePath = this.OutputFolder + Path.DirectorySeparatorChar + PstFileName + ".pst";
 
                     if (PstStorage != null)
                         ClosePstStorage();
@@ -459,6 +459,7 @@ namespace braroNix
             }
             else
             {
+                CurrentExportPath = CurrentExportPath.Replace('\\', Path.DirectorySeparatorChar);
                 Directory.CreateDirectory(CurrentExportPath);
             }
             if (folderPath.IndexOf(IntegrityChecker.LookupString(900)) != -1)

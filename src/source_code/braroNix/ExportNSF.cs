@@ -82,7 +82,7 @@ namespace braroNix
 					}
                     if (OutputMode == IntegrityChecker.LookupString(5110))
                     {
-						string file = CurrentExportPath + IntegrityChecker.LookupString(2666) + viewName + ".txt";
+						string file = CurrentExportPath + Path.DirectorySeparatorChar + viewName + ".txt";
 						log = new StreamWriter(file);
 					}
 
@@ -259,7 +259,7 @@ namespace braroNix
                                             data = fileValues[0].ToString();
                                             sub = tempPath + rowCount.ToString();
                                             Directory.CreateDirectory(sub);
-                                            file2 = sub + IntegrityChecker.LookupString(2666) + Path.GetFileName(fileValues[0].ToString());
+                                            file2 = sub + Path.DirectorySeparatorChar + Path.GetFileName(fileValues[0].ToString());
                                             at = new AttachmentList();
                                             at.fileName = data;
                                             at.filepath = file2;
@@ -303,10 +303,10 @@ namespace braroNix
 						{
 							string emlfile = subject;
 							emlfile = ExportMSGOptions.RemoveSpecialCharacters(emlfile);
-							string emlFile2 = CurrentExportPath + IntegrityChecker.LookupString(2666) + emlfile + "_" + rowCount.ToString() + ".eml";
+							string emlFile2 = CurrentExportPath + Path.DirectorySeparatorChar + emlfile + "_" + rowCount.ToString() + ".eml";
 							if (emlFile2.Length > 250)
 							{
-								emlFile2 = CurrentExportPath + IntegrityChecker.LookupString(2666) + emlfile.Substring(0, 50) + "_" + rowCount.ToString() + ".eml";
+								emlFile2 = CurrentExportPath + Path.DirectorySeparatorChar + emlfile.Substring(0, 50) + "_" + rowCount.ToString() + ".eml";
 							}
 							SaveMessageFile(emlFile2, mime, body, html, evitrec, sender, receiver, cc, subject);
 							statusLabel.Invoke(new MethodInvoker(delegate {
@@ -318,10 +318,10 @@ namespace braroNix
 						{
 							string eml = subject;
 							eml = ExportMSGOptions.RemoveSpecialCharacters(eml);
-							string emlfile = tempPath + IntegrityChecker.LookupString(2666) + eml + "_" + rowCount.ToString() + ".eml";
+							string emlfile = tempPath + Path.DirectorySeparatorChar + eml + "_" + rowCount.ToString() + ".eml";
 							if (emlfile.Length > 250)
 							{
-								emlfile = CurrentExportPath + IntegrityChecker.LookupString(2666) + eml.Substring(0, 50) + "_" + rowCount.ToString() + ".eml";
+								emlfile = CurrentExportPath + Path.DirectorySeparatorChar + eml.Substring(0, 50) + "_" + rowCount.ToString() + ".eml";
 							}
 							SaveMessageFile(emlfile, mime, body, html, evitrec, sender, receiver, cc, subject);
 							file2 = "Datum: " + System.DateTime.Now.ToString();
@@ -359,11 +359,11 @@ namespace braroNix
 
 							string emlxfiel1 = subject;
 							emlxfiel1 = ExportMSGOptions.RemoveSpecialCharacters(emlxfiel1);
-							string emlxfile1 = CurrentExportPath + IntegrityChecker.LookupString(2666) + emlxfiel1 + "_" + rowCount.ToString() + ".emlx";
+							string emlxfile1 = CurrentExportPath + Path.DirectorySeparatorChar + emlxfiel1 + "_" + rowCount.ToString() + ".emlx";
 
 							if (emlxfile1.Length > 250)
 							{
-								emlxfile1 = CurrentExportPath + IntegrityChecker.LookupString(2666) + emlxfiel1.Substring(0, 50) + "_" + rowCount.ToString() + ".emlx";
+								emlxfile1 = CurrentExportPath + Path.DirectorySeparatorChar + emlxfiel1.Substring(0, 50) + "_" + rowCount.ToString() + ".emlx";
 							}
 
 
@@ -479,11 +479,11 @@ namespace braroNix
 							SaveMessageFile(htmltmp, mime, body, html, evitrec, sender, receiver, cc, subject);
 							string htmlfile = subject;
 							htmlfile = ExportMSGOptions.RemoveSpecialCharacters(htmlfile);
-							string htmlxfile = CurrentExportPath + IntegrityChecker.LookupString(2666) + htmlfile + "_" + rowCount.ToString() + ".html";
+							string htmlxfile = CurrentExportPath + Path.DirectorySeparatorChar + htmlfile + "_" + rowCount.ToString() + ".html";
 
 							if (htmlxfile.Length > 250)
 							{
-								htmlxfile = CurrentExportPath + IntegrityChecker.LookupString(2666) + htmlfile.Substring(0, 50) + "_" + rowCount.ToString() + ".html";
+								htmlxfile = CurrentExportPath + Path.DirectorySeparatorChar + htmlfile.Substring(0, 50) + "_" + rowCount.ToString() + ".html";
 							}
 
 
@@ -603,11 +603,11 @@ namespace braroNix
 
 							string msg = subject;
 							msg = ExportMSGOptions.RemoveSpecialCharacters(msg);
-							string msgxfile1 = CurrentExportPath + IntegrityChecker.LookupString(2666) + msg + "_" + rowCount.ToString() + IntegrityChecker.LookupString(8344);
+							string msgxfile1 = CurrentExportPath + Path.DirectorySeparatorChar + msg + "_" + rowCount.ToString() + IntegrityChecker.LookupString(8344);
 
 							if (msgxfile1.Length > 250)
 							{
-								msgxfile1 = CurrentExportPath + IntegrityChecker.LookupString(2666) + msg.Substring(0, 50) + "_" + rowCount.ToString() + IntegrityChecker.LookupString(8344);
+								msgxfile1 = CurrentExportPath + Path.DirectorySeparatorChar + msg.Substring(0, 50) + "_" + rowCount.ToString() + IntegrityChecker.LookupString(8344);
 							}
 
 
