@@ -21,7 +21,7 @@ namespace braroNix
     public partial class braroNix : Form
     {
         #region - Fields -
-        private static string QUO = "";
+        private static string QUO = "\"";
         #endregion
 
         #region - Methods -
