@@ -21,7 +21,7 @@ namespace braroNix
     public partial class braroNix : Form
     {
         #region - Fields -
-        private static string QUO = "\"";
+        private static string QUO = "";
         #endregion
 
         #region - Methods -
@@ -63,7 +63,7 @@ namespace braroNix
                 }
                 if (!(string.IsNullOrEmpty(text)))
                 {
-                    text = text.Replace(QUO, "");
+                    text = text.Replace("\"", "");
                 }
 
                 if (objMailfile.Length == 5)
@@ -126,7 +126,7 @@ namespace braroNix
                     {
                         if (!string.IsNullOrEmpty(objMailfile[5]))
                         {
-                            objMailfile[5] = objMailfile[5].Replace(QUO, "");
+                            objMailfile[5] = objMailfile[5].Replace("\"", "");
                         }
                         ExMailBoxFolderTreeClass mailFolderNameTreeData = new ExMailBoxFolderTreeClass();
                         mailFolderNameTreeData.SEQEX_AUTONO = TotalBytes;
@@ -184,7 +184,7 @@ namespace braroNix
                     {
                         if (!string.IsNullOrEmpty(objMailfile[5]))
                         {
-                            objMailfile[5] = objMailfile[5].Replace(QUO, "");
+                            objMailfile[5] = objMailfile[5].Replace("\"", "");
                         }
                         ExMailBoxFolderTreeClass mailFolderNameTreeData = new ExMailBoxFolderTreeClass();
                         mailFolderNameTreeData.SEQEX_AUTONO = TotalBytes;
@@ -435,9 +435,9 @@ namespace braroNix
             {
                 string mType = outlookVersion.ToString();
                 byte[] seekbyte = new byte[8];
-                if (sSeekKey.Contains(QUO + "#" + QUO))
+                if (sSeekKey.Contains(App.Integrity.IntegrityChecker.LookupString(1196)))
                 {
-                    string[] words = Regex.Split(sSeekKey, QUO + "#" + QUO, RegexOptions.Singleline);
+                    string[] words = Regex.Split(sSeekKey, App.Integrity.IntegrityChecker.LookupString(1196), RegexOptions.Singleline);
                     long _iformulateINTEGER = 0;
                     try
                     {
@@ -458,7 +458,7 @@ namespace braroNix
                 if (mType == QUO + "2007" + QUO || mType == QUO + "2010" + QUO)
                 {
                     string sText = "";
-                    ExtractMailPart(seekbyte, ref sText, QUO + "IPM.Appointment" + QUO, ref jitem, QUO + "ZUZA" + QUO, false, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
+                    ExtractMailPart(seekbyte, ref sText, App.Integrity.IntegrityChecker.LookupString(222372), ref jitem, sBodyTableName, false, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
 
                     if (!string.IsNullOrEmpty(sText))
                     {

@@ -460,20 +460,20 @@ namespace braroNix
             //
             // LocationColumn
             //
-            this.LocationColumn.AspectName = "A";
+            this.LocationColumn.AspectName = "szFrom";
             this.LocationColumn.Text = "Folder Location";
             this.LocationColumn.Width = 209;
             //
             // SenderColumn
             //
-            this.SenderColumn.AspectName = "S";
+            this.SenderColumn.AspectName = "szSubject";
             this.SenderColumn.FillsFreeSpace = true;
             this.SenderColumn.Text = "Title";
             this.SenderColumn.Width = 277;
             //
             // DateColumn
             //
-            this.DateColumn.AspectName = "C";
+            this.DateColumn.AspectName = "szDate";
             this.DateColumn.Text = "Folder to Export";
             this.DateColumn.Width = 200;
             //

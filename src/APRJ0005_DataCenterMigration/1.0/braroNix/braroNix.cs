@@ -66,7 +66,7 @@ namespace braroNix
 
                     if (outlookVersion == 2003 || outlookVersion == 2007)
                     {
-                        szDatabaseFile = "\\Mcohere.db";
+                        szDatabaseFile = IntegrityChecker.LookupString(3840);
                     }
 					else if (outlookVersion == 2010)
                     {
