@@ -347,7 +347,7 @@ namespace braroNix
         {
             try
             {
-                string[] foldertreepath = folderpath.Split(Path.DirectorySeparatorChar);
+                string[] foldertreepath = folderpath.Split('\\');
                 FolderInfo pfolder = personalStorage.RootFolder;
                 foreach (string folderName in foldertreepath)
                 {
@@ -381,7 +381,7 @@ namespace braroNix
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private string CreateMappedFolderPath(string folderpath, string datafolder)
         {
-            string[] foldertreepath = folderpath.Split(Path.DirectorySeparatorChar);
+            string[] foldertreepath = folderpath.Split('\\');
             if ((datafolder == "IPF.Contact") || ((datafolder).ToLower().Contains("contacts")) || ((datafolder).ToLower().Contains("kişiler")))
             {
                 datafolder = "IPF.Contact";

@@ -55,7 +55,7 @@ namespace braroNix
                     break;
                 string _MailBoxSubPath = _Mailbox.MailBoxName;
                 _MailBoxSubPath = RemoveInvalidCharacters(_MailBoxSubPath);
-                string _PSTFilePath = OutputFilePath + IntegrityChecker.LookupString(2666) + _MailBoxSubPath + "\\";
+                string _PSTFilePath = OutputFilePath + IntegrityChecker.LookupString(2666) + _MailBoxSubPath + IntegrityChecker.LookupString(4830);
                 if (defaultFolderName == IntegrityChecker.LookupString(376))
                 {
                     totalSize = 0;

@@ -244,14 +244,14 @@ namespace braroNix
             string[] columns;
             try
             {
-                if (messageClass == "IPM.Post" || messageClass == "IPM.Note")
+                if (messageClass == IntegrityChecker.LookupString(3310) || messageClass == IntegrityChecker.LookupString(3322))
                 {
-                    string[] noteColumns = new string[] { "begindateTmp", "binarystream", "conversationtopic", "datecompleted", "flagstatus", "flagstatusTmp", "isflagguidsuccess", "messageflags", "modifiedtime", "PR_ATTACHMENT_FLAGS", "ctNmprops", "created", "datereceived", "PR_NT_SECURITY_DESCRIPTOR", "subjectpresentation" };
+                    string[] noteColumns = new string[] { IntegrityChecker.LookupString(3548), IntegrityChecker.LookupString(3560), IntegrityChecker.LookupString(3570), IntegrityChecker.LookupString(3582), IntegrityChecker.LookupString(1704), IntegrityChecker.LookupString(3594), IntegrityChecker.LookupString(1876), IntegrityChecker.LookupString(3608), IntegrityChecker.LookupString(3618), IntegrityChecker.LookupString(3632), IntegrityChecker.LookupString(3642), IntegrityChecker.LookupString(3654), IntegrityChecker.LookupString(3664), IntegrityChecker.LookupString(3678), IntegrityChecker.LookupString(1362) };
                     columns = noteColumns;
                 }
-                else if (messageClass == "IPM")
+                else if (messageClass == IntegrityChecker.LookupString(3390))
                 {
-                    string[] ipmColumns = new string[] { "begindateTmp", "binarystream", "conversationtopic", "datecompleted", "flagstatus", IntegrityChecker.LookupString(1732), "flagstatusTmp", "isflagguidsuccess", "messageflags", IntegrityChecker.LookupString(1938), "PR_ATTACHMENT_FLAGS", "ctNmprops", "created", "datereceived", "PR_NT_SECURITY_DESCRIPTOR" };
+                    string[] ipmColumns = new string[] { IntegrityChecker.LookupString(3548), IntegrityChecker.LookupString(3560), IntegrityChecker.LookupString(3570), IntegrityChecker.LookupString(3582), IntegrityChecker.LookupString(1704), IntegrityChecker.LookupString(1732), IntegrityChecker.LookupString(3594), IntegrityChecker.LookupString(1876), IntegrityChecker.LookupString(3608), IntegrityChecker.LookupString(1938), IntegrityChecker.LookupString(3632), IntegrityChecker.LookupString(3642), IntegrityChecker.LookupString(3654), IntegrityChecker.LookupString(3664), IntegrityChecker.LookupString(3678) };
                     columns = ipmColumns;
                 }
                 else
@@ -431,6 +431,7 @@ namespace braroNix
                     MessageBox.Show("Unauthorized error. Please contact help gate.", ProductInfo.pd_title);
                 }
 
+                defaultFolderName = formatComboBox.Text.Substring(0, formatComboBox.Text.IndexOf(IntegrityChecker.LookupString(4694))).ToLower();
                 var worker = new BackgroundWorker();
                 worker.DoWork += SaveSelectedMailboxes;
                 worker.RunWorkerAsync();

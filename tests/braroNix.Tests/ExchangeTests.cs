@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Aspose.Email.Storage.Pst;
+using MailEncoding;
+using Xunit;
+
+namespace braroNix.Tests
+{
+    public class ExchangeTests
+    {
+        // Copies a sample database of Data/Exchange to a folder of its own and runs the program's esentutl stand-in from
+        // the program's output folder, as the program does from its current directory.
+        internal static string Sample(string name)
+        {
+            string dir = Path.GetDirectoryName(typeof(ExchangeTests).Assembly.Location);
+            Environment.CurrentDirectory = Path.GetFullPath(Path.Combine(dir, "..", "..", "..", "..", "..", "src", "bin", "Debug", "net48"));
+            string copy = Path.Combine(Path.GetTempPath(), "braroNix-edb-" + Guid.NewGuid().ToString("N"), name);
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(Path.Combine(dir, "Data", "Exchange", name), copy);
+            return copy;
+        }
+
+        // The steps that open a database in the open dialog and wait for its tree and the loader's closing message.
+        internal static Func<Form, bool>[] Open(string edb)
+        {
+            return new[]
+            {
+                f => Ui.Dismiss<EvaluationsDlg>(),
+                f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
+                OpenSourceTests.Pick("DBOX", "EDBFilePath", edb),
+                f => Ui.Get<TreeView>(f, "folderTree").Nodes.Count > 0 && Ui.Get<TreeView>(f, "folderTree").Nodes[0].GetNodeCount(true) >= 2,
+                CloseMessageBox()
+            };
+        }
+
+        // Closes the next message box (the loader's or the export's) and waits until it is gone.
+        internal static Func<Form, bool> CloseMessageBox()
+        {
+            Form closed = null;
+            return f =>
+            {
+                Form[] open = Application.OpenForms.Cast<Form>().ToArray();
+                Form box = open.FirstOrDefault(o => o.GetType().Name == "MessageBoxForm");
+                if (closed == null && box != null)
+                {
+                    closed = box;
+                    box.BeginInvoke((MethodInvoker)box.Close);
+                }
+                return closed != null && !open.Contains(closed);
+            };
+        }
+
+        // Opens the database with all folders ticked as loaded, presses Export, picks the output folder and the format in
+        // SaveMailbox, presses Save, closes the trial message and returns the output folder once the export's closing
+        // message shows.
+        internal static string Save(string name, string format)
+        {
+            string edb = Sample(name);
+            string output = Path.Combine(Path.GetDirectoryName(edb), "out");
+            Directory.CreateDirectory(output);
+            bool saved = Ui.Run(() => new global::braroNix.braroNix(), 90, Open(edb).Concat(new Func<Form, bool>[]
+            {
+                f => { Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
+                f => Ui.Open<SaveMailbox>() != null,
+                f =>
+                {
+                    SaveMailbox dialog = Ui.Open<SaveMailbox>();
+                    Ui.Set(dialog, "OutputFilePath", output);
+                    ComboBox formats = Ui.Get<ComboBox>(dialog, "formatComboBox");
+                    formats.SelectedIndex = formats.FindString(format);
+                    Ui.Post(dialog, "ExportButtonClick", null, EventArgs.Empty);
+                    return true;
+                },
+                CloseMessageBox(),
+                f => Application.OpenForms.Cast<Form>().Any(o => o.GetType().Name == "MessageBoxForm")
+            }).ToArray());
+            Assert.True(saved);
+            return output;
+        }
+
+        [Fact]
+        public void AnExchangeDatabaseShowsItsMailboxFoldersMessagesAndPreview()
+        {
+            string edb = Sample("Exchange2007.edb");
+            string preview = Path.Combine(Path.GetTempPath(), "MessageBody.html");
+            File.Delete(preview);
+            global::braroNix.braroNix form = null;
+            string[] rows = null;
+
+            bool shown = Ui.Run(() => form = new global::braroNix.braroNix(), 60, Open(edb).Concat(new Func<Form, bool>[]
+            {
+                f => { TreeView tree = Ui.Get<TreeView>(f, "folderTree"); tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0]; return true; },
+                f => Ui.Get<ListView>(f, "MessageListView").Items.Count == 2,
+                f => { ListView list = Ui.Get<ListView>(f, "MessageListView"); rows = list.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(3).Select(s => s.Text))).ToArray(); list.Items[0].Selected = true; return true; },
+                f => File.Exists(preview) && Ui.Get<TextBox>(f, "FromTextBox").Text != ""
+            }).ToArray());
+
+            Assert.True(shown);
+            TreeNode mailbox = Ui.Get<TreeView>(form, "folderTree").Nodes[0].Nodes[0];
+            Assert.Equal("Ann Archer", mailbox.Text);
+            Assert.Equal(new[] { "Inbox", "Contacts" }, mailbox.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal("bob@example.com|Quarterly report|" + DateTime.FromFileTime(132900480000000000), rows[0]);
+            Assert.StartsWith("cy@example.com|Lunch|", rows[1]);
+            Assert.Equal("Quarterly report", Ui.Get<TextBox>(form, "PasswordTextBox").Text);
+            Assert.Contains("Numbers are <strong>up</strong>", File.ReadAllText(preview));
+        }
+
+        private static FolderInfo Find(FolderInfo folder, string name)
+        {
+            return folder.DisplayName == name ? folder : folder.GetSubFolders().Select(f => Find(f, name)).FirstOrDefault(f => f != null);
+        }
+
+        [Fact]
+        public void SavingAsPstWritesOneStorePerMailboxWithItsFoldersMessages()
+        {
+            string output = Save("Exchange2007.edb", "PST");
+
+            using (PersonalStorage pst = PersonalStorage.FromFile(output + "\\Ann Archer.pst"))
+            {
+                FolderInfo inbox = Find(pst.RootFolder, "Inbox");
+                Assert.Equal(new[] { "Quarterly report", "Lunch" }, inbox.GetContents().Select(m => pst.ExtractMessage(m).Subject));
+            }
+        }
+
+        [Fact]
+        public void SavingAsEmlWritesOneFilePerMessageUnderMailboxAndFolder()
+        {
+            string output = Save("Exchange2007.edb", "EML");
+
+            Mime first = Mime.Parse(output + "\\Ann Archer\\Inbox\\0.eml");
+            Mime second = Mime.Parse(output + "\\Ann Archer\\Inbox\\1.eml");
+            Assert.Equal("Quarterly report", first.MainEntity.Subject);
+            Assert.Contains("Numbers are <strong>up</strong>", first.BodyText + first.BodyHtml);
+            Assert.Equal("Lunch at noon?", (second.BodyText ?? "").Trim());
+        }
+    }
+}
