@@ -80,10 +80,14 @@ namespace braroNix.Tests
             return output;
         }
 
-        [Fact]
-        public void AnExchangeDatabaseShowsItsMailboxFoldersMessagesAndPreview()
+        // One database per version branch that reads differently: 2003 (4 KB pages, Unicode message ids, its body
+        // columns by the SeekKey index), 2007 (8 KB pages, 64-bit message ids, the compressed RTF body by MsgDocIdx).
+        [Theory]
+        [InlineData("Exchange2003.edb", "Numbers are <b>up</b>")]
+        [InlineData("Exchange2007.edb", "Numbers are <strong>up</strong>")]
+        public void AnExchangeDatabaseShowsItsMailboxFoldersMessagesAndPreview(string name, string body)
         {
-            string edb = Sample("Exchange2007.edb");
+            string edb = Sample(name);
             string preview = Path.Combine(Path.GetTempPath(), "MessageBody.html");
             File.Delete(preview);
             global::braroNix.braroNix form = null;
@@ -104,7 +108,7 @@ namespace braroNix.Tests
             Assert.Equal("bob@example.com|Quarterly report|" + DateTime.FromFileTime(132900480000000000), rows[0]);
             Assert.StartsWith("cy@example.com|Lunch|", rows[1]);
             Assert.Equal("Quarterly report", Ui.Get<TextBox>(form, "PasswordTextBox").Text);
-            Assert.Contains("Numbers are <strong>up</strong>", File.ReadAllText(preview));
+            Assert.Contains(body, File.ReadAllText(preview));
         }
 
         private static FolderInfo Find(FolderInfo folder, string name)
