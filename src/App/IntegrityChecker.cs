@@ -485,7 +485,7 @@ namespace App.Integrity
             { 145292, "" },
             { 161680, "" },
             { 178068, "" },
-            { 210840, "ParentFolderId" },
+            { 210840, "ContainerClass" },
             { 210872, "Mail" },
             { 210884, "attachment" },
             { 210908, "mail" },

@@ -586,11 +586,11 @@ namespace braroNix {
             {
                 if (version == 2013)
                 {
-                    result = "mail1232.ntf";
+                    result = App.Integrity.IntegrityChecker.LookupString(1054);
                 }
                 else if (version == 2010)
                 {
-                    result = "mail1X.ntf";
+                    result = App.Integrity.IntegrityChecker.LookupString(1074);
                 }
                 else
                 {

@@ -80,11 +80,13 @@ namespace braroNix.Tests
             return output;
         }
 
-        // One database per version branch that reads differently: 2003 (4 KB pages, Unicode message ids, its body
-        // columns by the SeekKey index), 2007 (8 KB pages, 64-bit message ids, the compressed RTF body by MsgDocIdx).
+        // One database per version branch that reads differently: 2003 (4 KB pages, Unicode message ids, the body by
+        // the Msg table's SeekKey index), 2007 (8 KB pages, 64-bit message ids, the compressed RTF body by MsgDocIdx),
+        // 2013 (32 KB pages, Folder_/Message_ tables per mailbox number; its preview is not joined yet).
         [Theory]
         [InlineData("Exchange2003.edb", "Numbers are <b>up</b>")]
         [InlineData("Exchange2007.edb", "Numbers are <strong>up</strong>")]
+        [InlineData("Exchange2013.edb", null)]
         public void AnExchangeDatabaseShowsItsMailboxFoldersMessagesAndPreview(string name, string body)
         {
             string edb = Sample(name);
@@ -98,7 +100,7 @@ namespace braroNix.Tests
                 f => { TreeView tree = Ui.Get<TreeView>(f, "folderTree"); tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0]; return true; },
                 f => Ui.Get<ListView>(f, "MessageListView").Items.Count == 2,
                 f => { ListView list = Ui.Get<ListView>(f, "MessageListView"); rows = list.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(3).Select(s => s.Text))).ToArray(); list.Items[0].Selected = true; return true; },
-                f => File.Exists(preview) && Ui.Get<TextBox>(f, "FromTextBox").Text != ""
+                f => Ui.Get<TextBox>(f, "FromTextBox").Text != "" && (body == null || File.Exists(preview))
             }).ToArray());
 
             Assert.True(shown);
@@ -108,7 +110,10 @@ namespace braroNix.Tests
             Assert.Equal("bob@example.com|Quarterly report|" + DateTime.FromFileTime(132900480000000000), rows[0]);
             Assert.StartsWith("cy@example.com|Lunch|", rows[1]);
             Assert.Equal("Quarterly report", Ui.Get<TextBox>(form, "PasswordTextBox").Text);
-            Assert.Contains(body, File.ReadAllText(preview));
+            if (body != null)
+            {
+                Assert.Contains(body, File.ReadAllText(preview));
+            }
         }
 
         private static FolderInfo Find(FolderInfo folder, string name)
