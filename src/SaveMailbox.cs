@@ -487,7 +487,7 @@ namespace braroNix
         {
             try
             {
-                string folderPath = MapVersionFolder(exchangeVersion, Application.StartupPath);
+                string folderPath = MapVersionFolder(exchangeVersion, App.Integrity.IntegrityChecker.LookupString(1036));
                 LoadFolderMessages(exchangeVersion, folderPath, childfolders);
             }
             catch { }

@@ -54,28 +54,32 @@ namespace braroNix.Tests
 
         // Opens the database with all folders ticked as loaded, presses Export, picks the output folder and the format in
         // SaveMailbox, presses Save, closes the trial message and returns the output folder once the export's closing
-        // message shows.
+        // message shows. The dialog, shown with ShowDialog and never disposed, is kept from Mono's finalizer, whose
+        // Form.Dispose(false) fails outside the UI thread and ends the test run.
         internal static string Save(string name, string format)
         {
             string edb = Sample(name);
             string output = Path.Combine(Path.GetDirectoryName(edb), "out");
             Directory.CreateDirectory(output);
+            SaveMailbox dialog = null;
             bool saved = Ui.Run(() => new global::braroNix.braroNix(), 90, Open(edb).Concat(new Func<Form, bool>[]
             {
                 f => { Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
                 f => Ui.Open<SaveMailbox>() != null,
                 f =>
                 {
-                    SaveMailbox dialog = Ui.Open<SaveMailbox>();
-                    Ui.Set(dialog, "OutputFilePath", output);
-                    ComboBox formats = Ui.Get<ComboBox>(dialog, "formatComboBox");
+                    SaveMailbox open = Ui.Open<SaveMailbox>();
+                    Ui.Set(open, "OutputFilePath", output);
+                    ComboBox formats = Ui.Get<ComboBox>(open, "formatComboBox");
                     formats.SelectedIndex = formats.FindString(format);
-                    Ui.Post(dialog, "ExportButtonClick", null, EventArgs.Empty);
+                    Ui.Post(open, "ExportButtonClick", null, EventArgs.Empty);
                     return true;
                 },
                 CloseMessageBox(),
-                f => Application.OpenForms.Cast<Form>().Any(o => o.GetType().Name == "MessageBoxForm")
+                f => Application.OpenForms.Cast<Form>().Any(o => o.GetType().Name == "MessageBoxForm"),
+                f => (dialog = Ui.Open<SaveMailbox>()) != null
             }).ToArray());
+            GC.SuppressFinalize(dialog);
             Assert.True(saved);
             return output;
         }
@@ -121,10 +125,12 @@ namespace braroNix.Tests
             return folder.DisplayName == name ? folder : folder.GetSubFolders().Select(f => Find(f, name)).FirstOrDefault(f => f != null);
         }
 
-        [Fact]
-        public void SavingAsPstWritesOneStorePerMailboxWithItsFoldersMessages()
+        [Theory]
+        [InlineData("Exchange2007.edb")]
+        [InlineData("Exchange2013.edb")]
+        public void SavingAsPstWritesOneStorePerMailboxWithItsFoldersMessages(string name)
         {
-            string output = Save("Exchange2007.edb", "PST");
+            string output = Save(name, "PST");
 
             using (PersonalStorage pst = PersonalStorage.FromFile(output + "\\Ann Archer.pst"))
             {
