@@ -56,9 +56,20 @@ namespace braroNix.Tests
         // SaveMailbox, presses Save, closes the trial message and returns the output folder once the export's closing
         // message shows. The dialog, shown with ShowDialog and never disposed, is kept from Mono's finalizer, whose
         // Form.Dispose(false) fails outside the UI thread and ends the test run.
-        internal static string Save(string name, string format)
+        internal static string Save(string name, string format, int messages = 0)
         {
             string edb = Sample(name);
+            if (messages > 0)
+            {
+                System.Xml.Linq.XDocument database = System.Xml.Linq.XDocument.Load(edb);
+                System.Xml.Linq.XElement folder = database.Root.Elements("table").Single(t => (string)t.Attribute("name") == "1-5");
+                System.Xml.Linq.XElement row = folder.Elements("row").First();
+                while (folder.Elements("row").Count() < messages)
+                {
+                    folder.Add(new System.Xml.Linq.XElement(row));
+                }
+                database.Save(edb);
+            }
             string output = Path.Combine(Path.GetDirectoryName(edb), "out");
             Directory.CreateDirectory(output);
             SaveMailbox dialog = null;
@@ -149,6 +160,28 @@ namespace braroNix.Tests
             Assert.Equal("Quarterly report", first.MainEntity.Subject);
             Assert.Contains("Numbers are <strong>up</strong>", first.BodyText + first.BodyHtml);
             Assert.Equal("Lunch at noon?", (second.BodyText ?? "").Trim());
+        }
+
+        // The format picked in the combo decides the branch: one file per message with the format's extension, or
+        // for TXT one text file per folder holding every message.
+        [Theory]
+        [InlineData("MSG", "\\Ann Archer\\Inbox\\0.msg", "Quarterly report")]
+        [InlineData("EMLX", "\\Ann Archer\\Inbox\\1.emlx", "Lunch")]
+        [InlineData("TXT", "\\Ann Archer\\Inbox\\Inbox.txt", "Lunch at noon?")]
+        public void TheChosenFormatDecidesTheFilesWritten(string format, string file, string text)
+        {
+            string output = Save("Exchange2007.edb", format);
+
+            Assert.Contains(text, File.ReadAllText(output + file));
+        }
+
+        // Trial mode: at most 30 messages of a folder are saved.
+        [Fact]
+        public void InTrialModeAtMostThirtyMessagesOfAFolderAreSaved()
+        {
+            string output = Save("Exchange2007.edb", "EML", 40);
+
+            Assert.Equal(30, Enumerable.Range(0, 40).Count(n => File.Exists(output + "\\Ann Archer\\Inbox\\" + n + ".eml")));
         }
     }
 }
