@@ -22,6 +22,24 @@ namespace braroNix.Tests
             return copy;
         }
 
+        // Runs the main form through the steps and then keeps every form that was open from Mono's finalizer: the
+        // dialogs shown with ShowDialog are never disposed, and Mono's Form.Dispose(false) on the finalizer thread
+        // fails on their owner's layout and ends the test run.
+        internal static bool Run(Func<Form> create, int seconds, Func<Form, bool>[] steps)
+        {
+            System.Collections.Generic.HashSet<Form> seen = new System.Collections.Generic.HashSet<Form>();
+            bool done = Ui.Run(create, seconds, steps.Select(step => (Func<Form, bool>)(f =>
+            {
+                seen.UnionWith(Application.OpenForms.Cast<Form>());
+                return step(f);
+            })).ToArray());
+            foreach (Form form in seen)
+            {
+                GC.SuppressFinalize(form);
+            }
+            return done;
+        }
+
         // The steps that open a database in the open dialog and wait for its tree and the loader's closing message.
         internal static Func<Form, bool>[] Open(string edb)
         {
@@ -54,8 +72,7 @@ namespace braroNix.Tests
 
         // Opens the database with all folders ticked as loaded, presses Export, picks the output folder and the format in
         // SaveMailbox, presses Save, closes the trial message and returns the output folder once the export's closing
-        // message shows. The dialog, shown with ShowDialog and never disposed, is kept from Mono's finalizer, whose
-        // Form.Dispose(false) fails outside the UI thread and ends the test run.
+        // message shows.
         internal static string Save(string name, string format, int messages = 0)
         {
             string edb = Sample(name);
@@ -72,8 +89,7 @@ namespace braroNix.Tests
             }
             string output = Path.Combine(Path.GetDirectoryName(edb), "out");
             Directory.CreateDirectory(output);
-            SaveMailbox dialog = null;
-            bool saved = Ui.Run(() => new global::braroNix.braroNix(), 90, Open(edb).Concat(new Func<Form, bool>[]
+            bool saved = Run(() => new global::braroNix.braroNix(), 90, Open(edb).Concat(new Func<Form, bool>[]
             {
                 f => { Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
                 f => Ui.Open<SaveMailbox>() != null,
@@ -87,10 +103,8 @@ namespace braroNix.Tests
                     return true;
                 },
                 CloseMessageBox(),
-                f => Application.OpenForms.Cast<Form>().Any(o => o.GetType().Name == "MessageBoxForm"),
-                f => (dialog = Ui.Open<SaveMailbox>()) != null
+                f => Application.OpenForms.Cast<Form>().Any(o => o.GetType().Name == "MessageBoxForm")
             }).ToArray());
-            GC.SuppressFinalize(dialog);
             Assert.True(saved);
             return output;
         }
@@ -110,7 +124,7 @@ namespace braroNix.Tests
             global::braroNix.braroNix form = null;
             string[] rows = null;
 
-            bool shown = Ui.Run(() => form = new global::braroNix.braroNix(), 60, Open(edb).Concat(new Func<Form, bool>[]
+            bool shown = Run(() => form = new global::braroNix.braroNix(), 60, Open(edb).Concat(new Func<Form, bool>[]
             {
                 f => { TreeView tree = Ui.Get<TreeView>(f, "folderTree"); tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0]; return true; },
                 f => Ui.Get<ListView>(f, "MessageListView").Items.Count == 2,
