@@ -111,12 +111,13 @@ namespace braroNix.Tests
 
         // One database per version branch that reads differently: 2003 (4 KB pages, Unicode message ids, the body by
         // the Msg table's SeekKey index), 2007 (8 KB pages, 64-bit message ids, the compressed RTF body by MsgDocIdx),
-        // 2013 (32 KB pages, Folder_/Message_ tables per mailbox number; its preview is not joined yet).
+        // 2013 (32 KB pages, Folder_/Message_ tables per mailbox number; its preview is not joined yet). The 2003 mail
+        // has an attachment, extracted to the temp folder and listed.
         [Theory]
-        [InlineData("Exchange2003.edb", "Numbers are <b>up</b>")]
-        [InlineData("Exchange2007.edb", "Numbers are <strong>up</strong>")]
-        [InlineData("Exchange2013.edb", null)]
-        public void AnExchangeDatabaseShowsItsMailboxFoldersMessagesAndPreview(string name, string body)
+        [InlineData("Exchange2003.edb", "Numbers are <b>up</b>", "report.csv")]
+        [InlineData("Exchange2007.edb", "Numbers are <strong>up</strong>", null)]
+        [InlineData("Exchange2013.edb", null, null)]
+        public void AnExchangeDatabaseShowsItsMailboxFoldersMessagesAndPreview(string name, string body, string attachment)
         {
             string edb = Sample(name);
             string preview = Path.Combine(Path.GetTempPath(), "MessageBody.html");
@@ -129,7 +130,7 @@ namespace braroNix.Tests
                 f => { TreeView tree = Ui.Get<TreeView>(f, "folderTree"); tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0]; return true; },
                 f => Ui.Get<ListView>(f, "MessageListView").Items.Count == 2,
                 f => { ListView list = Ui.Get<ListView>(f, "MessageListView"); rows = list.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(3).Select(s => s.Text))).ToArray(); list.Items[0].Selected = true; return true; },
-                f => Ui.Get<TextBox>(f, "FromTextBox").Text != "" && (body == null || File.Exists(preview))
+                f => Ui.Get<TextBox>(f, "FromTextBox").Text != "" && (body == null || File.Exists(preview)) && (attachment == null || Ui.Get<ListView>(f, "AttachmentList").Items.Count > 0)
             }).ToArray());
 
             Assert.True(shown);
@@ -142,6 +143,11 @@ namespace braroNix.Tests
             if (body != null)
             {
                 Assert.Contains(body, File.ReadAllText(preview));
+            }
+            if (attachment != null)
+            {
+                Assert.Equal(new[] { attachment }, Ui.Get<ListView>(form, "AttachmentList").Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal("q,value\n1,10\n", File.ReadAllText(Path.GetTempPath() + "\\MailAttachments\\0\\" + attachment));
             }
         }
 

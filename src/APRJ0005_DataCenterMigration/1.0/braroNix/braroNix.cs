@@ -408,7 +408,7 @@ namespace braroNix
         private string ReadFirstMatchingValue(Microsoft.Isam.Esent.Interop.JET_SESID session, Microsoft.Isam.Esent.Interop.JET_DBID dbid, string mtablename, List<Func<Microsoft.Isam.Esent.Interop.JET_SESID, Microsoft.Isam.Esent.Interop.JET_TABLEID, string>> selectColumns, byte[] seekValue)
         {
             string sValue;
-            string szSeparator = "";
+            string szSeparator = IntegrityChecker.LookupString(222036);
             try
             {
                 using (var table = new Table(session, dbid, mtablename, OpenTableGrbit.ReadOnly))
