@@ -176,7 +176,7 @@ namespace braroNix
                 object HashList = null;
                 Hashtable legalRecords = new Hashtable();
 
-                if (type == "3690")
+                if (type == IntegrityChecker.LookupString(3690))
                 {
                     string[] paths = this.ColumnTitles;
                     BuildColumnReaders(SessionID1, databaseId, NodeType

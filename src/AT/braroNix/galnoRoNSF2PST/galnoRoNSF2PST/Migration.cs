@@ -238,7 +238,7 @@ namespace braroNix
                     bPresent = true;
                     byte[] bytesOriginalID = BinaryConverter.ConvertID(szItem);
 
-                    Api.JetSetCurrentIndex(session, table, "UNID");
+                    Api.JetSetCurrentIndex(session, table, IntegrityChecker.LookupString(3788));
                     Api.MakeKey(session, table, bytesOriginalID, MakeKeyGrbit.NewKey);
                     Api.JetSeek(session, table, SeekGrbit.SeekGE);
 
@@ -267,7 +267,7 @@ namespace braroNix
                             string[] nsfQueryResult = QueryResults.Split(new string[] { szRegEx }, StringSplitOptions.None);
 
 
-                            int nsfDataTypeIndex = GetColumnIndex("DataType");
+                            int nsfDataTypeIndex = GetColumnIndex(IntegrityChecker.LookupString(74));
                             if (nsfDataTypeIndex != -1)
                                 if (nsfQueryResult[nsfDataTypeIndex] != szItem)
                                     break;
@@ -278,13 +278,13 @@ namespace braroNix
                             int dateIndex = GetColumnIndex(IntegrityChecker.LookupString(0));
                             int receivedDateIndex = GetColumnIndex(IntegrityChecker.LookupString(28));
                             int sentDateIndex = GetColumnIndex(IntegrityChecker.LookupString(54));
-                            int PriorityIndex = GetColumnIndex("Priority");
+                            int PriorityIndex = GetColumnIndex(IntegrityChecker.LookupString(126));
                             int unreadIndex = GetColumnIndex(IntegrityChecker.LookupString(150));
                             int typeIndex = GetColumnIndex(IntegrityChecker.LookupString(166));
                             int seekKeyIndex = GetColumnIndex(IntegrityChecker.LookupString(194));
                             int headerIndex = GetColumnIndex(IntegrityChecker.LookupString(232));
                             int altHeaderIndex = GetColumnIndex(IntegrityChecker.LookupString(274));
-                            int DocSizeindex = GetColumnIndex("DocSize");
+                            int DocSizeindex = GetColumnIndex(IntegrityChecker.LookupString(332));
                             int attachInfoIndex = GetColumnIndex(IntegrityChecker.LookupString(344));
 
                             if (nsfQueryResult[attachFlagIndex] != IntegrityChecker.LookupString(3950))
