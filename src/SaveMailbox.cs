@@ -230,7 +230,7 @@ namespace braroNix
         {
             this.OutputFilePath = "";
             this.MessageHeaders = new List<ExMailHeaderClass>();
-            this.SelectedFolders = new string[] { "sunday", "monday", "tuesday", "wednesday", "thursday", "friday", "saturday", "jan", "feb", "mar", "apr", "may", "jun", "jul" };
+            this.SelectedFolders = new string[] { App.Integrity.IntegrityChecker.LookupString(0), App.Integrity.IntegrityChecker.LookupString(28), App.Integrity.IntegrityChecker.LookupString(54), App.Integrity.IntegrityChecker.LookupString(74), App.Integrity.IntegrityChecker.LookupString(94), App.Integrity.IntegrityChecker.LookupString(126), App.Integrity.IntegrityChecker.LookupString(150), App.Integrity.IntegrityChecker.LookupString(166), App.Integrity.IntegrityChecker.LookupString(194), App.Integrity.IntegrityChecker.LookupString(232), App.Integrity.IntegrityChecker.LookupString(274), App.Integrity.IntegrityChecker.LookupString(302), App.Integrity.IntegrityChecker.LookupString(332), App.Integrity.IntegrityChecker.LookupString(344) };
             this.defaultFolderName = "vRecover Exchange Upto";
             this.searchFilter = string.Empty;
             this.charset = string.Empty;

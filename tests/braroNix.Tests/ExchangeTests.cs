@@ -11,9 +11,15 @@ namespace braroNix.Tests
     public class ExchangeTests
     {
         // Copies a sample database of Data/Exchange to a folder of its own and runs the program's esentutl stand-in from
-        // the program's output folder, as the program does from its current directory.
+        // the program's output folder, as the program does from its current directory. The main form keeps the tables
+        // of every database it opened in static fields, so each test starts them as a new process would.
         internal static string Sample(string name)
         {
+            System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+            typeof(global::braroNix.braroNix).GetField("mailBoxTables", statics).SetValue(null, new System.Collections.Generic.List<ExMailBoxTableList>());
+            typeof(global::braroNix.braroNix).GetField("CacheTable", statics).SetValue(null, new System.Collections.Hashtable());
+            typeof(global::braroNix.braroNix).GetField("IsLegacyFormat", statics).SetValue(null, false);
+            typeof(global::braroNix.braroNix).GetField("IsImportRunning", statics).SetValue(null, false);
             string dir = Path.GetDirectoryName(typeof(ExchangeTests).Assembly.Location);
             Environment.CurrentDirectory = Path.GetFullPath(Path.Combine(dir, "..", "..", "..", "..", "..", "src", "bin", "Debug", "net48"));
             string copy = Path.Combine(Path.GetTempPath(), "braroNix-edb-" + Guid.NewGuid().ToString("N"), name);
@@ -160,6 +166,7 @@ namespace braroNix.Tests
 
         [Theory]
         [InlineData("Exchange2007.edb")]
+        [InlineData("Exchange2010.edb")]
         [InlineData("Exchange2013.edb")]
         public void SavingAsPstWritesOneStorePerMailboxWithItsFoldersMessages(string name)
         {

@@ -297,13 +297,13 @@ namespace braroNix
                 JET_SESID session = ExVeddbSessid;
                 object tableHandle = null;
                 Hashtable columnMap = new Hashtable();
-                if (itemClass == "IPM.Appointment")
+                if (itemClass == IntegrityChecker.LookupString(3690))
                 {
                     string[] columns = SelectedFolders;
                     ReadTableColumns(session, ExVeddbDbid, tableName, columns, ref columnReaders, ref tableHandle, ref columnMap, false);
                     if (columnReaders.Count > 0)
                     {
-                        if (MessageHeaders.Count > 0)
+                        if (MessageHeaders == null || MessageHeaders.Count > 0)
                         {
                             MessageHeaders = new List<ExMailHeaderClass>();
                             MessageListView.ClearObjects();
