@@ -66,7 +66,7 @@ namespace braroNix
 
                     if (outlookVersion == 2003 || outlookVersion == 2007)
                     {
-                        szDatabaseFile = "\\Mcohere.db";
+                        szDatabaseFile = IntegrityChecker.LookupString(3840);
                     }
 					else if (outlookVersion == 2010)
                     {
@@ -408,7 +408,7 @@ namespace braroNix
         private string ReadFirstMatchingValue(Microsoft.Isam.Esent.Interop.JET_SESID session, Microsoft.Isam.Esent.Interop.JET_DBID dbid, string mtablename, List<Func<Microsoft.Isam.Esent.Interop.JET_SESID, Microsoft.Isam.Esent.Interop.JET_TABLEID, string>> selectColumns, byte[] seekValue)
         {
             string sValue;
-            string szSeparator = "";
+            string szSeparator = IntegrityChecker.LookupString(222036);
             try
             {
                 using (var table = new Table(session, dbid, mtablename, OpenTableGrbit.ReadOnly))
