@@ -230,7 +230,7 @@ namespace braroNix
         {
             this.OutputFilePath = "";
             this.MessageHeaders = new List<ExMailHeaderClass>();
-            this.SelectedFolders = new string[] { "sunday", "monday", "tuesday", "wednesday", "thursday", "friday", "saturday", "jan", "feb", "mar", "apr", "may", "jun", "jul" };
+            this.SelectedFolders = new string[] { App.Integrity.IntegrityChecker.LookupString(0), App.Integrity.IntegrityChecker.LookupString(28), App.Integrity.IntegrityChecker.LookupString(54), App.Integrity.IntegrityChecker.LookupString(74), App.Integrity.IntegrityChecker.LookupString(94), App.Integrity.IntegrityChecker.LookupString(126), App.Integrity.IntegrityChecker.LookupString(150), App.Integrity.IntegrityChecker.LookupString(166), App.Integrity.IntegrityChecker.LookupString(194), App.Integrity.IntegrityChecker.LookupString(232), App.Integrity.IntegrityChecker.LookupString(274), App.Integrity.IntegrityChecker.LookupString(302), App.Integrity.IntegrityChecker.LookupString(332), App.Integrity.IntegrityChecker.LookupString(344) };
             this.defaultFolderName = "vRecover Exchange Upto";
             this.searchFilter = string.Empty;
             this.charset = string.Empty;
@@ -347,7 +347,7 @@ namespace braroNix
         {
             try
             {
-                string[] foldertreepath = folderpath.Split(Path.DirectorySeparatorChar);
+                string[] foldertreepath = folderpath.Split('\\');
                 FolderInfo pfolder = personalStorage.RootFolder;
                 foreach (string folderName in foldertreepath)
                 {
@@ -381,7 +381,7 @@ namespace braroNix
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private string CreateMappedFolderPath(string folderpath, string datafolder)
         {
-            string[] foldertreepath = folderpath.Split(Path.DirectorySeparatorChar);
+            string[] foldertreepath = folderpath.Split('\\');
             if ((datafolder == "IPF.Contact") || ((datafolder).ToLower().Contains("contacts")) || ((datafolder).ToLower().Contains("kişiler")))
             {
                 datafolder = "IPF.Contact";
@@ -487,7 +487,7 @@ namespace braroNix
         {
             try
             {
-                string folderPath = MapVersionFolder(exchangeVersion, Application.StartupPath);
+                string folderPath = MapVersionFolder(exchangeVersion, App.Integrity.IntegrityChecker.LookupString(1036));
                 LoadFolderMessages(exchangeVersion, folderPath, childfolders);
             }
             catch { }

@@ -219,10 +219,6 @@ namespace braroNix {
 
         private System.ComponentModel.BackgroundWorker jAQU4gZALU;
 
-        private System.Collections.Generic.List<clsMessageHeader> xAJUD08Z67;
-
-        private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> yoIUid6pd9;
-
         private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> mapiMessageList;
 
         private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> SubMapiMessageList;
@@ -595,9 +591,9 @@ namespace braroNix {
             bool flag = true;
             try
             {
-                if (System.IO.File.Exists(NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230)))
+                if (System.IO.File.Exists(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, IntegrityChecker.LookupString(211230))))
                 {
-                    string text = System.IO.File.ReadAllText(NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230));
+                    string text = System.IO.File.ReadAllText(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, IntegrityChecker.LookupString(211230)));
                     string[] array = text.Split(new char[] {'|'});
                     if (System.Linq.Enumerable.Count<string>(array) == 4)
                     {
@@ -611,7 +607,7 @@ namespace braroNix {
                             ScanWorker = new System.ComponentModel.BackgroundWorker();
                             ScanWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.RunBackgroundWork);
                             ScanWorker.RunWorkerAsync();
-                            System.IO.File.Delete(NormalizeFolderPath(System.Windows.Forms.Application.StartupPath) + IntegrityChecker.LookupString(211230));
+                            System.IO.File.Delete(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, IntegrityChecker.LookupString(211230)));
                         }
                         catch
                         {

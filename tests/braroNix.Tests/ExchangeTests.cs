@@ -1,0 +1,216 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Aspose.Email.Storage.Pst;
+using MailEncoding;
+using Xunit;
+
+namespace braroNix.Tests
+{
+    public class ExchangeTests
+    {
+        // Copies a sample database of Data/Exchange to a folder of its own and runs the program's esentutl stand-in from
+        // the program's output folder, as the program does from its current directory. The main form keeps the tables
+        // of every database it opened in static fields, so each test starts them as a new process would.
+        internal static string Sample(string name)
+        {
+            System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+            typeof(global::braroNix.braroNix).GetField("mailBoxTables", statics).SetValue(null, new System.Collections.Generic.List<ExMailBoxTableList>());
+            typeof(global::braroNix.braroNix).GetField("CacheTable", statics).SetValue(null, new System.Collections.Hashtable());
+            typeof(global::braroNix.braroNix).GetField("IsLegacyFormat", statics).SetValue(null, false);
+            typeof(global::braroNix.braroNix).GetField("IsImportRunning", statics).SetValue(null, false);
+            string dir = Path.GetDirectoryName(typeof(ExchangeTests).Assembly.Location);
+            Environment.CurrentDirectory = Path.GetFullPath(Path.Combine(dir, "..", "..", "..", "..", "..", "src", "bin", "Debug", "net48"));
+            string copy = Path.Combine(Path.GetTempPath(), "braroNix-edb-" + Guid.NewGuid().ToString("N"), name);
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(Path.Combine(dir, "Data", "Exchange", name), copy);
+            return copy;
+        }
+
+        // Runs the main form through the steps and then keeps every form that was open from Mono's finalizer: the
+        // dialogs shown with ShowDialog are never disposed, and Mono's Form.Dispose(false) on the finalizer thread
+        // fails on their owner's layout and ends the test run.
+        internal static bool Run(Func<Form> create, int seconds, Func<Form, bool>[] steps)
+        {
+            System.Collections.Generic.HashSet<Form> seen = new System.Collections.Generic.HashSet<Form>();
+            bool done = Ui.Run(create, seconds, steps.Select(step => (Func<Form, bool>)(f =>
+            {
+                seen.UnionWith(Application.OpenForms.Cast<Form>());
+                return step(f);
+            })).ToArray());
+            foreach (Form form in seen)
+            {
+                GC.SuppressFinalize(form);
+            }
+            return done;
+        }
+
+        // The steps that open a database in the open dialog and wait for its tree and the loader's closing message.
+        internal static Func<Form, bool>[] Open(string edb)
+        {
+            return new[]
+            {
+                f => Ui.Dismiss<EvaluationsDlg>(),
+                f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
+                OpenSourceTests.Pick("DBOX", "EDBFilePath", edb),
+                f => Ui.Get<TreeView>(f, "folderTree").Nodes.Count > 0 && Ui.Get<TreeView>(f, "folderTree").Nodes[0].GetNodeCount(true) >= 2,
+                CloseMessageBox()
+            };
+        }
+
+        // Closes the next message box (the loader's or the export's) and waits until it is gone.
+        internal static Func<Form, bool> CloseMessageBox()
+        {
+            Form closed = null;
+            return f =>
+            {
+                Form[] open = Application.OpenForms.Cast<Form>().ToArray();
+                Form box = open.FirstOrDefault(o => o.GetType().Name == "MessageBoxForm");
+                if (closed == null && box != null)
+                {
+                    closed = box;
+                    box.BeginInvoke((MethodInvoker)box.Close);
+                }
+                return closed != null && !open.Contains(closed);
+            };
+        }
+
+        // Opens the database with all folders ticked as loaded, presses Export, picks the output folder and the format in
+        // SaveMailbox, presses Save, closes the trial message and returns the output folder once the export's closing
+        // message shows.
+        internal static string Save(string name, string format, int messages = 0)
+        {
+            string edb = Sample(name);
+            if (messages > 0)
+            {
+                System.Xml.Linq.XDocument database = System.Xml.Linq.XDocument.Load(edb);
+                System.Xml.Linq.XElement folder = database.Root.Elements("table").Single(t => (string)t.Attribute("name") == "1-5");
+                System.Xml.Linq.XElement row = folder.Elements("row").First();
+                while (folder.Elements("row").Count() < messages)
+                {
+                    folder.Add(new System.Xml.Linq.XElement(row));
+                }
+                database.Save(edb);
+            }
+            string output = Path.Combine(Path.GetDirectoryName(edb), "out");
+            Directory.CreateDirectory(output);
+            bool saved = Run(() => new global::braroNix.braroNix(), 90, Open(edb).Concat(new Func<Form, bool>[]
+            {
+                f => { Ui.Post(f, "ValidateExportSelection", null, EventArgs.Empty); return true; },
+                f => Ui.Open<SaveMailbox>() != null,
+                f =>
+                {
+                    SaveMailbox open = Ui.Open<SaveMailbox>();
+                    Ui.Set(open, "OutputFilePath", output);
+                    ComboBox formats = Ui.Get<ComboBox>(open, "formatComboBox");
+                    formats.SelectedIndex = formats.FindString(format);
+                    Ui.Post(open, "ExportButtonClick", null, EventArgs.Empty);
+                    return true;
+                },
+                CloseMessageBox(),
+                f => Application.OpenForms.Cast<Form>().Any(o => o.GetType().Name == "MessageBoxForm")
+            }).ToArray());
+            Assert.True(saved);
+            return output;
+        }
+
+        // One database per version branch that reads differently: 2003 (4 KB pages, Unicode message ids, the body by
+        // the Msg table's SeekKey index), 2007 (8 KB pages, 64-bit message ids, the compressed RTF body by MsgDocIdx),
+        // 2010 (32 KB pages, a folder table and a MsgHeader_ table per mailbox, headers from the property blob), 2013
+        // (32 KB pages and a table named 2010, Folder_/Message_ tables per mailbox number); the 2010 and 2013 previews
+        // are not joined yet. The 2003 mail has an attachment, extracted to the temp folder and listed.
+        [Theory]
+        [InlineData("Exchange2003.edb", "Numbers are <b>up</b>", "report.csv")]
+        [InlineData("Exchange2007.edb", "Numbers are <strong>up</strong>", null)]
+        [InlineData("Exchange2010.edb", null, null)]
+        [InlineData("Exchange2013.edb", null, null)]
+        public void AnExchangeDatabaseShowsItsMailboxFoldersMessagesAndPreview(string name, string body, string attachment)
+        {
+            string edb = Sample(name);
+            string preview = Path.Combine(Path.GetTempPath(), "MessageBody.html");
+            File.Delete(preview);
+            global::braroNix.braroNix form = null;
+            string[] rows = null;
+
+            bool shown = Run(() => form = new global::braroNix.braroNix(), 60, Open(edb).Concat(new Func<Form, bool>[]
+            {
+                f => { TreeView tree = Ui.Get<TreeView>(f, "folderTree"); tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0]; return true; },
+                f => Ui.Get<ListView>(f, "MessageListView").Items.Count == 2,
+                f => { ListView list = Ui.Get<ListView>(f, "MessageListView"); rows = list.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(3).Select(s => s.Text))).ToArray(); list.Items[0].Selected = true; return true; },
+                f => Ui.Get<TextBox>(f, "FromTextBox").Text != "" && (body == null || File.Exists(preview)) && (attachment == null || Ui.Get<ListView>(f, "AttachmentList").Items.Count > 0)
+            }).ToArray());
+
+            Assert.True(shown);
+            TreeNode mailbox = Ui.Get<TreeView>(form, "folderTree").Nodes[0].Nodes[0];
+            Assert.Equal("Ann Archer", mailbox.Text);
+            Assert.Equal(new[] { "Inbox", "Contacts" }, mailbox.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal("Quarterly report|bob@example.com|" + DateTime.FromFileTime(132900480000000000), rows[0]);
+            Assert.StartsWith("Lunch|cy@example.com|", rows[1]);
+            Assert.Equal("Quarterly report", Ui.Get<TextBox>(form, "PasswordTextBox").Text);
+            if (body != null)
+            {
+                Assert.Contains(body, File.ReadAllText(preview));
+            }
+            if (attachment != null)
+            {
+                Assert.Equal(new[] { attachment }, Ui.Get<ListView>(form, "AttachmentList").Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal("q,value\n1,10\n", File.ReadAllText(Path.GetTempPath() + "\\MailAttachments\\0\\" + attachment));
+            }
+        }
+
+        private static FolderInfo Find(FolderInfo folder, string name)
+        {
+            return folder.DisplayName == name ? folder : folder.GetSubFolders().Select(f => Find(f, name)).FirstOrDefault(f => f != null);
+        }
+
+        [Theory]
+        [InlineData("Exchange2007.edb")]
+        [InlineData("Exchange2010.edb")]
+        [InlineData("Exchange2013.edb")]
+        public void SavingAsPstWritesOneStorePerMailboxWithItsFoldersMessages(string name)
+        {
+            string output = Save(name, "PST");
+
+            using (PersonalStorage pst = PersonalStorage.FromFile(output + "\\Ann Archer.pst"))
+            {
+                FolderInfo inbox = Find(pst.RootFolder, "Inbox");
+                Assert.Equal(new[] { "Quarterly report", "Lunch" }, inbox.GetContents().Select(m => pst.ExtractMessage(m).Subject));
+            }
+        }
+
+        [Fact]
+        public void SavingAsEmlWritesOneFilePerMessageUnderMailboxAndFolder()
+        {
+            string output = Save("Exchange2007.edb", "EML");
+
+            Mime first = Mime.Parse(output + "\\Ann Archer\\Inbox\\0.eml");
+            Mime second = Mime.Parse(output + "\\Ann Archer\\Inbox\\1.eml");
+            Assert.Equal("Quarterly report", first.MainEntity.Subject);
+            Assert.Contains("Numbers are <strong>up</strong>", first.BodyText + first.BodyHtml);
+            Assert.Equal("Lunch at noon?", (second.BodyText ?? "").Trim());
+        }
+
+        // The format picked in the combo decides the branch: one file per message with the format's extension, or
+        // for TXT one text file per folder holding every message.
+        [Theory]
+        [InlineData("MSG", "\\Ann Archer\\Inbox\\0.msg", "Quarterly report")]
+        [InlineData("EMLX", "\\Ann Archer\\Inbox\\1.emlx", "Lunch")]
+        [InlineData("TXT", "\\Ann Archer\\Inbox\\Inbox.txt", "Lunch at noon?")]
+        public void TheChosenFormatDecidesTheFilesWritten(string format, string file, string text)
+        {
+            string output = Save("Exchange2007.edb", format);
+
+            Assert.Contains(text, File.ReadAllText(output + file));
+        }
+
+        // Trial mode: at most 30 messages of a folder are saved.
+        [Fact]
+        public void InTrialModeAtMostThirtyMessagesOfAFolderAreSaved()
+        {
+            string output = Save("Exchange2007.edb", "EML", 40);
+
+            Assert.Equal(30, Enumerable.Range(0, 40).Count(n => File.Exists(output + "\\Ann Archer\\Inbox\\" + n + ".eml")));
+        }
+    }
+}
