@@ -34,6 +34,10 @@ namespace braroNix.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             thread.Join();
+            // libgdiplus is not thread-safe: finalize the fonts and forms that the run left behind now, while no UI
+            // thread runs, rather than on the finalizer thread during the next run.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             if (error != null)
             {
                 throw error;
