@@ -264,7 +264,7 @@ namespace braroNix
 			String path = "";
             for (int i = 0; i < Xarr.Length; i++)
             {
-                path += Xarr[i] + IntegrityChecker.LookupString(2666);
+                path += Xarr[i] + Path.DirectorySeparatorChar;
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);

@@ -172,7 +172,7 @@ namespace braroNix.Tests
         {
             string output = Save(name, "PST");
 
-            using (PersonalStorage pst = PersonalStorage.FromFile(output + "\\Ann Archer.pst"))
+            using (PersonalStorage pst = PersonalStorage.FromFile(output + "/Ann Archer.pst"))
             {
                 FolderInfo inbox = Find(pst.RootFolder, "Inbox");
                 Assert.Equal(new[] { "Quarterly report", "Lunch" }, inbox.GetContents().Select(m => pst.ExtractMessage(m).Subject));
@@ -184,8 +184,8 @@ namespace braroNix.Tests
         {
             string output = Save("Exchange2007.edb", "EML");
 
-            Mime first = Mime.Parse(output + "\\Ann Archer\\Inbox\\0.eml");
-            Mime second = Mime.Parse(output + "\\Ann Archer\\Inbox\\1.eml");
+            Mime first = Mime.Parse(output + "/Ann Archer/Inbox/0.eml");
+            Mime second = Mime.Parse(output + "/Ann Archer/Inbox/1.eml");
             Assert.Equal("Quarterly report", first.MainEntity.Subject);
             Assert.Contains("Numbers are <strong>up</strong>", first.BodyText + first.BodyHtml);
             Assert.Equal("Lunch at noon?", (second.BodyText ?? "").Trim());
@@ -194,9 +194,9 @@ namespace braroNix.Tests
         // The format picked in the combo decides the branch: one file per message with the format's extension, or
         // for TXT one text file per folder holding every message.
         [Theory]
-        [InlineData("MSG", "\\Ann Archer\\Inbox\\0.msg", "Quarterly report")]
-        [InlineData("EMLX", "\\Ann Archer\\Inbox\\1.emlx", "Lunch")]
-        [InlineData("TXT", "\\Ann Archer\\Inbox\\Inbox.txt", "Lunch at noon?")]
+        [InlineData("MSG", "/Ann Archer/Inbox/0.msg", "Quarterly report")]
+        [InlineData("EMLX", "/Ann Archer/Inbox/1.emlx", "Lunch")]
+        [InlineData("TXT", "/Ann Archer/Inbox/Inbox.txt", "Lunch at noon?")]
         public void TheChosenFormatDecidesTheFilesWritten(string format, string file, string text)
         {
             string output = Save("Exchange2007.edb", format);
@@ -210,7 +210,7 @@ namespace braroNix.Tests
         {
             string output = Save("Exchange2007.edb", "EML", 40);
 
-            Assert.Equal(30, Enumerable.Range(0, 40).Count(n => File.Exists(output + "\\Ann Archer\\Inbox\\" + n + ".eml")));
+            Assert.Equal(30, Enumerable.Range(0, 40).Count(n => File.Exists(output + "/Ann Archer/Inbox/" + n + ".eml")));
         }
     }
 }

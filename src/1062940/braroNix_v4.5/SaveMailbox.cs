@@ -55,7 +55,7 @@ namespace braroNix
                     break;
                 string _MailBoxSubPath = _Mailbox.MailBoxName;
                 _MailBoxSubPath = RemoveInvalidCharacters(_MailBoxSubPath);
-                string _PSTFilePath = OutputFilePath + IntegrityChecker.LookupString(2666) + _MailBoxSubPath + IntegrityChecker.LookupString(4830);
+                string _PSTFilePath = OutputFilePath + Path.DirectorySeparatorChar + _MailBoxSubPath + IntegrityChecker.LookupString(4830);
                 if (defaultFolderName == IntegrityChecker.LookupString(376))
                 {
                     totalSize = 0;
@@ -63,7 +63,7 @@ namespace braroNix
                 }
                 else
                 {
-                    _PSTFilePath = OutputFilePath + IntegrityChecker.LookupString(2666) + _MailBoxSubPath;
+                    _PSTFilePath = OutputFilePath + Path.DirectorySeparatorChar + _MailBoxSubPath;
                     System.IO.Directory.CreateDirectory(_PSTFilePath);
                 }
                 var _ParentTreeNodeClass = new ExMailBoxFolderTreeClass();
@@ -128,7 +128,7 @@ namespace braroNix
                         {
                             try
                             {
-                                _CurrentSubPath = _PSTFilePath + RemoveInvalidCharacters(_SourceFolderPath);
+                                _CurrentSubPath = _PSTFilePath + RemoveInvalidCharacters(_SourceFolderPath).Replace('\\', Path.DirectorySeparatorChar);
                                 CreateDirectoryPath(_CurrentSubPath);
                             }
                             catch
@@ -221,7 +221,7 @@ namespace braroNix
                             {
                                 try
                                 {
-                                    _ExportFileFilePath = _CurrentSubPath + IntegrityChecker.LookupString(2666) + RemoveInvalidCharacters(_MailboxFolderTreeNode.Text) + IntegrityChecker.LookupString(3818) + defaultFolderName;
+                                    _ExportFileFilePath = _CurrentSubPath + Path.DirectorySeparatorChar + RemoveInvalidCharacters(_MailboxFolderTreeNode.Text) + IntegrityChecker.LookupString(3818) + defaultFolderName;
                                     sw = new StreamWriter(_ExportFileFilePath);
                                 }
                                 catch
@@ -259,7 +259,7 @@ namespace braroNix
                                 {
                                     if (defaultFolderName == IntegrityChecker.LookupString(1680) || defaultFolderName == IntegrityChecker.LookupString(4938) || defaultFolderName == IntegrityChecker.LookupString(4646) || defaultFolderName == IntegrityChecker.LookupString(4948) || defaultFolderName == IntegrityChecker.LookupString(4958) || defaultFolderName == IntegrityChecker.LookupString(4606))
                                     {
-                                        _ExportFileFilePath = _CurrentSubPath + IntegrityChecker.LookupString(2666) + messageHeader1.szNo.ToString() + IntegrityChecker.LookupString(3818) + defaultFolderName;
+                                        _ExportFileFilePath = _CurrentSubPath + Path.DirectorySeparatorChar + messageHeader1.szNo.ToString() + IntegrityChecker.LookupString(3818) + defaultFolderName;
                                     }
                                 }
                                 if (messageHeader1.szTYPE.ToLower().Contains("contact"))
