@@ -70,7 +70,7 @@ namespace braroNix
                     }
 					else if (outlookVersion == 2010)
                     {
-                        szLookupFile = ResolveOfficeVersion(outlookVersion, "\\Oab.oab");
+                        szLookupFile = IntegrityChecker.LookupString(1110);
                         string szUSERDNX = messageHeader.szSELFLDID;
                         string cmDBGuidForMailBox = FolderTreeBuilder.MailBoxID;
 
