@@ -522,9 +522,9 @@ namespace braroNix
                         }
                     }
                 }
-                if (mType == QUO + "851" + QUO)
+                if (mType == QUO + "2013" + QUO)
                 {
-                    ReadBodyText(sSeekKey, QUO + "ZUZA" + QUO, messageHeader);
+                    ReadBodyText(sSeekKey, App.Integrity.IntegrityChecker.LookupString(222372), messageHeader);
 
                     if (sAttStat.ToLower().ToString() != QUO + "nn" + QUO && !string.IsNullOrEmpty(sAttStat))
                     {

@@ -200,7 +200,7 @@ namespace braroNix
                 {
                     LoadTableColumns(session, databaseId, tableName, columnReaders, messageId, tableKind, header);
 
-                    if (header.coulmnArrayList != null && tableKind.ToLower() == "ATTACH".ToLower())
+                    if (header.coulmnArrayList != null && tableKind.ToLower() == IntegrityChecker.LookupString(222372).ToLower())
                     {
                         String attachMethod = "";
                         String codePage = "";
@@ -208,17 +208,17 @@ namespace braroNix
 
                         foreach (HashGeyTable item in header.coulmnArrayList)
                         {
-                            if (item.key == "enumAttMethod")
+                            if (item.key == IntegrityChecker.LookupString(226240))
                             {
                                 attachMethod = item.value;
                             }
 
-                            if (item.key == "MimeCodePage")
+                            if (item.key == IntegrityChecker.LookupString(226260))
                             {
                                 codePage = item.value;
                                 header.CodePageValue = codePage;
                             }
-                            if (item.key == "ExMailData")
+                            if (item.key == IntegrityChecker.LookupString(1446))
                             {
                                 mailData = item.value;
                             }
@@ -254,7 +254,7 @@ namespace braroNix
                             {
                                 ExMailBodyClass htmlBody = new ExMailBodyClass();
                                 htmlBody.MessageBody = mailData;
-                                htmlBody.MessageType = "text/html";
+                                htmlBody.MessageType = "html";
                                 header.MessageBody = htmlBody;
                             }
                             else if (attachMethod == "Rtf")

@@ -145,7 +145,7 @@ namespace braroNix
                     ParentID1 = folderobj.MailBoxID.ToString().ToLower();
                     ReadSub = BuildLookupKey(ParentID1, type, nodeText);
                     mailBoxId = ReadSub;
-                    string nd = ResolveOfficeVersion(type, "/");
+                    string nd = IntegrityChecker.LookupString(1148);
                     concatpath = BuildLookupKey(ParentID1, type, nd);
                 }
                 else
