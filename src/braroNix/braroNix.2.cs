@@ -291,7 +291,7 @@ namespace braroNix
 
                                 ExMailBodyClass convertedBody = new ExMailBodyClass();
                                 convertedBody.MessageBody = mailData;
-                                convertedBody.MessageType = "text/html";
+                                convertedBody.MessageType = "html";
                                 header.MessageBody = convertedBody;
 
                             }

@@ -188,7 +188,7 @@ namespace braroNix.Tests
             Mime first = Mime.Parse(output + "/Ann Archer/Inbox/0.eml");
             Mime second = Mime.Parse(output + "/Ann Archer/Inbox/1.eml");
             Assert.Equal("Quarterly report", first.MainEntity.Subject);
-            Assert.Contains("Numbers are <strong>up</strong>", first.BodyText + first.BodyHtml);
+            Assert.Contains("Numbers are <strong>up</strong>", first.BodyHtml);
             Assert.Equal("Lunch at noon?", (second.BodyText ?? "").Trim());
         }
 

@@ -703,7 +703,7 @@ namespace braroNix
                             bodyEntity.DataText = header.szTempBody;
                         }
                     }
-                    else if (header.MessageBody.MessageType == "text/html")
+                    else if (header.MessageBody.MessageType == "html")
                     {
                         bodyEntity.ContentType = MediaType_enum.Text_html;
                         bodyEntity.ContentTransferEncoding = ContentTransferEncoding_enum.QuotedPrintable;
