@@ -98,7 +98,7 @@ namespace braroNix
 			{
 				num = 0;
 				line = "";
-				dataFilePath = CurrentExportPath + IntegrityChecker.LookupString(249222);
+				dataFilePath = CurrentExportPath + Path.DirectorySeparatorChar + IntegrityChecker.LookupString(249222).Substring(1);
 				if (database != null)
 				{
 					countScope = new CollectionCountScope();

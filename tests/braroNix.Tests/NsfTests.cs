@@ -297,6 +297,7 @@ Log entry.
             string[] files = Written(dir);
             Assert.Equal(count, files.Length);
             Assert.All(files, n => Assert.EndsWith(extension, n));
+            Assert.All(files, n => Assert.DoesNotContain("\\", n));
         }
 
         [Fact]
