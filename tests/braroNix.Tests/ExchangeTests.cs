@@ -119,12 +119,12 @@ namespace braroNix.Tests
         // the Msg table's SeekKey index), 2007 (8 KB pages, 64-bit message ids, the compressed RTF body by MsgDocIdx),
         // 2010 (32 KB pages, a folder table and a MsgHeader_ table per mailbox, headers from the property blob), 2013
         // (32 KB pages and a table named 2010, Folder_/Message_ tables per mailbox number); 2010 reads the body from the
-        // mailbox's Body_ table, 2013 from the message's own row. The 2003 and 2013 mails have an attachment, extracted
-        // to the temp folder and listed.
+        // mailbox's Body_ table, 2013 from the message's own row. Each first mail has an attachment (2007 and 2010 by the
+        // body's T300B ids in the Mail table), extracted to the temp folder and listed.
         [Theory]
         [InlineData("Exchange2003.edb", "Numbers are <b>up</b>", "report.csv")]
-        [InlineData("Exchange2007.edb", "Numbers are <strong>up</strong>", null)]
-        [InlineData("Exchange2010.edb", "Numbers are <strong>up</strong>", null)]
+        [InlineData("Exchange2007.edb", "Numbers are <strong>up</strong>", "report.csv")]
+        [InlineData("Exchange2010.edb", "Numbers are <strong>up</strong>", "report.csv")]
         [InlineData("Exchange2013.edb", "Numbers are <b>up</b>", "report.csv")]
         public void AnExchangeDatabaseShowsItsMailboxFoldersMessagesAndPreview(string name, string body, string attachment)
         {
