@@ -485,7 +485,7 @@ namespace braroNix
                         }
                         else if (msgtype == QUO + "A" + QUO)
                         {
-                            ExtractMailPart(seekbyte, ref sText, QUO + "IPM.Contact" + QUO, ref jitem, QUO + "ZUZA" + QUO, false, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
+                            ExtractMailPart(seekbyte, ref sText, App.Integrity.IntegrityChecker.LookupString(474), ref jitem, QUO + "ZUZA" + QUO, false, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
                             messageHeader.ContactItems = jitem;
                         }
                         else if (msgtype == QUO + "L" + QUO)

@@ -145,7 +145,7 @@ namespace braroNix.Tests
             Assert.True(shown);
             TreeNode mailbox = Ui.Get<TreeView>(form, "folderTree").Nodes[0].Nodes[0];
             Assert.Equal("Ann Archer", mailbox.Text);
-            Assert.Equal(new[] { "Inbox", "Contacts" }, mailbox.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(name == "Exchange2007.edb" ? new[] { "Inbox", "Contacts", "Calendar" } : new[] { "Inbox", "Contacts" }, mailbox.Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Equal("Quarterly report|bob@example.com|" + DateTime.FromFileTime(132900480000000000), rows[0]);
             Assert.StartsWith("Lunch|cy@example.com|", rows[1]);
             Assert.Equal("Quarterly report", Ui.Get<TextBox>(form, "PasswordTextBox").Text);
@@ -203,6 +203,18 @@ namespace braroNix.Tests
             string output = Save("Exchange2007.edb", format);
 
             Assert.Contains(text, File.ReadAllText(output + file));
+        }
+
+        // A contact (message class IPM.Contact, its fields by message id in the contact table) takes the contact branch and
+        // is written as a vCard; an appointment (IPM.Appointment) takes the calendar branch and is written as iCalendar.
+        [Theory]
+        [InlineData("VCF", "/Ann Archer/Contacts/0.vcf", "FN:Dana Dale")]
+        [InlineData("ICS", "/Ann Archer/Calendar/0.ics", "SUMMARY:Team meeting")]
+        public void ContactsAndAppointmentsTakeTheirOwnFormat(string format, string file, string line)
+        {
+            string output = Save("Exchange2007.edb", format);
+
+            Assert.Contains(line, File.ReadAllLines(output + file));
         }
 
         // Trial mode: at most 30 messages of a folder are saved.

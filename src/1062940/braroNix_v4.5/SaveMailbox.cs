@@ -272,9 +272,9 @@ namespace braroNix
                                         {
                                             Hashtable _ContactItems = new Hashtable();
                                             _ContactItems = messageHeader1.ContactItems;
-                                            if (_ContactItems["displayname"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5122)] != null)
                                             {
-                                                _ContactValues = _ContactItems["displayname"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5122)].ToString();
                                                 eachContact.NameInfo.DisplayName = (string)_ContactValues;
                                             }
                                             if (_ContactItems["givenname"] != null)
