@@ -480,7 +480,7 @@ namespace braroNix
                         }
                         else if (msgtype == QUO + "C" + QUO)
                         {
-                            ExtractMailPart(seekbyte, ref sText, QUO + "IPM.Appointment" + QUO, ref jitem, QUO + "ZUZA" + QUO, false, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
+                            ExtractMailPart(seekbyte, ref sText, App.Integrity.IntegrityChecker.LookupString(608), ref jitem, QUO + "ZUZA" + QUO, false, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
                             messageHeader.CalendarItems = jitem;
                         }
                         else if (msgtype == QUO + "A" + QUO)

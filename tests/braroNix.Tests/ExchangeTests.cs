@@ -209,7 +209,7 @@ namespace braroNix.Tests
         // is written as a vCard; an appointment (IPM.Appointment) takes the calendar branch and is written as iCalendar.
         [Theory]
         [InlineData("VCF", "/Ann Archer/Contacts/0.vcf", "FN:Dana Dale")]
-        [InlineData("ICS", "/Ann Archer/Calendar/0.ics", "SUMMARY:Team meeting")]
+        [InlineData("ICS", "/Ann Archer/Calendar/0.ics", "LOCATION:Room 4")]
         public void ContactsAndAppointmentsTakeTheirOwnFormat(string format, string file, string line)
         {
             string output = Save("Exchange2007.edb", format);

@@ -541,14 +541,14 @@ namespace braroNix
                                             Hashtable _MapiCalenderItems = new Hashtable();
                                             _MapiCalenderItems = messageHeader1.CalendarItems;
                                             eachAppointment.Subject = messageHeader1.szSubject;
-                                            if (_MapiCalenderItems["location"] != null)
+                                            if (_MapiCalenderItems[IntegrityChecker.LookupString(6204)] != null)
                                             {
-                                                _MapiRecipientValues = _MapiCalenderItems["location"].ToString();
+                                                _MapiRecipientValues = _MapiCalenderItems[IntegrityChecker.LookupString(6204)].ToString();
                                                 eachAppointment.Location = (string)_MapiRecipientValues;
                                             }
-                                            if (_MapiCalenderItems["startdate"] != null)
+                                            if (_MapiCalenderItems[IntegrityChecker.LookupString(6224)] != null)
                                             {
-                                                _MapiRecipientValues = _MapiCalenderItems["startdate"].ToString();
+                                                _MapiRecipientValues = _MapiCalenderItems[IntegrityChecker.LookupString(6224)].ToString();
                                                 if (_MapiRecipientValues != "")
                                                 {
                                                     try
@@ -570,9 +570,9 @@ namespace braroNix
                                                     }
                                                 }
                                             }
-                                            if (_MapiCalenderItems["enddate"] != null)
+                                            if (_MapiCalenderItems[IntegrityChecker.LookupString(6248)] != null)
                                             {
-                                                _MapiRecipientValues = _MapiCalenderItems["enddate"].ToString();
+                                                _MapiRecipientValues = _MapiCalenderItems[IntegrityChecker.LookupString(6248)].ToString();
                                                 if (_MapiRecipientValues != "")
                                                 {
                                                     try
