@@ -28,25 +28,7 @@ namespace braroNix
             }
             else
             {
-                ExportButton.Enabled = false;
-                if (IsPublicDatabase == true)
-                {
-                    var _MyMailbox = new ExMailBoxDetailsClass();
-                    _MyMailbox.MailBoxID = "FC394C9A58DB4B8A90C05E128EE1B5AF";
-                    _MyMailbox.MailBoxName = IntegrityChecker.LookupString(4782);
-                    _MyMailbox.MailBoxShortName = IntegrityChecker.LookupString(4814);
-                    _SelectedMailBoxDetails.Add(_MyMailbox);
-                }
-                else
-                {
-                    foreach (var _Mailbox in AllMailBoxDetails)
-                    {
-                        if (_Mailbox.MailBoxTreeNode.Checked == true)
-                            _SelectedMailBoxDetails.Add(_Mailbox);
-                        else if (CountCheckedLeafNodes(_Mailbox.MailBoxTreeNode.Nodes) > 0)
-                            _SelectedMailBoxDetails.Add(_Mailbox);
-                    }
-                }
+                PrepareSelectedMailboxes();
             }
             _FolderSaveCount = 0;
             foreach (var _Mailbox in _SelectedMailBoxDetails)
