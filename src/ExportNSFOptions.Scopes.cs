@@ -45,7 +45,7 @@ namespace braroNix
             }
         }
 
-        private sealed class ArchiveStatusScope
+        private class ArchiveStatusScope
         {
             public CollectionCountScope CountScope;
             public CollectionProgressScope ProgressScope;
@@ -58,17 +58,8 @@ namespace braroNix
             }
         }
 
-        private sealed class ArchiveProgressScope
+        private sealed class ArchiveProgressScope : ArchiveStatusScope
         {
-            public CollectionCountScope CountScope;
-            public CollectionProgressScope ProgressScope;
-            public FullNameScope FullNameScope;
-            public string msgpath;
-
-            public void UpdatePathStatus()
-            {
-                CountScope.Owner.statusLabel.Text = Convert.ToString(ProgressScope.rowCount) + " : " + msgpath;
-            }
         }
     }
 }
