@@ -121,17 +121,6 @@ Log entry.
             return ExportMSGOptions.GetNodeFromPath(tree.Nodes, fullPath);
         }
 
-        // Closes an open message box (the way its user would); true once one was closed.
-        internal static bool DismissMessage()
-        {
-            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm");
-            if (box != null)
-            {
-                box.BeginInvoke((MethodInvoker)box.Close);
-            }
-            return box != null;
-        }
-
         // Opens the database as the user does (type NSF, the file and a temp folder of its own in the open dialog) and
         // waits for the tree and the closing message.
         private static Func<Form, bool>[] OpenNsf(string nsf)
@@ -143,7 +132,7 @@ Log entry.
                 f => Ui.Dismiss<EvaluationsDlg>(),
                 f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
                 f => { bool picked = OpenSourceTests.Pick("NSF", "NSFFilePath", nsf)(f); if (picked) Ui.Open<BrowseLoadDialog>().EDBTempPath = temp; return picked; },
-                f => DismissMessage(),
+                f => Ui.DismissMessage(),
             };
         }
 
@@ -170,8 +159,8 @@ Log entry.
                     Ui.Post(dialog, "OnExportClick", null, EventArgs.Empty);
                     return true;
                 },
-                f => DismissMessage(),
-                f => Ui.Get<Button>(dialog, "ExportButton").Text == "Close" && DismissMessage(),
+                f => Ui.DismissMessage(),
+                f => Ui.Get<Button>(dialog, "ExportButton").Text == "Close" && Ui.DismissMessage(),
                 f => Ui.Get<Button>(dialog, "browseButton").Enabled && Ui.Dismiss<ExportNSFOptions>(),
                 f => Ui.Open<ExportNSFOptions>() == null,
                 f => { dialog.Dispose(); return true; },

@@ -56,17 +56,6 @@ namespace braroNix.Tests
             return tree.Nodes.Count == 0 ? null : tree.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Name == name);
         }
 
-        // Closes an open message box (the program's notices), as its user would press OK; true once one was closed.
-        internal static bool DismissMessage()
-        {
-            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm");
-            if (box != null)
-            {
-                box.BeginInvoke((MethodInvoker)box.Close);
-            }
-            return box != null;
-        }
-
         // Opens the store in the main form (as a user would through the open dialog) and waits for its folder tree.
         internal static Func<Form, bool>[] OpenStore(string type, string property, string path)
         {
@@ -76,7 +65,7 @@ namespace braroNix.Tests
                 f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
                 OpenSourceTests.Pick(type, property, path),
                 f => Folder((global::braroNix.braroNix)f, "Calendar") != null,
-                f => DismissMessage()
+                f => Ui.DismissMessage()
             };
         }
 
@@ -148,8 +137,8 @@ namespace braroNix.Tests
                     Ui.Post(dialog, "btnExportMail_Click", null, EventArgs.Empty);
                     return true;
                 },
-                f => DismissMessage(),
-                f => Ui.Get<Welbelix.FastObjectListView>(dialog, "olvSavingLog").GetItemCount() > 0 && DismissMessage()
+                f => Ui.DismissMessage(),
+                f => Ui.Get<Welbelix.FastObjectListView>(dialog, "olvSavingLog").GetItemCount() > 0 && Ui.DismissMessage()
             }).ToArray());
 
             Assert.True(saved);

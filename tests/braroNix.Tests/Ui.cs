@@ -114,6 +114,17 @@ namespace braroNix.Tests
             return form != null;
         }
 
+        // Closes an open message box (the program's notices), as its user would press OK; true once one was closed.
+        public static bool DismissMessage()
+        {
+            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm");
+            if (box != null)
+            {
+                box.BeginInvoke((MethodInvoker)box.Close);
+            }
+            return box != null;
+        }
+
         public static T Get<T>(object owner, string name)
         {
             FieldInfo field = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
