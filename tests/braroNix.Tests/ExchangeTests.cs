@@ -206,15 +206,17 @@ namespace braroNix.Tests
         }
 
         // A contact (message class IPM.Contact, its fields by message id in the contact table) takes the contact branch and
-        // is written as a vCard; an appointment (IPM.Appointment) takes the calendar branch and is written as iCalendar.
+        // is written as a vCard; an appointment (IPM.Appointment) takes the calendar branch and is written as iCalendar, its
+        // start a FILETIME in the contact table shown in local time.
         [Theory]
-        [InlineData("VCF", "/Ann Archer/Contacts/0.vcf", "FN:Dana Dale")]
-        [InlineData("ICS", "/Ann Archer/Calendar/0.ics", "LOCATION:Room 4")]
-        public void ContactsAndAppointmentsTakeTheirOwnFormat(string format, string file, string line)
+        [InlineData("VCF", "/Ann Archer/Contacts/0.vcf", "FN:Dana Dale", "TEL;TYPE=WORK,VOICE:+1 555 0100")]
+        [InlineData("ICS", "/Ann Archer/Calendar/0.ics", "LOCATION:Room 4", "DTSTART:20240502T")]
+        public void ContactsAndAppointmentsTakeTheirOwnFormat(string format, string file, string line, string field)
         {
             string output = Save("Exchange2007.edb", format);
 
             Assert.Contains(line, File.ReadAllLines(output + file));
+            Assert.Contains(field, File.ReadAllText(output + file));
         }
 
         // Trial mode: at most 30 messages of a folder are saved.

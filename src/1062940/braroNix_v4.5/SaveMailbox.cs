@@ -259,14 +259,14 @@ namespace braroNix
                                                 _ContactValues = _ContactItems[IntegrityChecker.LookupString(5122)].ToString();
                                                 eachContact.NameInfo.DisplayName = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["givenname"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5144)] != null)
                                             {
-                                                _ContactValues = _ContactItems["givenname"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5144)].ToString();
                                                 eachContact.NameInfo.GivenName = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["lastname"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5168)] != null)
                                             {
-                                                _ContactValues = _ContactItems["lastname"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5168)].ToString();
                                                 eachContact.NameInfo.Surname = (string)_ContactValues;
                                             }
                                             if (_ContactItems["firstname"] != null)
@@ -274,43 +274,43 @@ namespace braroNix
                                                 _ContactValues = _ContactItems["firstname"].ToString();
                                                 eachContact.NameInfo.GivenName = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["nickname"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5202)] != null)
                                             {
-                                                _ContactValues = _ContactItems["nickname"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5202)].ToString();
                                                 eachContact.NameInfo.Nickname = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["middlename"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5224)] != null)
                                             {
-                                                _ContactValues = _ContactItems["middlename"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5224)].ToString();
                                                 eachContact.NameInfo.MiddleName = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["title"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5250)] != null)
                                             {
-                                                _ContactValues = _ContactItems["title"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5250)].ToString();
                                                 eachContact.ProfessionalInfo.Title = (string)_ContactValues;
                                             }
                                             if (_ContactItems[IntegrityChecker.LookupString(5264)] != null)
                                             {
                                                 _ContactValues = _ContactItems[IntegrityChecker.LookupString(5264)].ToString();
                                             }
-                                            if (_ContactItems["hometelephonenumber"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5280)] != null)
                                             {
-                                                _ContactValues = _ContactItems["hometelephonenumber"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5280)].ToString();
                                                 eachContact.Telephones.HomeTelephoneNumber = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["mobiletelephonenumber"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5304)] != null)
                                             {
-                                                _ContactValues = _ContactItems["mobiletelephonenumber"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5304)].ToString();
                                                 eachContact.Telephones.MobileTelephoneNumber = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["businesstelephonenumber"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5332)] != null)
                                             {
-                                                _ContactValues = _ContactItems["businesstelephonenumber"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5332)].ToString();
                                                 eachContact.Telephones.BusinessTelephoneNumber = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["business2telephonenumber"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5364)] != null)
                                             {
-                                                _ContactValues = _ContactItems["business2telephonenumber"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5364)].ToString();
                                                 eachContact.Telephones.Business2TelephoneNumber = (string)_ContactValues;
                                             }
                                             if (_ContactItems["home2telephonenumber"] != null)
@@ -318,9 +318,9 @@ namespace braroNix
                                                 _ContactValues = _ContactItems["home2telephonenumber"].ToString();
                                                 eachContact.Telephones.Home2TelephoneNumber = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["primaryfaxnumber"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5424)] != null)
                                             {
-                                                _ContactValues = _ContactItems["primaryfaxnumber"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5424)].ToString();
                                                 eachContact.ElectronicAddresses.PrimaryFax = (MapiContactElectronicAddress)_ContactValues;
                                             }
                                             if (_ContactItems[IntegrityChecker.LookupString(5434)] != null)
@@ -373,24 +373,24 @@ namespace braroNix
                                                 _ContactValues = _ContactItems["worklocation"].ToString();
                                                 eachContact.PhysicalAddresses.WorkAddress.Address = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["worklocationstreet"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5590)] != null)
                                             {
-                                                _ContactValues = _ContactItems["worklocationstreet"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5590)].ToString();
                                                 eachContact.PhysicalAddresses.WorkAddress.Street = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["worklocationcity"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5624)] != null)
                                             {
-                                                _ContactValues = _ContactItems["worklocationcity"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5624)].ToString();
                                                 eachContact.PhysicalAddresses.WorkAddress.City = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["worklocationstate"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5654)] != null)
                                             {
-                                                _ContactValues = _ContactItems["worklocationstate"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5654)].ToString();
                                                 eachContact.PhysicalAddresses.WorkAddress.StateOrProvince = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["worklocationzipcode"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5686)] != null)
                                             {
-                                                _ContactValues = _ContactItems["worklocationzipcode"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5686)].ToString();
                                                 eachContact.PhysicalAddresses.WorkAddress.PostalCode = (string)_ContactValues;
                                             }
                                             if (_ContactItems[IntegrityChecker.LookupString(5730)] != null)
@@ -413,14 +413,14 @@ namespace braroNix
                                                 _ContactValues = _ContactItems[IntegrityChecker.LookupString(5766)].ToString();
                                                 eachContact.PhysicalAddresses.HomeAddress.Street = (string)_ContactValues;
                                             }
+                                            if (_ContactItems[IntegrityChecker.LookupString(5792)] != null)
+                                            {
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5792)].ToString();
+                                                eachContact.PhysicalAddresses.HomeAddress.City = (string)_ContactValues;
+                                            }
                                             if (_ContactItems["home_state"] != null)
                                             {
                                                 _ContactValues = _ContactItems["home_state"].ToString();
-                                                eachContact.PhysicalAddresses.HomeAddress.City = (string)_ContactValues;
-                                            }
-                                            if (_ContactItems["home_street"] != null)
-                                            {
-                                                _ContactValues = _ContactItems["home_street"].ToString();
                                                 eachContact.PhysicalAddresses.HomeAddress.StateOrProvince = (string)_ContactValues;
                                             }
                                             if (_ContactItems["home_postal_code"] != null)
@@ -428,14 +428,14 @@ namespace braroNix
                                                 _ContactValues = _ContactItems["home_postal_code"].ToString();
                                                 eachContact.PhysicalAddresses.HomeAddress.PostalCode = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["homecountry"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5874)] != null)
                                             {
-                                                _ContactValues = _ContactItems["homecountry"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5874)].ToString();
                                                 eachContact.PhysicalAddresses.HomeAddress.CountryCode = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["jobtitle"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5902)] != null)
                                             {
-                                                _ContactValues = _ContactItems["jobtitle"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5902)].ToString();
                                                 eachContact.ProfessionalInfo.Profession = (string)_ContactValues;
                                             }
                                             if (_ContactItems["initials"] != null)
@@ -447,14 +447,14 @@ namespace braroNix
                                             {
                                                 _ContactValues = _ContactItems["webpage"].ToString();
                                             }
-                                            if (_ContactItems["personalwebpage"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5970)] != null)
                                             {
-                                                _ContactValues = _ContactItems["personalwebpage"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5970)].ToString();
                                                 eachContact.PersonalInfo.PersonalHomePage = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["businesswebpage"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(6008)] != null)
                                             {
-                                                _ContactValues = _ContactItems["businesswebpage"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(6008)].ToString();
                                                 eachContact.PersonalInfo.BusinessHomePage = (string)_ContactValues;
                                             }
                                             if (_ContactItems["locationofcontact"] != null)
@@ -462,19 +462,19 @@ namespace braroNix
                                                 _ContactValues = _ContactItems["locationofcontact"].ToString();
                                                 eachContact.PersonalInfo.Location = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["department"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(6080)] != null)
                                             {
-                                                _ContactValues = _ContactItems["department"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(6080)].ToString();
                                                 eachContact.ProfessionalInfo.DepartmentName = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["professionalsubject"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(6104)] != null)
                                             {
-                                                _ContactValues = _ContactItems["professionalsubject"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(6104)].ToString();
                                                 eachContact.ProfessionalInfo.Profession = (string)_ContactValues;
                                             }
-                                            if (_ContactItems["othersphone"] != null)
+                                            if (_ContactItems[IntegrityChecker.LookupString(5546)] != null)
                                             {
-                                                _ContactValues = _ContactItems["othersphone"].ToString();
+                                                _ContactValues = _ContactItems[IntegrityChecker.LookupString(5546)].ToString();
                                                 eachContact.Telephones.OtherTelephoneNumber = (string)_ContactValues;
                                             }
                                             if (_ContactItems["businessfaxnumber"] != null)
