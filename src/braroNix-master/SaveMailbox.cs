@@ -208,6 +208,11 @@ namespace braroNix
 					message.Save(filePath, SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat));
 				}
 				else
+				if(format == IntegrityChecker.LookupString(4606))
+				{
+					message.Save(filePath, SaveOptions.CreateSaveOptions(MailMessageSaveType.HtmlFormat));
+				}
+				else
 				{
 					message.Save(filePath);
 				}

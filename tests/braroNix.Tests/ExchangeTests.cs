@@ -197,6 +197,7 @@ namespace braroNix.Tests
         [Theory]
         [InlineData("MSG", "/Ann Archer/Inbox/0.msg", "Quarterly report")]
         [InlineData("EMLX", "/Ann Archer/Inbox/1.emlx", "Lunch")]
+        [InlineData("HTML", "/Ann Archer/Inbox/0.html", "Numbers are <strong>up</strong>")]
         [InlineData("TXT", "/Ann Archer/Inbox/Inbox.txt", "Lunch at noon?")]
         public void TheChosenFormatDecidesTheFilesWritten(string format, string file, string text)
         {

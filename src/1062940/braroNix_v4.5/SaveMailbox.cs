@@ -755,7 +755,7 @@ namespace braroNix
                                                 ConvertMimeToFile(_MessageFilePath, _ExportFileFilePath, defaultFolderName);
                                             }
                                         }
-                                        else if (defaultFolderName == IntegrityChecker.LookupString(4646))
+                                        else if (defaultFolderName == IntegrityChecker.LookupString(4646) || defaultFolderName == IntegrityChecker.LookupString(4606))
                                         {
                                             if (File.Exists(_MessageFilePath))
                                             {
