@@ -402,7 +402,7 @@ namespace braroNix
             {
                 objVal = "M";
             }
-            else if (val.Contains("1282") || val.Contains("IPM.Task ") == true)
+            else if (val.Contains("1282") || val.Contains("IPM.Task") == true)
             {
                 objVal = "T";
             }
@@ -475,7 +475,7 @@ namespace braroNix
                         }
                         else if (msgtype == QUO + "T" + QUO)
                         {
-                            ExtractMailPart(seekbyte, ref sText, QUO + "IPM.Task" + QUO, ref jitem, QUO + "ZUZA" + QUO, false, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
+                            ExtractMailPart(seekbyte, ref sText, App.Integrity.IntegrityChecker.LookupString(225326), ref jitem, QUO + "ZUZA" + QUO, false, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
                             messageHeader.TasksItems = jitem;
                         }
                         else if (msgtype == QUO + "C" + QUO)

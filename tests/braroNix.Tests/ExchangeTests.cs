@@ -145,7 +145,7 @@ namespace braroNix.Tests
             Assert.True(shown);
             TreeNode mailbox = Ui.Get<TreeView>(form, "folderTree").Nodes[0].Nodes[0];
             Assert.Equal("Ann Archer", mailbox.Text);
-            Assert.Equal(name == "Exchange2007.edb" ? new[] { "Inbox", "Contacts", "Calendar" } : new[] { "Inbox", "Contacts" }, mailbox.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(name == "Exchange2007.edb" ? new[] { "Inbox", "Contacts", "Calendar", "Tasks", "Notes" } : new[] { "Inbox", "Contacts" }, mailbox.Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Equal("Quarterly report|bob@example.com|" + DateTime.FromFileTime(132900480000000000), rows[0]);
             Assert.StartsWith("Lunch|cy@example.com|", rows[1]);
             Assert.Equal("Quarterly report", Ui.Get<TextBox>(form, "PasswordTextBox").Text);
@@ -218,6 +218,18 @@ namespace braroNix.Tests
 
             Assert.Contains(line, File.ReadAllLines(output + file));
             Assert.Contains(field, File.ReadAllText(output + file));
+        }
+
+        // A task (IPM.Task, its fields in the contact table) takes the task branch; its start and due dates reach the item.
+        [Fact]
+        public void ATaskIsSavedWithItsStartAndDueDates()
+        {
+            string output = Save("Exchange2007.edb", "MSG");
+
+            Aspose.Email.Mapi.MapiTask task = (Aspose.Email.Mapi.MapiTask)Aspose.Email.Mapi.MapiMessage.FromFile(output + "/Ann Archer/Tasks/0.msg").ToMapiMessageItem();
+            Assert.Equal("Send the report", task.Subject);
+            Assert.Equal(new DateTime(2024, 5, 6), task.StartDate.Date);
+            Assert.Equal(new DateTime(2024, 5, 10), task.DueDate.Date);
         }
 
         // Trial mode: at most 30 messages of a folder are saved.

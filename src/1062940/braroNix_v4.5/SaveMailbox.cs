@@ -620,9 +620,9 @@ namespace braroNix
                                             Hashtable _MapiTasksItems = new Hashtable();
                                             _MapiTasksItems = messageHeader1.TasksItems;
                                             eachTask.Subject = messageHeader1.szSubject;
-                                            if (_MapiTasksItems["startdate"] != null)
+                                            if (_MapiTasksItems[IntegrityChecker.LookupString(6224)] != null)
                                             {
-                                                _MapiTaskValues = _MapiTasksItems["startdate"].ToString();
+                                                _MapiTaskValues = _MapiTasksItems[IntegrityChecker.LookupString(6224)].ToString();
                                                 if (_MapiTaskValues != "")
                                                 {
                                                     try
@@ -644,9 +644,9 @@ namespace braroNix
                                                     }
                                                 }
                                             }
-                                            if (_MapiTasksItems["duedate"] != null)
+                                            if (_MapiTasksItems[IntegrityChecker.LookupString(6314)] != null)
                                             {
-                                                _MapiTaskValues = _MapiTasksItems["duedate"].ToString();
+                                                _MapiTaskValues = _MapiTasksItems[IntegrityChecker.LookupString(6314)].ToString();
                                                 if (_MapiTaskValues != "")
                                                 {
                                                     try
