@@ -36,7 +36,7 @@ namespace braroNix.Tests
             System.Collections.Generic.HashSet<Form> seen = new System.Collections.Generic.HashSet<Form>();
             bool done = Ui.Run(create, seconds, steps.Select(step => (Func<Form, bool>)(f =>
             {
-                seen.UnionWith(Application.OpenForms.Cast<Form>());
+                seen.UnionWith(Ui.Forms());
                 return step(f);
             })).ToArray());
             foreach (Form form in seen)
@@ -65,8 +65,8 @@ namespace braroNix.Tests
             Form closed = null;
             return f =>
             {
-                Form[] open = Application.OpenForms.Cast<Form>().ToArray();
-                Form box = open.FirstOrDefault(o => o.GetType().Name == "MessageBoxForm");
+                Form[] open = Ui.Forms();
+                Form box = open.FirstOrDefault(o => o.GetType().Name == "MessageBoxForm" && o.IsHandleCreated);
                 if (closed == null && box != null)
                 {
                     closed = box;
@@ -109,7 +109,7 @@ namespace braroNix.Tests
                     return true;
                 },
                 CloseMessageBox(),
-                f => Application.OpenForms.Cast<Form>().Any(o => o.GetType().Name == "MessageBoxForm")
+                f => Ui.Forms().Any(o => o.GetType().Name == "MessageBoxForm")
             }).ToArray());
             Assert.True(saved);
             return output;

@@ -65,7 +65,7 @@ namespace braroNix.Tests
         // until it is gone (two threads drawing at once can hang Mono's X11 driver).
         internal static Form Message(Form owner, string caption)
         {
-            return Application.OpenForms.Cast<Form>().FirstOrDefault(o => o != owner && o.Text == caption && !(o is BrowseLoadDialog) && !(o is ExportMboxData) && !(o is global::braroNix.braroNix));
+            return Ui.Forms().FirstOrDefault(o => o != owner && o.Text == caption && !(o is BrowseLoadDialog) && !(o is ExportMboxData) && !(o is global::braroNix.braroNix));
         }
 
         // Opens the source, ticks its whole tree, opens the export dialog, picks the output folder (as Browse would) and

@@ -57,7 +57,7 @@ namespace braroNix.Tests
 
         private static Form MessageBoxWithCaption(string caption)
         {
-            return Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm" && o.Text == caption);
+            return Ui.Forms().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm" && o.Text == caption);
         }
 
         // Opens the MSG folder, ticks all its folders, presses Export, picks the output folder and the combo entry in

@@ -64,7 +64,7 @@ namespace braroNix.Tests
 
             bool warned = Ui.Run(() => dialog = new BrowseLoadDialog { ProductInfo = new Product { pd_title = "braroNix" } }, 30,
                 f => { ComboBox types = Ui.Get<ComboBox>(dialog, "recoveryTypeCombo"); types.SelectedIndex = types.FindStringExact("PST"); dialog.PSTFilePath = missing; Ui.Post(dialog, "SaveClick", null, EventArgs.Empty); return true; },
-                f => Application.OpenForms.Cast<Form>().Any(o => o.Text == "braroNix" && o != dialog));
+                f => Ui.Forms().Any(o => o.Text == "braroNix" && o != dialog));
 
             Assert.True(warned);
             Assert.True(dialog.CancelProcess);

@@ -32,8 +32,13 @@ namespace braroNix.Tests
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
-            thread.Join();
+            // A UI thread that Mono's loop never lets go of fails this test instead of stopping the whole run.
+            if (!thread.Join(TimeSpan.FromSeconds(seconds + 30)))
+            {
+                throw new TimeoutException("the forms' thread did not end");
+            }
             // libgdiplus is not thread-safe: finalize the fonts and forms that the run left behind now, while no UI
             // thread runs, rather than on the finalizer thread during the next run.
             GC.Collect();
@@ -75,12 +80,16 @@ namespace braroNix.Tests
                 closing = closing || step == steps.Length || DateTime.Now > until;
                 if (closing)
                 {
-                    Form[] open = Application.OpenForms.Cast<Form>().ToArray();
-                    if (open.Length <= 1)
+                    // Closes the topmost form each tick until none is left, then ends the loop: under Mono the main
+                    // form's close does not always end it, and a form that a worker thread is closing may have lost its
+                    // handle before it leaves the list.
+                    Form[] open = Forms();
+                    if (open.Length == 0)
                     {
                         timer.Stop();
+                        Application.ExitThread();
                     }
-                    if (open.Length > 0)
+                    else if (open[open.Length - 1].IsHandleCreated)
                     {
                         Form top = open[open.Length - 1];
                         top.BeginInvoke((MethodInvoker)top.Close);
@@ -98,9 +107,18 @@ namespace braroNix.Tests
             return step == steps.Length;
         }
 
+        // The open forms; worker threads that show message boxes change the list, under a lock on it.
+        public static Form[] Forms()
+        {
+            lock (Application.OpenForms)
+            {
+                return Application.OpenForms.Cast<Form>().ToArray();
+            }
+        }
+
         public static T Open<T>() where T : Form
         {
-            return Application.OpenForms.OfType<T>().FirstOrDefault();
+            return Forms().OfType<T>().FirstOrDefault();
         }
 
         // Closes an open form of type T (the way its user would dismiss it); true once one was closed.
@@ -117,7 +135,7 @@ namespace braroNix.Tests
         // Closes an open message box (the program's notices), as its user would press OK; true once one was closed.
         public static bool DismissMessage()
         {
-            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm");
+            Form box = Forms().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm" && o.IsHandleCreated);
             if (box != null)
             {
                 box.BeginInvoke((MethodInvoker)box.Close);
