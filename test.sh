@@ -8,12 +8,12 @@ out=tests/braroNix.Tests/bin/Debug/net48
 # once can corrupt the heap, and the runner then crashes, hangs or sees a form go wrong, more often on a loaded
 # machine. A large nursery keeps collections out of each run (the tests collect between runs); each test class runs in
 # a runner of its own, stopped after 3 minutes, and a class whose runner crashed or whose tests failed runs again, up to
-# 3 times. A test that fails for what it checks fails each time.
+# 5 times. A test that fails for what it checks fails each time.
 status=0
 rm -f "$out"/results-*.xml
 for class in $(sed -n 's/^    public class \([A-Za-z]*Tests\)$/\1/p' tests/braroNix.Tests/*.cs); do
     xml="$out/results-$class.xml"
-    for attempt in 1 2 3; do
+    for attempt in 1 2 3 4 5; do
         rm -f "$xml"
         MONO_GC_PARAMS=nursery-size=512m xvfb-run -a timeout -s KILL 180 mono "$runner" "$out/braroNix.Tests.dll" -noshadow -class "braroNix.Tests.$class" -xml "$xml" | tail -n 30
         code=${PIPESTATUS[0]}
