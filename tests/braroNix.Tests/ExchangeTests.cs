@@ -65,14 +65,13 @@ namespace braroNix.Tests
             Form closed = null;
             return f =>
             {
-                Form[] open = Ui.Forms();
-                Form box = open.FirstOrDefault(o => o.GetType().Name == "MessageBoxForm" && o.IsHandleCreated);
+                Form box = Ui.OpenMessageBox();
                 if (closed == null && box != null)
                 {
                     closed = box;
                     box.BeginInvoke((MethodInvoker)box.Close);
                 }
-                return closed != null && !open.Contains(closed);
+                return closed != null && !Ui.Forms().Contains(closed);
             };
         }
 

@@ -83,15 +83,14 @@ namespace braroNix.Tests
                     // Closes the topmost form each tick until none is left, then ends the loop: under Mono the main
                     // form's close does not always end it, and a form that a worker thread is closing may have lost its
                     // handle before it leaves the list.
-                    Form[] open = Forms();
-                    if (open.Length == 0)
+                    Form top = Forms().LastOrDefault();
+                    if (top == null)
                     {
                         timer.Stop();
                         Application.ExitThread();
                     }
-                    else if (open[open.Length - 1].IsHandleCreated)
+                    else if (top.IsHandleCreated)
                     {
-                        Form top = open[open.Length - 1];
                         top.BeginInvoke((MethodInvoker)top.Close);
                     }
                 }
@@ -116,6 +115,12 @@ namespace braroNix.Tests
             }
         }
 
+        // The open message box that can be closed, if any.
+        public static Form OpenMessageBox()
+        {
+            return Forms().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm" && o.IsHandleCreated);
+        }
+
         public static T Open<T>() where T : Form
         {
             return Forms().OfType<T>().FirstOrDefault();
@@ -135,7 +140,7 @@ namespace braroNix.Tests
         // Closes an open message box (the program's notices), as its user would press OK; true once one was closed.
         public static bool DismissMessage()
         {
-            Form box = Forms().FirstOrDefault(o => o.GetType().Name == "MessageBoxForm" && o.IsHandleCreated);
+            Form box = OpenMessageBox();
             if (box != null)
             {
                 box.BeginInvoke((MethodInvoker)box.Close);
