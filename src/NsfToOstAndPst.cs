@@ -321,6 +321,9 @@ namespace braroNix
 			{
 				progressBar.Visible = true;
 			}
+			// A new source replaces the one that is open.
+			folderTree.Invoke(new MethodInvoker(new ProgressClearer { form = this }.ResetAndClear));
+			AllFolderItems = new List<clsFolderList>();
 			// Folder sources: the tree's paths are file-system paths, so they take the system's separator.
 			folderTree.PathSeparator = currentAction == IntegrityChecker.LookupString(11768) || currentAction == IntegrityChecker.LookupString(11780) || currentAction == IntegrityChecker.LookupString(11790) ? Path.DirectorySeparatorChar.ToString() : "\\";
 			if (currentAction == IntegrityChecker.LookupString(11168))

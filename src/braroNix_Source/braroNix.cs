@@ -398,6 +398,11 @@ namespace braroNix
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InitializeSource()
 		{
+			this.FolderTrees.Clear();
+			this.MailBoxDetails.Clear();
+			mailBoxTables.Clear();
+			this.ColumnIndexMap.Clear();
+			this.IsExporting = this.IsDatabaseOpen = false;
 			this.BufferSize = this.ReadCommandOutputInt(this.EdbFilePath);
 			if (this.BufferSize == 8192)
 			{

@@ -54,7 +54,7 @@ namespace braroNix.Tests
                 f => Ui.Dismiss<EvaluationsDlg>(),
                 f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
                 OpenSourceTests.Pick("DBOX", "EDBFilePath", edb),
-                f => Ui.Get<TreeView>(f, "folderTree").Nodes.Count > 0 && Ui.Get<TreeView>(f, "folderTree").Nodes[0].GetNodeCount(true) >= 2,
+                f => Ui.Get<TreeView>(f, "folderTree").Nodes.Count > 0 && Ui.Get<TreeView>(f, "folderTree").Nodes[0].Text == edb && Ui.Get<TreeView>(f, "folderTree").Nodes[0].GetNodeCount(true) >= 2,
                 CloseMessageBox()
             };
         }
@@ -157,6 +157,27 @@ namespace braroNix.Tests
                 Assert.Equal(new[] { attachment }, Ui.Get<ListView>(form, "AttachmentList").Items.Cast<ListViewItem>().Select(i => i.Text));
                 Assert.Equal("q,value\n1,10\n", File.ReadAllText(Path.GetTempPath() + "\\MailAttachments\\0\\" + attachment));
             }
+        }
+
+        // A second database opened after a first replaces it: the tree holds only the second (2010 after 2013, whose
+        // table named 2010 the first load had noted), and its folder lists its messages.
+        [Fact]
+        public void ASecondDatabaseReplacesTheFirst()
+        {
+            string first = Sample("Exchange2013.edb");
+            string second = Sample("Exchange2010.edb");
+            global::braroNix.braroNix form = null;
+
+            bool shown = Run(() => form = new global::braroNix.braroNix(), 90, Open(first).Concat(Open(second).Skip(1)).Concat(new Func<Form, bool>[]
+            {
+                f => { TreeView tree = Ui.Get<TreeView>(f, "folderTree"); tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0]; return true; },
+                f => Ui.Get<ListView>(f, "MessageListView").Items.Count == 2
+            }).ToArray());
+
+            Assert.True(shown);
+            TreeView folders = Ui.Get<TreeView>(form, "folderTree");
+            Assert.Equal(new[] { second }, folders.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(new[] { "Ann Archer" }, folders.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
         }
 
         private static FolderInfo Find(FolderInfo folder, string name)
