@@ -362,7 +362,7 @@ namespace braroNix
                     }
                     else
                     {
-                        string keyText = Encoding.UTF8.GetString(key);
+                        string keyText = Encoding.Unicode.GetString(key);
                         Api.MakeKey(session, table, keyText, Encoding.Unicode, MakeKeyGrbit.NewKey);
                     }
                     Api.JetSeek(session, table, SeekGrbit.SeekGE);
