@@ -155,7 +155,7 @@ namespace braroNix.Tests
             if (attachment != null)
             {
                 Assert.Equal(new[] { attachment }, Ui.Get<ListView>(form, "AttachmentList").Items.Cast<ListViewItem>().Select(i => i.Text));
-                Assert.Equal("q,value\n1,10\n", File.ReadAllText(Path.GetTempPath() + "\\MailAttachments\\0\\" + attachment));
+                Assert.Equal("q,value\n1,10\n", File.ReadAllText(Path.Combine(Path.GetTempPath(), "MailAttachments", "0", attachment)));
             }
         }
 
@@ -208,6 +208,7 @@ namespace braroNix.Tests
             Mime first = Mime.Parse(output + "/Ann Archer/Inbox/0.eml");
             Mime second = Mime.Parse(output + "/Ann Archer/Inbox/1.eml");
             Assert.Equal("Quarterly report", first.MainEntity.Subject);
+            Assert.Equal("bob@example.com", first.MainEntity.From[0].EmailAddress);
             Assert.Contains("Numbers are <strong>up</strong>", first.BodyHtml);
             Assert.Equal("Lunch at noon?", (second.BodyText ?? "").Trim());
         }

@@ -483,7 +483,7 @@ namespace braroNix
                                         }
                                         else
                                         {
-                                            mainEntity.To.Add(new MailboxAddress(name, domain));
+                                            mainEntity.To.Add(new MailboxAddress(name, name + "@" + domain));
                                         }
                                     }
                                 }
@@ -531,7 +531,7 @@ namespace braroNix
                                     }
                                     else
                                     {
-                                        mainEntity.From.Add(new MailboxAddress(name, domain));
+                                        mainEntity.From.Add(new MailboxAddress(name, name + "@" + domain));
                                     }
                                 }
                             }
@@ -578,7 +578,7 @@ namespace braroNix
                                     }
                                     else
                                     {
-                                        mainEntity.Cc.Add(new MailboxAddress(name, domain));
+                                        mainEntity.Cc.Add(new MailboxAddress(name, name + "@" + domain));
                                     }
                                 }
                             }
@@ -625,7 +625,7 @@ namespace braroNix
                                     }
                                     else
                                     {
-                                        mainEntity.Bcc.Add(new MailboxAddress(name, domain));
+                                        mainEntity.Bcc.Add(new MailboxAddress(name, name + "@" + domain));
                                     }
                                 }
                             }
