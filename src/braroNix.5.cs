@@ -793,7 +793,7 @@ namespace braroNix
                                                     fileNamex = attArray[0].ToString();
                                                     strPath = this.EDBTempPath + i.ToString();
                                                     Directory.CreateDirectory(strPath);
-                                                    filepath = (strPath + (@"\" + Path.GetFileName(fileNamex)));
+                                                    filepath = (strPath + (Path.DirectorySeparatorChar + Path.GetFileName(fileNamex)));
                                                     attNSFList2 = new AttachmentList();
                                                     attNSFList2.fileName = fileNamex;
                                                     attNSFList2.filepath = filepath;

@@ -211,7 +211,7 @@ namespace braroNix {
                                             string fileName = aValue[0].ToString();
                                             string tempPath = EDBTempPath + rowCount.ToString();
                                             Directory.CreateDirectory(tempPath);
-                                            string strNsfFilepath = tempPath + @"\" + Path.GetFileName(fileName);
+                                            string strNsfFilepath = tempPath + Path.DirectorySeparatorChar + Path.GetFileName(fileName);
                                             AttachmentList attList = new AttachmentList();
                                             attList.fileName = fileName;
                                             attList.filepath = strNsfFilepath;

@@ -410,7 +410,7 @@ namespace braroNix
                     BuildColumnReaders(session, databaseId, tableName, DefaultExtensions, ref columnReaders, ref columnId, ref columns, false);
                     Byte[] data = ReadAttachmentBytes(session, databaseId, tableName, attachmentKey, columnReaders, ref columnId);
                     String fileName = attachment.FileName;
-                    String folderPath = EDBTempPath + IntegrityChecker.LookupString(226286) + header.szNo + IntegrityChecker.LookupString(2666);
+                    String folderPath = EDBTempPath + IntegrityChecker.LookupString(226286).Replace('\\', Path.DirectorySeparatorChar) + header.szNo + Path.DirectorySeparatorChar;
 
 
                     try

@@ -155,7 +155,7 @@ namespace braroNix
 					for (int index = 0; index < entryIds.Count; index++)
 					{
 						string fileName = "";
-						string filePath = string.Concat(new object[] { EDBTempPath, IntegrityChecker.LookupString(226286), header.szNo, IntegrityChecker.LookupString(2666) });
+						string filePath = string.Concat(new object[] { EDBTempPath, IntegrityChecker.LookupString(226286).Replace('\\', Path.DirectorySeparatorChar), header.szNo, Path.DirectorySeparatorChar });
 						if (!string.IsNullOrEmpty(entryIds[index]) && entryIds[index].Length > 8)
 						{
 							string entryKey = entryIds[index];
@@ -332,7 +332,7 @@ namespace braroNix
 					}
 					for (int index = 0; index < entryIds.Count; index++)
 					{
-						string filePath = string.Concat(new object[] { EDBTempPath, IntegrityChecker.LookupString(226286), header.szNo, IntegrityChecker.LookupString(2666) });
+						string filePath = string.Concat(new object[] { EDBTempPath, IntegrityChecker.LookupString(226286).Replace('\\', Path.DirectorySeparatorChar), header.szNo, Path.DirectorySeparatorChar });
 						if (!string.IsNullOrEmpty(entryIds[index]) && entryIds[index].Length > 8)
 						{
 							string entryKey = entryIds[index];

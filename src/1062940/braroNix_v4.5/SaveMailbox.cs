@@ -728,7 +728,7 @@ namespace braroNix
                                         }
                                         else
                                         {
-                                            _MessageFilePath = MailBoxRecovery.EDBTempPath + "\\email.eml";
+                                            _MessageFilePath = MailBoxRecovery.EDBTempPath + Path.DirectorySeparatorChar + "email.eml";
                                         }
                                         try
                                         {
