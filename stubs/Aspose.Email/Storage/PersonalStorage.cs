@@ -273,6 +273,11 @@ namespace Aspose.Email.Storage.Pst
 
         public FolderInfo AddSubFolder(string name, string containerClass)
         {
+            // As Outlook, a folder must have a name.
+            if (string.IsNullOrEmpty(name))
+            {
+                throw new ArgumentException("A folder name must not be empty.", nameof(name));
+            }
             var folder = new FolderInfo(storage, this, storage.NextId(), name, containerClass);
             Folders.Add(folder);
             return folder;
