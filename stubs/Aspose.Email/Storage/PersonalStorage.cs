@@ -406,6 +406,10 @@ namespace Aspose.Email.Storage.Pst
         {
             var message = new MapiMessage();
             Read(element, message);
+            if (message.Body == null && message.BodyHtml == null && message.BodyRtf != null)
+            {
+                message.SetBodyContent(message.BodyRtf, BodyContentType.Rtf);
+            }
             if (element.Attribute("flags") != null)
             {
                 message.Flags = (MapiMessageFlags)Enum.Parse(typeof(MapiMessageFlags), (string)element.Attribute("flags"));
