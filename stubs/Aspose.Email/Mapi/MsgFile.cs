@@ -261,7 +261,10 @@ namespace Aspose.Email.Mapi
             var body = new MimeKit.BodyBuilder { TextBody = message.Body, HtmlBody = message.BodyHtml };
             foreach (MapiAttachment attachment in message.Attachments)
             {
-                body.Attachments.Add(string.IsNullOrEmpty(attachment.FileName) ? "attachment" : Path.GetFileName(attachment.FileName), attachment.BinaryData);
+                if (body.Attachments.Add(string.IsNullOrEmpty(attachment.FileName) ? "attachment" : Path.GetFileName(attachment.FileName), attachment.BinaryData) is MimeKit.MimePart part)
+                {
+                    part.ContentTransferEncoding = MimeKit.ContentEncoding.Base64;
+                }
             }
             mime.Body = body.ToMessageBody();
             MimeKit.FormatOptions options = MimeKit.FormatOptions.Default.Clone();
