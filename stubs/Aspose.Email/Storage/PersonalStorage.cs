@@ -410,6 +410,11 @@ namespace Aspose.Email.Storage.Pst
             {
                 message.SetBodyContent(message.BodyRtf, BodyContentType.Rtf);
             }
+            PropertyInfo body = message.Item?.GetType().GetProperty("Body");
+            if (body != null && body.GetValue(message.Item, null) == null)
+            {
+                body.SetValue(message.Item, message.Body, null);
+            }
             if (element.Attribute("flags") != null)
             {
                 message.Flags = (MapiMessageFlags)Enum.Parse(typeof(MapiMessageFlags), (string)element.Attribute("flags"));
