@@ -411,6 +411,15 @@ namespace Aspose.Email.Storage.Pst
         {
             var message = new MapiMessage();
             Read(element, message);
+            if (message.Body == null && message.BodyHtml == null && message.BodyRtf != null)
+            {
+                message.SetBodyContent(message.BodyRtf, BodyContentType.Rtf);
+            }
+            PropertyInfo body = message.Item?.GetType().GetProperty("Body");
+            if (body != null && body.GetValue(message.Item, null) == null)
+            {
+                body.SetValue(message.Item, message.Body, null);
+            }
             if (element.Attribute("flags") != null)
             {
                 message.Flags = (MapiMessageFlags)Enum.Parse(typeof(MapiMessageFlags), (string)element.Attribute("flags"));
