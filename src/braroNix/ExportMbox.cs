@@ -259,7 +259,7 @@ namespace braroNix
                                                             else
                                                                 if (mime.BodyText != null)
                                                             {
-                                                                if (mime.BodyText.Contains(IntegrityChecker.LookupString(4630)))
+                                                                if (!mime.BodyText.Contains(IntegrityChecker.LookupString(4630)))
                                                                     outlookRes.SetBodyContent(mime.BodyText, BodyContentType.PlainText);
                                                                 else
                                                                     outlookRes.SetBodyContent(mime.BodyText, BodyContentType.Rtf);
@@ -415,7 +415,7 @@ namespace braroNix
                                                             else
                                                             if (mime.BodyText != null)
                                                             {
-                                                                if (mime.BodyText.Contains(IntegrityChecker.LookupString(4630)))
+                                                                if (!mime.BodyText.Contains(IntegrityChecker.LookupString(4630)))
                                                                     outlookRes.SetBodyContent(mime.BodyText, BodyContentType.PlainText);
                                                                 else
                                                                     outlookRes.SetBodyContent(mime.BodyText, BodyContentType.Rtf);
@@ -571,7 +571,7 @@ namespace braroNix
                                                             else
                                                             if (mime.BodyText != null)
                                                             {
-                                                                if (mime.BodyText.Contains(IntegrityChecker.LookupString(4630)))
+                                                                if (!mime.BodyText.Contains(IntegrityChecker.LookupString(4630)))
                                                                     outlookRes.SetBodyContent(mime.BodyText, BodyContentType.PlainText);
                                                                 else
                                                                     outlookRes.SetBodyContent(mime.BodyText, BodyContentType.Rtf);
@@ -728,7 +728,7 @@ namespace braroNix
                                                             else
                                                             if (mime.BodyText != null)
                                                             {
-                                                                if (mime.BodyText.Contains(IntegrityChecker.LookupString(4630)))
+                                                                if (!mime.BodyText.Contains(IntegrityChecker.LookupString(4630)))
                                                                     outlookRes.SetBodyContent(mime.BodyText, BodyContentType.PlainText);
                                                                 else
                                                                     outlookRes.SetBodyContent(mime.BodyText, BodyContentType.Rtf);

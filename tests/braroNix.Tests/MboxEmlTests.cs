@@ -197,6 +197,24 @@ namespace braroNix.Tests
         }
 
         [Fact]
+        public void MboxConvertedToPstStoresAPlainTextBodyAsPlainTextAndAnRtfDocumentAsRtf()
+        {
+            string root = MakeMboxTree(Mail("Plain", "Just text."), Mail("Rich", @"{\rtf1 Rich text.}"));
+            string output = root + "-out";
+            Directory.CreateDirectory(output);
+
+            Assert.True(Convert("MBOX", "MBOXFolderPath", root, "PST (*.pst)", output));
+
+            using (Aspose.Email.Storage.Pst.PersonalStorage store = Open(Path.Combine(output, Path.GetFileName(root) + ".pst")))
+            {
+                Aspose.Email.Mapi.MapiMessage[] mails = Folders(store.RootFolder).Single(f => f.RetrieveFullPath().EndsWith(@"Local\Inbox")).GetContents().Select(store.ExtractMessage).ToArray();
+                Assert.Equal(new[] { Aspose.Email.Mapi.BodyContentType.PlainText, Aspose.Email.Mapi.BodyContentType.Rtf }, mails.Select(m => m.BodyType).ToArray());
+                Assert.Equal(new[] { "Just text.", null }, new[] { mails[0].Body.Trim(), mails[0].BodyRtf });
+                Assert.StartsWith(@"{\rtf1 Rich text.}", mails[1].BodyRtf);
+            }
+        }
+
+        [Fact]
         public void TrialConvertWritesAtMost30MessagesOfAFolder()
         {
             string root = MakeMboxTree(Enumerable.Range(1, 31).Select(i => Mail("Mail " + i, "Body.")).ToArray());
