@@ -160,7 +160,6 @@ namespace braroNix
             this.startbutton.Text = "Exit";
             this.startbutton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.startbutton.UseVisualStyleBackColor = true;
-            this.startbutton.Click += new System.EventHandler(this.OnCancelButtonClick);
             this.startbutton.Click += new System.EventHandler(this.pictureBox5_Click);
             // 
             // pb1
