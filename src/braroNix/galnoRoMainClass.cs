@@ -593,7 +593,7 @@ namespace braroNix
 
                             headerIndex++;
 
-                            if (SoftwareAs != IntegrityChecker.LookupString(3850) && headerIndex > 29)
+                            if (SoftwareAs != IntegrityChecker.LookupString(3850) && headerIndex > 30)
                             {
                                 break;
                             }
