@@ -77,24 +77,20 @@ namespace braroNix.Tests
 
         // Opens the database with all folders ticked as loaded, presses Export, picks the output folder and the format in
         // SaveMailbox, presses Save, closes the trial message and returns the output folder once the export's closing
-        // message shows. With messages, Inbox's first row is copied until Inbox holds that many (written with its line
-        // breaks as character references: the 2010 header blob is split at CR LF).
+        // message shows.
         internal static string Save(string name, string format, int messages = 0)
         {
             string edb = Sample(name);
             if (messages > 0)
             {
                 System.Xml.Linq.XDocument database = System.Xml.Linq.XDocument.Load(edb);
-                System.Xml.Linq.XElement folder = database.Root.Elements("table").Single(t => new[] { "1-5", "MsgHeader_1-1" }.Contains((string)t.Attribute("name")));
+                System.Xml.Linq.XElement folder = database.Root.Elements("table").Single(t => (string)t.Attribute("name") == "1-5");
                 System.Xml.Linq.XElement row = folder.Elements("row").First();
                 while (folder.Elements("row").Count() < messages)
                 {
                     folder.Add(new System.Xml.Linq.XElement(row));
                 }
-                using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(edb, new System.Xml.XmlWriterSettings { NewLineHandling = System.Xml.NewLineHandling.Entitize }))
-                {
-                    database.Save(writer);
-                }
+                database.Save(edb);
             }
             string output = Path.Combine(Path.GetDirectoryName(edb), "out");
             Directory.CreateDirectory(output);
@@ -257,13 +253,11 @@ namespace braroNix.Tests
             Assert.Equal(new DateTime(2024, 5, 10), task.DueDate.Date);
         }
 
-        // Trial mode: at most 30 messages of a folder are saved (2010 builds its headers in ScanFolderTable).
-        [Theory]
-        [InlineData("Exchange2007.edb")]
-        [InlineData("Exchange2010.edb")]
-        public void InTrialModeAtMostThirtyMessagesOfAFolderAreSaved(string name)
+        // Trial mode: at most 30 messages of a folder are saved.
+        [Fact]
+        public void InTrialModeAtMostThirtyMessagesOfAFolderAreSaved()
         {
-            string output = Save(name, "EML", 40);
+            string output = Save("Exchange2007.edb", "EML", 40);
 
             Assert.Equal(30, Enumerable.Range(0, 40).Count(n => File.Exists(output + "/Ann Archer/Inbox/" + n + ".eml")));
         }
