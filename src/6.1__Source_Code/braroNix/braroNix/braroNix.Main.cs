@@ -938,7 +938,7 @@ namespace braroNix
                     {
                         szTaskFieldA = ResolveColumnValue(ref szarrMsfBody, ref oHashAttachmentTemp, Strings.LookupString(223356), ref oHashFolder, Strings.LookupString(227030), false);
                     }
-                    DecodeHashtableValue(ref oHashFolder, Strings.LookupString(225702));
+                    DecodeHashtableValue(ref oHashFolder, Strings.LookupString(227030));
 
                     string szTaskFieldB = string.Empty;
                     if (string.IsNullOrEmpty(szTaskFieldB))
