@@ -44,7 +44,7 @@ namespace braroNix
                     }
                     else if (String.IsNullOrEmpty(mailboxid))
                     {
-                        if (!String.IsNullOrEmpty(objMailfile[5].ToString()))
+                        if (objMailfile.Length > 5 && !String.IsNullOrEmpty(objMailfile[5].ToString()))
                         {
                             return;
                         }
@@ -53,7 +53,7 @@ namespace braroNix
                     }
                     else
                     {
-                        if (!String.IsNullOrEmpty(objMailfile[5].ToString()))
+                        if (objMailfile.Length > 5 && !String.IsNullOrEmpty(objMailfile[5].ToString()))
                         {
                             return;
                         }
@@ -422,6 +422,10 @@ namespace braroNix
             {
                 objVal = "J";
             }
+            else if (val.Contains("IPM.DistList") == true)
+            {
+                objVal = "L";
+            }
             else
             {
                 objVal = "N";
@@ -490,7 +494,7 @@ namespace braroNix
                         }
                         else if (msgtype == QUO + "L" + QUO)
                         {
-                            ExtractMailPart(seekbyte, ref sText, QUO + "IPM.DistList" + QUO, ref jitem, QUO + "ZUZA" + QUO, false, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
+                            ExtractMailPart(seekbyte, ref sText, App.Integrity.IntegrityChecker.LookupString(226406), ref jitem, QUO + "ZUZA" + QUO, false, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
                             messageHeader.distlist = jitem;
                         }
                     }
@@ -504,6 +508,7 @@ namespace braroNix
                         if (msgtype == QUO + "J" + QUO)
                         {
                             ExtractMessageBody(sBodyTableName, sSeekKey, QUO + "2003" + QUO, QUO + "IPM.Activity" + QUO, QUO + "ZUZA" + QUO, ref jitem, messageHeader.szDTSENT, messageHeader.szDate, messageHeader);
+                            messageHeader.JournalItems = jitem;
                         }
                         else if (msgtype == QUO + "T" + QUO)
                         {
