@@ -479,6 +479,7 @@ namespace braroNix
                                                 }
                                                 try
                                                 {
+                                                    if (finishFlag == 1) { ReleaseStore(); return; }
                                                     Aspose.Email.Mapi.MapiMessage msg = Aspose.Email.Mapi.MapiMessage.FromFile(f.FullName);
                                                     string subject = msg.Subject;
                                                     root1.AddMessage(msg);
@@ -613,6 +614,7 @@ namespace braroNix
                                                 {
                                                     newfilename = newfilename + Path.DirectorySeparatorChar + f.Name;
                                                     newfilename = newfilename.Replace(ext, destinationtype == "1" ? ".eml" : ".msg");
+                                                    if (finishFlag == 1) return;
                                                     Aspose.Email.Mapi.MapiMessage msg = Aspose.Email.Mapi.MapiMessage.FromFile(f.FullName);
                                                     string subject = msg.Subject;
                                                     msg.Save(newfilename, destinationtype == "1" ? Aspose.Email.SaveOptions.DefaultEml : Aspose.Email.SaveOptions.DefaultMsgUnicode);
@@ -739,6 +741,7 @@ namespace braroNix
                                                 {
                                                     newfilename = newfilename + Path.DirectorySeparatorChar + f.Name;
                                                     newfilename = newfilename.Replace(ext, ".vcf");
+                                                    if (finishFlag == 1) return;
                                                     Aspose.Email.Mapi.MapiMessage msg = Aspose.Email.Mapi.MapiMessage.FromFile(f.FullName);
                                                     string subject = msg.Subject;
                                                     try
@@ -872,6 +875,7 @@ namespace braroNix
                                                 {
                                                     newfilename = newfilename + Path.DirectorySeparatorChar + f.Name;
                                                     newfilename = newfilename.Replace(ext, ".ics");
+                                                    if (finishFlag == 1) return;
                                                     Aspose.Email.Mapi.MapiMessage msg = Aspose.Email.Mapi.MapiMessage.FromFile(f.FullName);
                                                     string subject = msg.Subject;
                                                     try
@@ -1011,6 +1015,7 @@ namespace braroNix
                                                 {
                                                     newfilename = newfilename + @"\" + f.Name;
                                                     newfilename = newfilename.Replace(ext, ".eml");
+                                                    if (finishFlag == 1) { sw.Close(); return; }
                                                     Aspose.Email.Mapi.MapiMessage msg = Aspose.Email.Mapi.MapiMessage.FromFile(f.FullName);
                                                     string subject = msg.Subject;
                                                     msg.Save(newfilename, Aspose.Email.SaveOptions.DefaultEml);
@@ -1092,8 +1097,13 @@ namespace braroNix
 
                 ReleaseStore();
             }
-            catch
+            catch (Exception ex)
             {
+                browseButton.Invoke(new MethodInvoker(delegate
+                {
+                    this.browseButton.Enabled = true;
+                    MessageBox.Show(ex.Message);
+                }));
             }
 
             #endregion
@@ -1490,8 +1500,8 @@ namespace braroNix
             result = Regex.Replace(result, @"<(li|LI)\s{0,1}\/{0,1}>(.*)<(li|LI)\s{0,1}\/{0,1}>", " ", RegexOptions.IgnoreCase); // TAG: <LI>
             result = Regex.Replace(result, @"<(div|DIV)[\s\S]*?<\/(div|DIV)>", string.Empty, RegexOptions.IgnoreCase); // TAG: <DIV>
             result = Regex.Replace(result, @"<(div|DIV)\s{0,1}\/{0,1}>", " ", RegexOptions.IgnoreCase); // TAG: <DIV>
-            result = Regex.Replace(result, @"<(p|P)\s{0,1}\/{0,1}>(.*)<(p|P)\s{0,1}\/{0,1}>", result + "\n\r", RegexOptions.IgnoreCase); // TAG: <P>
-            result = Regex.Replace(result, @"<(td|TD)[\s\S]*?<\/(td|TD)>", result + " ", RegexOptions.IgnoreCase); // TAG: <TD>
+            result = Regex.Replace(result, @"<(p|P)\s{0,1}\/{0,1}>(.*)<(p|P)\s{0,1}\/{0,1}>", "$2\n\r", RegexOptions.IgnoreCase); // TAG: <P>
+            result = Regex.Replace(result, @"<(td|TD)[\s\S]*?<\/(td|TD)>", "$0 ", RegexOptions.IgnoreCase); // TAG: <TD>
             result = Regex.Replace(result, "<[^>]*>", string.Empty); // Remove any html tag
             result = Regex.Replace(result, @"^\s+$[\r\n]*", " ", RegexOptions.Multiline); // Remove repeating spaces
             result = Regex.Replace(result, @"(\r?\n(\s*\r?\n)+)", "\n\r", RegexOptions.IgnoreCase); // Remove repeating new lines
