@@ -14,7 +14,7 @@ namespace braroNix
             try
             {
                 string strHeader = "";
-                if (string.IsNullOrEmpty(Inp_strEmailLine[1].ToString().Trim()))
+                if (Inp_strEmailLine.Length > 2 && string.IsNullOrEmpty(Inp_strEmailLine[1].ToString().Trim()))
                 {
                     ConvertToPlainText(Inp_strEmailLine[2], ref strHeader, false);
                 }
