@@ -65,6 +65,10 @@ namespace braroNix
                         attachments = "";
                         Domino.NotesViewEntry nViewEntry = nViewEntryColl.GetNthEntry(rowCount);
                         Domino.NotesDocument nDoc = (NotesDocument)nViewEntry.Document;
+                        subject = "";
+                        startDate = "";
+                        dueDate = "";
+                        lnDateTime = "";
                         Object items = (Object)nDoc.Items;
                         Array Arr = (Array)items;
 
@@ -449,6 +453,7 @@ namespace braroNix
                             {
                                 calenderitem.Subject = subject;
                                 calenderitem.Location = location;
+                                calenderitem.Body = descrption;
                                 try
                                 {
                                     if (dueDate != "")
