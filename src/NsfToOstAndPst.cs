@@ -75,7 +75,7 @@ namespace braroNix
 							IEnumerable<string> values = readers.Select(reader => reader(session, table));
 							try
 							{
-								string row = JoinByString(values, ",,");
+								string row = JoinByString(values, ",");
 								if (!string.IsNullOrEmpty(row) && (row.Contains("{") || row.Contains("   ")))
 								{
 									string[] fields = row.Split(new char[1]
