@@ -166,14 +166,14 @@ namespace braroNix
                     }
                     catch (UnauthorizedAccessException)
                     {
-                        parentNode.Nodes.Add(IntegrityChecker.LookupString(214410));
+                        this.folderTree.Invoke(new MethodInvoker(delegate { parentNode.Nodes.Add(IntegrityChecker.LookupString(214410)); }));
                         continue;
                     }
                 }
             }
             catch (UnauthorizedAccessException)
             {
-                parentNode.Nodes.Add(IntegrityChecker.LookupString(214410));
+                this.folderTree.Invoke(new MethodInvoker(delegate { parentNode.Nodes.Add(IntegrityChecker.LookupString(214410)); }));
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -357,7 +357,7 @@ namespace braroNix
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception er) { MessageBox.Show(er.Message); }
             if (folderTree.InvokeRequired)
             {
                 this.folderTree.Invoke(new MethodInvoker(delegate
