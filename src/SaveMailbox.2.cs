@@ -218,6 +218,14 @@ namespace braroNix
                                         {
                                             exColumns.Add(reader.FormatRawColumnFallback);
                                         }
+                                        else
+                                        {
+                                            exColumns.Add(reader.FormatConvertedColumnValue);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        exColumns.Add(reader.FormatConvertedColumn);
                                     }
                                 }
                             }
