@@ -483,7 +483,7 @@ namespace braroNix
                     {
                         Api.JetSeek(session, tableOpen, SeekGrbit.SeekGE);
                     }
-                    catch { }
+                    catch { return ""; }
                     var enumerable = retrieveColumnString.Select(retrieveColumnString1 => retrieveColumnString1(session, tableOpen));
                     String joinedValues = String.Empty;
                     try
