@@ -108,7 +108,7 @@ namespace braroNix
                             {
                                 candidate = prefix + secondPart + firstVariant + App.Integrity.IntegrityChecker.LookupString(1174);
                             }
-                            string tableStart = tableName.Substring(0, candidate.Length);
+                            string tableStart = tableName.Length >= candidate.Length ? tableName.Substring(0, candidate.Length) : tableName;
                             if (tableStart.ToLower() == candidate.ToLower())
                             {
                                 int separatorIndex = tableName.LastIndexOf(App.Integrity.IntegrityChecker.LookupString(1174));
