@@ -462,7 +462,7 @@ namespace braroNix
                     catch { }
                 }
             }
-            return personalStorage.RootFolder.RetrieveFullPath();
+            return pfolder.RetrieveFullPath();
 
         }
 
