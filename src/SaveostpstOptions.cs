@@ -819,6 +819,14 @@ namespace braroNix
                 }
                 BackgroundWorker backgroundWorker = new BackgroundWorker();
                 backgroundWorker.DoWork += new DoWorkEventHandler(m1_CreatePST);
+                backgroundWorker.RunWorkerCompleted += delegate (object workerSender, RunWorkerCompletedEventArgs args)
+                {
+                    if (args.Error != null)
+                    {
+                        ResetProgressBar();
+                        MessageBox.Show(args.Error.Message, ProductInfo.pd_title);
+                    }
+                };
                 backgroundWorker.RunWorkerAsync();
             }
         }
@@ -1456,7 +1464,7 @@ namespace braroNix
                         #region To create PST file from OST
 
                         CreateTemporaryPST(getPSTPath(TargetMailFolderPath), DestinationStoreName);
-                        foreach (clsFolderList folder in FolderList)
+                        foreach (clsFolderList folder in FolderList.TakeWhile(f => !stopRequested))
                         {
                             if (folder.TreeNode.Checked == true)
                             {
@@ -1543,6 +1551,10 @@ namespace braroNix
 
                                                 try
                                                 {
+                                                    if (stopRequested)
+                                                    {
+                                                        break;
+                                                    }
                                                     //Retrieve Messages
                                                     MapiMessage message = sourcePst.ExtractMessage(messageInfo);
                                                     currentPstFolder.AddMessage(message);
@@ -1592,7 +1604,7 @@ namespace braroNix
                     {
                         #region To create MSG/VCF/ICS file from OST
 
-                        foreach (clsFolderList folder in FolderList)
+                        foreach (clsFolderList folder in FolderList.TakeWhile(f => !stopRequested))
                         {
                             if (folder.TreeNode.Checked == true)
                             {
@@ -1678,6 +1690,10 @@ namespace braroNix
 
                                                 try
                                                 {
+                                                    if (stopRequested)
+                                                    {
+                                                        break;
+                                                    }
                                                     //Retrieve Messages
                                                     MapiMessage message = sourcePst.ExtractMessage(messageInfo);
                                                     string subject = message.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace("\\", IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace("/", IntegrityChecker.LookupString(412));
@@ -1688,7 +1704,7 @@ namespace braroNix
                                                         {
                                                             MapiContact converted_contact = new MapiContact();
                                                             converted_contact = (MapiContact)message.ToMapiMessageItem();
-                                                            converted_contact.Save(folderPath + Path.DirectorySeparatorChar + subject + ".vcf", ContactSaveFormat.VCard);
+                                                            converted_contact.Save(GetUniqueFilePath(folderPath, subject, ".vcf"), ContactSaveFormat.VCard);
                                                         }
                                                         catch
                                                         {
@@ -1700,7 +1716,7 @@ namespace braroNix
                                                         {
                                                             MapiCalendar mapiCalendar = new MapiCalendar();
                                                             mapiCalendar = (MapiCalendar)message.ToMapiMessageItem();
-                                                            mapiCalendar.Save(folderPath + Path.DirectorySeparatorChar + subject + ".ics", AppointmentSaveFormat.Ics);
+                                                            mapiCalendar.Save(GetUniqueFilePath(folderPath, subject, ".ics"), AppointmentSaveFormat.Ics);
                                                         }
                                                         catch
                                                         {
@@ -1711,7 +1727,7 @@ namespace braroNix
                                                         try
                                                         {
                                                             //Save As MSG 
-                                                            message.Save(folderPath + Path.DirectorySeparatorChar + subject + ".msg");
+                                                            message.Save(GetUniqueFilePath(folderPath, subject, ".msg"));
                                                         }
                                                         catch
                                                         {
@@ -1766,7 +1782,7 @@ namespace braroNix
                     {
                         #region To create EML file from OST
 
-                        foreach (clsFolderList folder in FolderList)
+                        foreach (clsFolderList folder in FolderList.TakeWhile(f => !stopRequested))
                         {
                             if (folder.TreeNode.Checked == true)
                             {
@@ -1851,6 +1867,10 @@ namespace braroNix
 
                                                 try
                                                 {
+                                                    if (stopRequested)
+                                                    {
+                                                        break;
+                                                    }
                                                     //Retrieve Messages
                                                     MapiMessage message = sourcePst.ExtractMessage(messageInfo);
 
@@ -1861,7 +1881,7 @@ namespace braroNix
                                                         && !message.MessageClass.ToLower().Contains(IntegrityChecker.LookupString(726)))
                                                     {
                                                         string subject = message.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace("\\", IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace("/", IntegrityChecker.LookupString(412));
-                                                        message.Save(folderPath + Path.DirectorySeparatorChar + subject + ".eml", Aspose.Email.SaveOptions.DefaultEml);
+                                                        message.Save(GetUniqueFilePath(folderPath, subject, ".eml"), Aspose.Email.SaveOptions.DefaultEml);
                                                     }
 
                                                     if (lblDestination.InvokeRequired)
@@ -1912,7 +1932,7 @@ namespace braroNix
                     {
                         #region To create one text file per folder from OST
 
-                        foreach (clsFolderList folder in FolderList)
+                        foreach (clsFolderList folder in FolderList.TakeWhile(f => !stopRequested))
                         {
                             if (folder.TreeNode.Checked == true)
                             {
@@ -2008,6 +2028,10 @@ namespace braroNix
 
                                                     try
                                                     {
+                                                        if (stopRequested)
+                                                        {
+                                                            break;
+                                                        }
                                                         //Retrieve Messages
                                                         MapiMessage message = sourcePst.ExtractMessage(messageInfo);
 
@@ -2093,7 +2117,7 @@ namespace braroNix
                     {
                         #region To create EMLX file from OST
 
-                        foreach (clsFolderList folder in FolderList)
+                        foreach (clsFolderList folder in FolderList.TakeWhile(f => !stopRequested))
                         {
                             if (folder.TreeNode.Checked == true)
                             {
@@ -2177,6 +2201,10 @@ namespace braroNix
 
                                                 try
                                                 {
+                                                    if (stopRequested)
+                                                    {
+                                                        break;
+                                                    }
                                                     //Retrieve Messages
                                                     MapiMessage message = sourcePst.ExtractMessage(messageInfo);
 
@@ -2187,7 +2215,7 @@ namespace braroNix
                                                         && !message.MessageClass.ToLower().Contains(IntegrityChecker.LookupString(726)))
                                                     {
                                                         string subject = message.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace("\\", IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace("/", IntegrityChecker.LookupString(412));
-                                                        message.Save(folderPath + Path.DirectorySeparatorChar + subject + IntegrityChecker.LookupString(250710), Aspose.Email.SaveOptions.CreateSaveOptions(Aspose.Email.MailMessageSaveType.EmlxFormat));
+                                                        message.Save(GetUniqueFilePath(folderPath, subject, IntegrityChecker.LookupString(250710)), Aspose.Email.SaveOptions.CreateSaveOptions(Aspose.Email.MailMessageSaveType.EmlxFormat));
                                                     }
 
                                                     if (lblDestination.InvokeRequired)
@@ -2238,7 +2266,7 @@ namespace braroNix
                     {
                         #region To create HTML file from OST
 
-                        foreach (clsFolderList folder in FolderList)
+                        foreach (clsFolderList folder in FolderList.TakeWhile(f => !stopRequested))
                         {
                             if (folder.TreeNode.Checked == true)
                             {
@@ -2322,6 +2350,10 @@ namespace braroNix
 
                                                 try
                                                 {
+                                                    if (stopRequested)
+                                                    {
+                                                        break;
+                                                    }
                                                     //Retrieve Messages
                                                     MapiMessage message = sourcePst.ExtractMessage(messageInfo);
 
@@ -2332,7 +2364,7 @@ namespace braroNix
                                                         && !message.MessageClass.ToLower().Contains(IntegrityChecker.LookupString(726)))
                                                     {
                                                         string subject = message.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace("\\", IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace("/", IntegrityChecker.LookupString(412));
-                                                        message.Save(folderPath + Path.DirectorySeparatorChar + subject + ".html", Aspose.Email.SaveOptions.DefaultHtml);
+                                                        message.Save(GetUniqueFilePath(folderPath, subject, ".html"), Aspose.Email.SaveOptions.DefaultHtml);
                                                     }
 
                                                     if (lblDestination.InvokeRequired)
@@ -2513,6 +2545,16 @@ namespace braroNix
         private void CloseForm()
         {
             Close();
+        }
+
+        private static string GetUniqueFilePath(string folderPath, string subject, string extension)
+        {
+            string filePath = folderPath + Path.DirectorySeparatorChar + subject + extension;
+            for (int i = 1; File.Exists(filePath); i++)
+            {
+                filePath = folderPath + Path.DirectorySeparatorChar + subject + "_" + i + extension;
+            }
+            return filePath;
         }
     }
 }

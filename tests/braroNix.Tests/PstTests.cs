@@ -14,7 +14,8 @@ namespace braroNix.Tests
     public class PstTests
     {
         // A store made through the Aspose stand-in: Inbox (32 mails, the first with HTML body, To/Cc and an attachment,
-        // the others plain text) with a sub-folder holding an RTF mail, Contacts (one contact) and Calendar (one appointment).
+        // the others plain text, the third with the second's subject) with a sub-folder holding an RTF mail, Contacts (one
+        // contact) and Calendar (one appointment).
         internal static string MakeStore(string extension)
         {
             string path = Path.Combine(Path.GetTempPath(), "braroNix-pst-" + Guid.NewGuid().ToString("N") + extension);
@@ -23,7 +24,7 @@ namespace braroNix.Tests
                 FolderInfo inbox = pst.RootFolder.AddSubFolder("Inbox", "IPF.Note");
                 for (int i = 1; i <= 32; i++)
                 {
-                    MapiMessage mail = new MapiMessage { Subject = "Mail " + i, SenderName = "Ann", SenderEmailAddress = "ann@example.com", DeliveryTime = new DateTime(2024, 5, 1, 10, 0, 0) };
+                    MapiMessage mail = new MapiMessage { Subject = "Mail " + (i == 3 ? 2 : i), SenderName = "Ann", SenderEmailAddress = "ann@example.com", DeliveryTime = new DateTime(2024, 5, 1, 10, 0, 0) };
                     if (i == 1)
                     {
                         mail.SetBodyContent("<p>Numbers are <b>up</b>.</p>", BodyContentType.Html);
@@ -179,7 +180,7 @@ namespace braroNix.Tests
             yield return new object[] { "MSG Message", "Inbox/Projects/Plan.msg", 1, "Plan", (Func<string, string>)(p => MapiMessage.FromFile(p).Subject) };
             yield return new object[] { "vCard (*.vcf)", "Contacts/Carla Cruz.vcf", 1, "EMAIL", text };
             yield return new object[] { "iCal (*.ics)", "Calendar/Review.ics", 1, "SUMMARY:Review", text };
-            yield return new object[] { "EMLX Message", "Inbox/Mail 2.emlx", 30, "Plain 2", text };
+            yield return new object[] { "EMLX Message", "Inbox/Mail 2_1.emlx", 30, "Plain 3", text };
             yield return new object[] { "Text (*.txt)", "Inbox/Inbox.txt", 1, "Subject: Mail 30", text };
         }
 
