@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Threading;
@@ -9,6 +10,8 @@ namespace braroNix
     public class SplashForm : Form
     {
         private static SplashForm splashForm;
+        private static readonly object syncRoot = new object();
+        private static bool closeRequested;
         private IContainer components;
         private PictureBox pictureBox;
         private LinkLabel linkLabel;
@@ -40,13 +43,43 @@ namespace braroNix
 
         public static void CloseForm()
         {
-            splashForm.Invoke(new CloseCallback(CloseFormInternal));
+            SplashForm form;
+            lock (syncRoot)
+            {
+                form = splashForm;
+                if (form == null || !form.IsHandleCreated)
+                {
+                    closeRequested = true;
+                    return;
+                }
+            }
+            form.Invoke(new CloseCallback(CloseFormInternal));
         }
 
         private static void CloseFormInternal()
         {
-            splashForm.Close();
-            splashForm = null;
+            lock (syncRoot)
+            {
+                if (splashForm == null)
+                {
+                    return;
+                }
+                splashForm.Close();
+                splashForm = null;
+                closeRequested = false;
+            }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            lock (syncRoot)
+            {
+                if (closeRequested)
+                {
+                    BeginInvoke(new CloseCallback(CloseFormInternal));
+                }
+            }
         }
 
         protected override void Dispose(bool disposing)
