@@ -133,7 +133,7 @@ namespace braroNix
                                         iBodyRTFRef = 8;
                                         iBodyHTMLRef = 7;
                                     }
-                                    if (string.IsNullOrEmpty(szSearchFile[iBodyHTMLRef]) && string.IsNullOrEmpty(szSearchFile[iBodyRTFRef]) && string.IsNullOrEmpty(szSearchFile[iBodyTextRef]))
+                                    if ((iBodyHTMLRef == -1 || string.IsNullOrEmpty(szSearchFile[iBodyHTMLRef])) && (iBodyRTFRef == -1 || string.IsNullOrEmpty(szSearchFile[iBodyRTFRef])) && (iBodyTextRef == -1 || string.IsNullOrEmpty(szSearchFile[iBodyTextRef])))
                                     {
                                         agar = true;
                                     }
@@ -185,7 +185,7 @@ namespace braroNix
                             }
                             catch (Exception)
                             {
-                                return;
+                                continue;
                             }
                         }
                         while (Api.TryMoveNext(session, table));
@@ -307,7 +307,7 @@ namespace braroNix
                             else
                                 tempKey = swMailBoxID + middle + tempTempFirstMini + IntegrityChecker.LookupString(1174);
 
-                            string tempValue = tempReferenceNo.Substring(0, tempKey.Length);
+                            string tempValue = tempReferenceNo.Length >= tempKey.Length ? tempReferenceNo.Substring(0, tempKey.Length) : tempReferenceNo;
                             if (tempValue.ToLower() == tempKey.ToLower())
                             {
                                 int lastIndex = tempReferenceNo.LastIndexOf(IntegrityChecker.LookupString(1174));
