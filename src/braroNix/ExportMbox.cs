@@ -166,6 +166,7 @@ namespace braroNix
                     CreatePST(getPSTPath(szPSTPath), DestinationStoreName);
                     foreach (clsFolderList fInfo in FolderList)
                     {
+                        if (gExitCounting == 1) break;
                         if (fInfo.TreeNode.Checked)
                         {
                             string sourcePath = "";
@@ -285,6 +286,7 @@ namespace braroNix
 
                                                     }
                                                     finfo_pst.AddMessage(outlookRes);
+                                                    if (gExitCounting == 1) break;
                                                     currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
@@ -321,6 +323,7 @@ namespace braroNix
                 {
                     foreach (clsFolderList fInfo in FolderList)
                     {
+                        if (gExitCounting == 1) break;
                         if (fInfo.TreeNode.Checked)
                         {
                             currentMailboxProgress = new savingLogProgress()
@@ -440,7 +443,8 @@ namespace braroNix
                                                         catch { }
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
-                                                    outlookRes.Save(saveto_path + Path.DirectorySeparatorChar + fileName + IntegrityChecker.LookupString(8344));
+                                                    outlookRes.Save(GetUniqueFilePath(saveto_path, fileName, IntegrityChecker.LookupString(8344)));
+                                                    if (gExitCounting == 1) break;
                                                     currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
@@ -477,6 +481,7 @@ namespace braroNix
                 {
                     foreach (clsFolderList fInfo in FolderList)
                     {
+                        if (gExitCounting == 1) break;
                         if (fInfo.TreeNode.Checked)
                         {
                             currentMailboxProgress = new savingLogProgress()
@@ -597,7 +602,8 @@ namespace braroNix
                                                         
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
-                                                    outlookRes.Save(saveto_path + Path.DirectorySeparatorChar + fileName + IntegrityChecker.LookupString(8356), SaveOptions.DefaultEml);
+                                                    outlookRes.Save(GetUniqueFilePath(saveto_path, fileName, IntegrityChecker.LookupString(8356)), SaveOptions.DefaultEml);
+                                                    if (gExitCounting == 1) break;
                                                     currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
@@ -634,6 +640,7 @@ namespace braroNix
                 {
                     foreach (clsFolderList fInfo in FolderList)
                     {
+                        if (gExitCounting == 1) break;
                         if (fInfo.TreeNode.Checked)
                         {
                             currentMailboxProgress = new savingLogProgress()
@@ -754,7 +761,8 @@ namespace braroNix
                                                         
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
-                                                    outlookRes.Save(saveto_path + Path.DirectorySeparatorChar + fileName + IntegrityChecker.LookupString(8368), SaveOptions.DefaultHtml);
+                                                    outlookRes.Save(GetUniqueFilePath(saveto_path, fileName, IntegrityChecker.LookupString(8368)), SaveOptions.DefaultHtml);
+                                                    if (gExitCounting == 1) break;
                                                     currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
                                                     if (lblCurrentMailboxStatus.InvokeRequired)
@@ -794,11 +802,35 @@ namespace braroNix
                     btnStart.Text = IntegrityChecker.LookupString(8452);
                     MessageBox.Show(IntegrityChecker.LookupString(8474), ProductInfo.pd_title);
                 };
-                if (btnStart.InvokeRequired) btnStart.Invoke(finishExport); else finishExport();
+                if (gExitCounting != 1)
+                {
+                    if (btnStart.InvokeRequired) btnStart.Invoke(finishExport); else finishExport();
+                }
 
                 ReleaseStore();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MethodInvoker showError = delegate
+                {
+                    btnStart.Enabled = true;
+                    MessageBox.Show(ex.Message, ProductInfo.pd_title);
+                };
+                try
+                {
+                    if (btnStart.InvokeRequired) btnStart.Invoke(showError); else showError();
+                }
+                catch { }
+            }
+        }
+        private static string GetUniqueFilePath(string folder, string name, string ext)
+        {
+            string path = folder + Path.DirectorySeparatorChar + name + ext;
+            for (int n = 1; File.Exists(path); n++)
+            {
+                path = folder + Path.DirectorySeparatorChar + name + "_" + n + ext;
+            }
+            return path;
         }
         static string ByteArrayToString(byte[] bytes)
         {
