@@ -133,7 +133,8 @@ namespace braroNix
                             '0'
                         });
                     }
-                    int.Parse(text2, System.Globalization.NumberStyles.HexNumber);
+                    int parsedMailBoxId;
+                    int.TryParse(text2, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out parsedMailBoxId);
                     string text4 = string.Empty;
                     text4 = this.BuildLookupKey(text, 2010, "");
                     this.ExportTableData(text4, fileno, "");
@@ -641,7 +642,7 @@ namespace braroNix
                                     }
                                     else if (item.ToLower().Contains("sent to:"))
                                     {
-                                        string text4 = item.Substring(0, 12);
+                                        string text4 = item.Substring(0, 8);
                                         if (text4.ToLower() == "sent to:" && string.IsNullOrEmpty(contact))
                                         {
                                             text = item.Replace("sent to:", "").Trim();
@@ -717,7 +718,7 @@ namespace braroNix
                                                     '\n',
                                                     '\t',
                                                     ' '
-                                                }, 0, 3);
+                                                }, 0, Math.Min(3, text9.Length));
                                                 if (num8 >= 0 && num8 <= 3)
                                                 {
                                                     text9 = text9.Trim(new char[]
