@@ -546,6 +546,7 @@ namespace braroNix
 					}
 				}
 			}
+			compareStart = startDate;
 			if (string.IsNullOrEmpty(compareStart))
 			{
 				compareStart = defaultStart;
