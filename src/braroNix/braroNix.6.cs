@@ -57,7 +57,7 @@ namespace braroNix
                         NotesViewEntry notesViewEntry = notesViewCollection.GetNthEntry(rowCount);
                         NotesDocument Doc = notesViewEntry.Document;
 
-                        szFrom = FirstItemText(Doc.GetItemValue("$Revisions"));
+                        szFrom = FirstItemText(Doc.GetItemValue("Chair"));
                         szLocation = FirstItemText(Doc.GetItemValue(IntegrityChecker.LookupString(6204)));
                         szSubject = FirstItemText(Doc.GetItemValue(IntegrityChecker.LookupString(227072)));
                         szStartDate = FirstItemText(Doc.GetItemValue(IntegrityChecker.LookupString(228580)));
