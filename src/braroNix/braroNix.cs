@@ -552,7 +552,7 @@ namespace braroNix
 							if (!string.IsNullOrEmpty(content))
 							{
 								result = EncodingHelpers.BinaryConverter.Base64ToBytes(content);
-								if (!string.IsNullOrEmpty(parts[Convert.ToInt32(primaryIndex)]))
+								if (!string.IsNullOrEmpty(primaryIndex) && parts.Count > Convert.ToInt32(primaryIndex) && !string.IsNullOrEmpty(parts[Convert.ToInt32(primaryIndex)]))
 								{
 									this.CurrentFolderPath = "";
 									if (result != null)
