@@ -200,7 +200,7 @@ namespace braroNix
                                         nMailHtmlBody = 7;
                                     }
 
-                                    if (string.IsNullOrEmpty(arrMailHeader[nMailHtmlBody]) && string.IsNullOrEmpty(arrMailHeader[nMailBodyR]) && string.IsNullOrEmpty(arrMailHeader[nMailBody]))
+                                    if ((nMailHtmlBody == -1 || string.IsNullOrEmpty(arrMailHeader[nMailHtmlBody])) && (nMailBodyR == -1 || string.IsNullOrEmpty(arrMailHeader[nMailBodyR])) && (nMailBody == -1 || string.IsNullOrEmpty(arrMailHeader[nMailBody])))
                                     {
                                         bMailBodyException = true;
                                     }
@@ -265,7 +265,7 @@ namespace braroNix
                             }
                             catch (Exception)
                             {
-                                return;
+                                continue;
                             }
                         }
                         while (Api.TryMoveNext(session, tableMailIndex));
@@ -283,7 +283,7 @@ namespace braroNix
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private int FindColumnIndex(string strKey)
         {
-            int nValue = 0;
+            int nValue = -1;
             foreach(ExSetColumnNameWithIndex exSetColumnNameWithIndex in ColumnIndexes)
             {
                 if(exSetColumnNameWithIndex.ColumnName == strKey)
