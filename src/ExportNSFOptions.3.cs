@@ -70,7 +70,7 @@ namespace braroNix
         {
             int size;
             int.TryParse(SplitSizeTextBox.Text, out size);
-            MaxFileSizeBytes = size * 1024 * 1024;
+            MaxFileSizeBytes = (long)size * 1024 * 1024;
         }
 
         private void UpdateSplitSizeText()

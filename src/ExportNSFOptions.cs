@@ -86,7 +86,7 @@ namespace braroNix
 
 		private int StopFlag;
 
-		private int MaxFileSizeBytes;
+		private long MaxFileSizeBytes;
 
 		private string CurrentExportPath;
 

@@ -224,7 +224,7 @@ namespace braroNix
                                 if (SplitCheckBox.Checked && this.SplitSizeTextBox.Text != "")
                                 {
                                     SplitSizeTextBox.Invoke(new MethodInvoker(RecalculateSplitSizeBytes));
-                                    MaxFileSizeBytes = Convert.ToInt32(this.SplitSizeTextBox.Text) * 1024 * 1024;
+                                    MaxFileSizeBytes = Convert.ToInt64(this.SplitSizeTextBox.Text) * 1024 * 1024;
                                     if (MaxFileSizeBytes > 0)
                                     {
                                         System.IO.FileInfo file = new System.IO.FileInfo(PstFilePath);
@@ -264,7 +264,7 @@ namespace braroNix
                             {
                                 if (SplitCheckBox.Checked && this.SplitSizeTextBox.Text != "")
                                 {
-                                    MaxFileSizeBytes = Convert.ToInt32(this.SplitSizeTextBox.Text) * 1024 * 1024;
+                                    MaxFileSizeBytes = Convert.ToInt64(this.SplitSizeTextBox.Text) * 1024 * 1024;
                                     if (MaxFileSizeBytes > 0)
                                     {
                                         System.IO.FileInfo file = new System.IO.FileInfo(PstFilePath);
@@ -291,6 +291,12 @@ namespace braroNix
                     ClosePstStorage();
             }
             catch (ThreadAbortException) { }
+            catch (Exception Ex)
+            {
+                if (OutputMode == IntegrityChecker.LookupString(376))
+                    ClosePstStorage();
+                MessageBox.Show(Ex.Message);
+            }
 
             if (StopFlag == 1)
             {
@@ -474,7 +480,7 @@ namespace braroNix
             }
             else if (folderPath == "Inbox")
             {
-                ExportAppointments(folderPath);
+                ExportViewDocuments(folderPath);
                 return;
             }
             else if (folderPath.IndexOf("($ToDo)") != -1)
