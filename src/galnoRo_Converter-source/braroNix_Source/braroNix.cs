@@ -64,7 +64,7 @@ namespace braroNix
 							foreach(Aspose.Email.Mapi.MapiAttachment attachment in mapiMessage.Attachments)
 							{
 								try{
-									string szAttachTempPath = Path.GetTempPath() + attachment.FileName;
+									string szAttachTempPath = Path.GetTempPath() + Path.GetFileName(attachment.FileName);
 									WriteBytesToFile(szAttachTempPath,attachment.BinaryData);
 									AttachmentList.Items.Add(attachment.FileName,IconManager.AddFileIcon(szAttachTempPath));
 								}catch(Exception)
