@@ -306,7 +306,7 @@ namespace braroNix
 							string emlFile2 = CurrentExportPath + Path.DirectorySeparatorChar + emlfile + "_" + rowCount.ToString() + ".eml";
 							if (emlFile2.Length > 250)
 							{
-								emlFile2 = CurrentExportPath + Path.DirectorySeparatorChar + emlfile.Substring(0, 50) + "_" + rowCount.ToString() + ".eml";
+								emlFile2 = CurrentExportPath + Path.DirectorySeparatorChar + emlfile.Substring(0, Math.Min(50, emlfile.Length)) + "_" + rowCount.ToString() + ".eml";
 							}
 							SaveMessageFile(emlFile2, mime, body, html, evitrec, sender, receiver, cc, subject);
 							statusLabel.Invoke(new MethodInvoker(delegate {
@@ -321,7 +321,7 @@ namespace braroNix
 							string emlfile = tempPath + Path.DirectorySeparatorChar + eml + "_" + rowCount.ToString() + ".eml";
 							if (emlfile.Length > 250)
 							{
-								emlfile = CurrentExportPath + Path.DirectorySeparatorChar + eml.Substring(0, 50) + "_" + rowCount.ToString() + ".eml";
+								emlfile = CurrentExportPath + Path.DirectorySeparatorChar + eml.Substring(0, Math.Min(50, eml.Length)) + "_" + rowCount.ToString() + ".eml";
 							}
 							SaveMessageFile(emlfile, mime, body, html, evitrec, sender, receiver, cc, subject);
 							file2 = "Datum: " + System.DateTime.Now.ToString();
@@ -363,7 +363,7 @@ namespace braroNix
 
 							if (emlxfile1.Length > 250)
 							{
-								emlxfile1 = CurrentExportPath + Path.DirectorySeparatorChar + emlxfiel1.Substring(0, 50) + "_" + rowCount.ToString() + ".emlx";
+								emlxfile1 = CurrentExportPath + Path.DirectorySeparatorChar + emlxfiel1.Substring(0, Math.Min(50, emlxfiel1.Length)) + "_" + rowCount.ToString() + ".emlx";
 							}
 
 
@@ -483,7 +483,7 @@ namespace braroNix
 
 							if (htmlxfile.Length > 250)
 							{
-								htmlxfile = CurrentExportPath + Path.DirectorySeparatorChar + htmlfile.Substring(0, 50) + "_" + rowCount.ToString() + ".html";
+								htmlxfile = CurrentExportPath + Path.DirectorySeparatorChar + htmlfile.Substring(0, Math.Min(50, htmlfile.Length)) + "_" + rowCount.ToString() + ".html";
 							}
 
 
@@ -607,7 +607,7 @@ namespace braroNix
 
 							if (msgxfile1.Length > 250)
 							{
-								msgxfile1 = CurrentExportPath + Path.DirectorySeparatorChar + msg.Substring(0, 50) + "_" + rowCount.ToString() + IntegrityChecker.LookupString(8344);
+								msgxfile1 = CurrentExportPath + Path.DirectorySeparatorChar + msg.Substring(0, Math.Min(50, msg.Length)) + "_" + rowCount.ToString() + IntegrityChecker.LookupString(8344);
 							}
 
 
@@ -734,6 +734,13 @@ namespace braroNix
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message.ToString());
+			}
+			finally
+			{
+				if (log != null)
+				{
+					log.Close();
+				}
 			}
 		}
 
