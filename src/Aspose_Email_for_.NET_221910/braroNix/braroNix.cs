@@ -237,6 +237,14 @@ namespace braroNix
                                                 {
                                                     readers.Add(definition.FormatRawColumnFallback);
                                                 }
+                                                else
+                                                {
+                                                    readers.Add(definition.FormatConvertedColumnValue);
+                                                }
+                                            }
+                                            else
+                                            {
+                                                readers.Add(definition.FormatConvertedColumn);
                                             }
                                         }
                                         break;
