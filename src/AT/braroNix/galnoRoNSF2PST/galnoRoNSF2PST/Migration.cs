@@ -168,7 +168,7 @@ namespace braroNix
 
         private int GetColumnIndex(string szStr)
         {
-            int nCounter = 0;
+            int nCounter = -1;
 
             foreach (ExSetColumnNameWithIndex szSt in ColumnIndexes)
             {
