@@ -548,14 +548,14 @@ namespace braroNix
 						}
 						catch (UnauthorizedAccessException)
 						{
-							parentNode.Nodes.Add("Access Denied");
+							folderTree.Invoke((MethodInvoker)delegate { parentNode.Nodes.Add("Access Denied"); });
 						}
 					}
 				}
 			}
 			catch (UnauthorizedAccessException)
 			{
-				parentNode.Nodes.Add("Access Denied");
+				folderTree.Invoke((MethodInvoker)delegate { parentNode.Nodes.Add("Access Denied"); });
 			}
 		}
 
