@@ -503,7 +503,7 @@ namespace braroNix
 								statusScope.msgpath = CurrentExportPath + Path.DirectorySeparatorChar + msgFileName + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(8344);
 								if (statusScope.msgpath.Length > 250)
 								{
-									statusScope.msgpath = CurrentExportPath + Path.DirectorySeparatorChar + msgFileName.Substring(0, 50) + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(8344);
+									statusScope.msgpath = CurrentExportPath + Path.DirectorySeparatorChar + msgFileName.Substring(0, Math.Min(50, msgFileName.Length)) + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(8344);
 								}
 								msgContact = new MapiContact();
 								if (nickname != "")
@@ -711,7 +711,7 @@ namespace braroNix
 								archiveScope.msgpath = CurrentExportPath + Path.DirectorySeparatorChar + vcardFileName + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(250698);
 								if (archiveScope.msgpath.Length > 250)
 								{
-									archiveScope.msgpath = CurrentExportPath + Path.DirectorySeparatorChar + vcardFileName.Substring(0, 50) + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(250698);
+									archiveScope.msgpath = CurrentExportPath + Path.DirectorySeparatorChar + vcardFileName.Substring(0, Math.Min(50, vcardFileName.Length)) + IntegrityChecker.LookupString(1174) + progressScope.rowCount.ToString() + IntegrityChecker.LookupString(250698);
 								}
 								vcardContact = new MapiContact();
 								if (nickname != "")
