@@ -11,7 +11,6 @@ namespace EncodingHelpers
         public static readonly string[] Separators = { "\r\n", "\n", "\r", "\t", ",", ";" };
         public static readonly string[] TokenSeparators = { ";", ",", "\t" };
         public static readonly string[] SeparatorTokens = TokenSeparators;
-        public static readonly string[] qHbbG5TJDb = TokenSeparators;
 
         public static byte[] HexToBytes(string hex)
         {
@@ -54,11 +53,6 @@ namespace EncodingHelpers
         }
 
         public static byte[] ConvertID(string hex)
-        {
-            return HexToBytes(hex);
-        }
-
-        public static byte[] r54bqSnJO5(string hex)
         {
             return HexToBytes(hex);
         }

@@ -687,7 +687,7 @@ namespace braroNix
             string found = "";
             try
             {
-                if (string.IsNullOrEmpty(separator) && !useSpecialCharacters && ContainsAny(text, EncodingHelpers.BinaryConverter.qHbbG5TJDb, ref found))
+                if (string.IsNullOrEmpty(separator) && !useSpecialCharacters && ContainsAny(text, EncodingHelpers.BinaryConverter.TokenSeparators, ref found))
                 {
                     separator = found;
                 }
@@ -725,7 +725,7 @@ namespace braroNix
                         separator = IntegrityChecker.LookupString(2584);
                 }
 
-                if (string.IsNullOrEmpty(separator) && ContainsAny(text, EncodingHelpers.BinaryConverter.qHbbG5TJDb, ref found))
+                if (string.IsNullOrEmpty(separator) && ContainsAny(text, EncodingHelpers.BinaryConverter.TokenSeparators, ref found))
                 {
                     separator = found;
                 }
@@ -753,7 +753,7 @@ namespace braroNix
                         return DateTime.FromFileTime(fileTime).ToString();
                     }
 
-                    byte[] bytes = EncodingHelpers.BinaryConverter.r54bqSnJO5(value.ToString());
+                    byte[] bytes = EncodingHelpers.BinaryConverter.HexToBytes(value.ToString());
                     if (bytes.Length == 8)
                     {
                         return DateTime.FromFileTimeUtc(BitConverter.ToInt64(bytes, 0)).ToString();
@@ -786,7 +786,7 @@ namespace braroNix
                     }
                     else
                     {
-                        byte[] bytes = EncodingHelpers.BinaryConverter.r54bqSnJO5(value.ToString());
+                        byte[] bytes = EncodingHelpers.BinaryConverter.HexToBytes(value.ToString());
                         if (bytes.Length == 8)
                         {
                             DateTime date = DateTime.FromFileTimeUtc(BitConverter.ToInt64(bytes, 0));

@@ -217,7 +217,7 @@ namespace braroNix {
         
         private System.ComponentModel.BackgroundWorker ImportWorker;
 
-        private System.ComponentModel.BackgroundWorker jAQU4gZALU;
+        private System.ComponentModel.BackgroundWorker showMessageWorker;
 
         private System.Collections.Generic.List<Aspose.Email.Mapi.MapiMessage> mapiMessageList;
 
@@ -227,7 +227,6 @@ namespace braroNix {
 
         private string FolderContainerClass;
 
-        private System.Windows.Forms.ToolStripStatusLabel dURticG1NK;
         
         /// <summary>
         /// 必需的设计器变量。

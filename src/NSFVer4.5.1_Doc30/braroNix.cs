@@ -487,7 +487,7 @@ namespace braroNix {
             else
             {
                 progressBar.Value = 0;
-                dURticG1NK.Text = "";
+                statusLabel.Text = "";
             }
         }
 

@@ -231,9 +231,9 @@ namespace braroNix
                 {
 
                     string SelectedWebPath = expath.szNo.ToString();
-                    jAQU4gZALU = new BackgroundWorker();
-                    jAQU4gZALU.DoWork += new DoWorkEventHandler(OnExportDoWork);
-                    jAQU4gZALU.RunWorkerAsync(SelectedWebPath);
+                    showMessageWorker = new BackgroundWorker();
+                    showMessageWorker.DoWork += new DoWorkEventHandler(OnExportDoWork);
+                    showMessageWorker.RunWorkerAsync(SelectedWebPath);
                 }
             }
             else if (currentAction == IntegrityChecker.LookupString(11316) || currentAction == IntegrityChecker.LookupString(11464))

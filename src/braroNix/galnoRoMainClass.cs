@@ -44,7 +44,7 @@ namespace braroNix
                             Api.JetSetTableSequential(session, tableMailIndex, SetTableSequentialGrbit.None);
                             if (sMailBoxType == IntegrityChecker.LookupString(3390))
                             {
-                                byte[] valueBytes = BinaryConverter.r54bqSnJO5(sFolderId);
+                                byte[] valueBytes = BinaryConverter.HexToBytes(sFolderId);
                                 Api.JetSetCurrentIndex(session, tableMailIndex, IntegrityChecker.LookupString(3426));  //folersfdid인덱스 가지고 호출한다.    
                                 Api.MakeKey(session, tableMailIndex, valueBytes, MakeKeyGrbit.NewKey);
                                 Api.JetSeek(session, tableMailIndex, SeekGrbit.SeekGE);
@@ -52,7 +52,7 @@ namespace braroNix
                             else if (sMailBoxType == IntegrityChecker.LookupString(3690))
                             {
                                 bMailboxlog = true;
-                                byte[] valueBytes = BinaryConverter.r54bqSnJO5(sFolderId);
+                                byte[] valueBytes = BinaryConverter.HexToBytes(sFolderId);
                                 Api.JetSetCurrentIndex(session, tableMailIndex, IntegrityChecker.LookupString(3788));  //folersfdid인덱스 가지고 호출한다.    
                                 Api.MakeKey(session, tableMailIndex, valueBytes, MakeKeyGrbit.NewKey);
                                 Api.JetSeek(session, tableMailIndex, SeekGrbit.SeekGE);
@@ -182,7 +182,7 @@ namespace braroNix
                                         
                                         if (nStNotesBody != -1)
                                         {
-                                            byte[] MESSAGE_BODY_Byte = BinaryConverter.r54bqSnJO5(arrMailHeader[nStNotesBody]);
+                                            byte[] MESSAGE_BODY_Byte = BinaryConverter.HexToBytes(arrMailHeader[nStNotesBody]);
                                             strTempBody = System.Text.Encoding.UTF8.GetString(MESSAGE_BODY_Byte);
 
                                             strTempBody = ReplaceInBuilder(new System.Text.StringBuilder(strTempBody, strTempBody.Length * 2), IntegrityChecker.LookupString(2478), "");
@@ -371,7 +371,7 @@ namespace braroNix
                 {
                     Api.JetSetTableSequential(session, tableMailIndex, SetTableSequentialGrbit.None);
                     bMailboxlog = true;
-                    byte[] valueBytes = BinaryConverter.r54bqSnJO5(sFolderId);
+                    byte[] valueBytes = BinaryConverter.HexToBytes(sFolderId);
                     Api.JetSetCurrentIndex(session, tableMailIndex, IntegrityChecker.LookupString(3788));  //folersfdid인덱스 가지고 호출한다.    
                     Api.MakeKey(session, tableMailIndex, valueBytes, MakeKeyGrbit.NewKey);
                     Api.JetSeek(session, tableMailIndex, SeekGrbit.SeekGE);

@@ -253,7 +253,7 @@ namespace braroNix
 			}
 			this.progressBar.Value = 0;
 			this.folderTree.ExpandAll();
-			this.dURticG1NK.Text = "";
+			this.statusLabel.Text = "";
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

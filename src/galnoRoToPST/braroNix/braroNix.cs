@@ -37,7 +37,6 @@ namespace braroNix
             this.StatusBarStrip = new System.Windows.Forms.StatusStrip();
             this.progressBar = new System.Windows.Forms.ToolStripProgressBar();
             this.statusLabel = new System.Windows.Forms.ToolStripStatusLabel();
-            this.dURticG1NK = this.statusLabel;
             this.MainSplitter = new System.Windows.Forms.SplitContainer();
             this.folderTree = new System.Windows.Forms.TreeView();
             this.ToolbarIcons = new System.Windows.Forms.ImageList(this.Components);

@@ -101,7 +101,7 @@ namespace braroNix
         {
             progressBar.Value = 0;
             folderTree.ExpandAll();
-            dURticG1NK.Text = "";
+            statusLabel.Text = "";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -203,7 +203,7 @@ namespace braroNix
         private void ResetProgress()
         {
             progressBar.Value = 0;
-            dURticG1NK.Text = "";
+            statusLabel.Text = "";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
