@@ -7,7 +7,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Aspose.Email.Storage.Pst;
-using Welbelix;
+using BrightIdeasSoftware;
 using Domino;
 using System.Runtime;
 using System.Security.Permissions;

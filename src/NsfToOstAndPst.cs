@@ -7,7 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using App.Integrity;
 using Microsoft.Isam.Esent.Interop;
-using Welbelix;
+using BrightIdeasSoftware;
 
 namespace braroNix
 {
@@ -289,7 +289,7 @@ namespace braroNix
 			}
 		}
 
-		private void ResizeListColumns(Welbelix.FastObjectListView lsvImportFile)
+		private void ResizeListColumns(BrightIdeasSoftware.FastObjectListView lsvImportFile)
 		{
 			lsvImportFile.AutoResizeColumns(ColumnHeaderAutoResizeStyle.ColumnContent);
 			int num = lsvImportFile.Width / 15 == 0 ? 1 : (lsvImportFile.Width / 15);

@@ -1,4 +1,4 @@
-using Welbelix;
+using BrightIdeasSoftware;
 using MailEncoding;
 
 using System.Windows.Forms;

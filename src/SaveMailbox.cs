@@ -7,7 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Isam.Esent.Interop;
-using Welbelix;
+using BrightIdeasSoftware;
 using MailEncoding;
 using MarkupConverter;
 using System.Runtime.CompilerServices;

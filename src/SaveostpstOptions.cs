@@ -11,7 +11,7 @@ using Microsoft.Isam.Esent.Interop;
 using Aspose.Email.Mapi;
 using Aspose.Email.Calendar;
 using Aspose.Email.Storage.Pst;
-using Welbelix;
+using BrightIdeasSoftware;
 using System.Linq;
 using System.Collections.Generic;
 using App.Integrity;

@@ -8,7 +8,7 @@ using System.IO;
 using System.Xml.Linq;
 using System.Runtime.CompilerServices;
 using Domino;
-using Welbelix;
+using BrightIdeasSoftware;
 using System.Security.Cryptography;
 using System.Net.Mail;
 using System.Text.RegularExpressions;

@@ -249,21 +249,21 @@ namespace braroNix {
         
         private System.Windows.Forms.TreeView folderTree;
         
-        private Welbelix.FastObjectListView MessageListView;
+        private BrightIdeasSoftware.FastObjectListView MessageListView;
         
-        private Welbelix.OLVColumn StatusIconColumn;
+        private BrightIdeasSoftware.OLVColumn StatusIconColumn;
         
-        private Welbelix.OLVColumn TypeIconColumn;
+        private BrightIdeasSoftware.OLVColumn TypeIconColumn;
         
-        private Welbelix.OLVColumn LocationColumn;
+        private BrightIdeasSoftware.OLVColumn LocationColumn;
         
-        private Welbelix.OLVColumn SenderColumn;
+        private BrightIdeasSoftware.OLVColumn SenderColumn;
         
-        private Welbelix.OLVColumn DateColumn;
+        private BrightIdeasSoftware.OLVColumn DateColumn;
         
         private System.Windows.Forms.WebBrowser previewBrowser;
         
-        private Welbelix.OLVColumn SizeColumn;
+        private BrightIdeasSoftware.OLVColumn SizeColumn;
         
         private System.Windows.Forms.ListView AttachmentList;
         
@@ -422,8 +422,8 @@ namespace braroNix {
         {
             StatusIconColumn.ImageKey = IntegrityChecker.LookupString(210884);
             TypeIconColumn.ImageKey = IntegrityChecker.LookupString(210908);
-            this.StatusIconColumn.ImageGetter = new Welbelix.ImageGetterDelegate(this.GetStatusImageKey);
-            this.TypeIconColumn.ImageGetter = new Welbelix.ImageGetterDelegate(this.GetTypeImageKey);
+            this.StatusIconColumn.ImageGetter = new BrightIdeasSoftware.ImageGetterDelegate(this.GetStatusImageKey);
+            this.TypeIconColumn.ImageGetter = new BrightIdeasSoftware.ImageGetterDelegate(this.GetTypeImageKey);
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

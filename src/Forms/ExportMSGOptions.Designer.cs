@@ -28,11 +28,11 @@ namespace braroNix
         private ComboBox comboBox4;
         private Label label11;
         private Label label12;
-        private Welbelix.FastObjectListView olvLoad;
-        private Welbelix.OLVColumn olvColumnName;
-        private Welbelix.OLVColumn olvColumnError;
-        private Welbelix.OLVColumn olvColumn1;
-        private Welbelix.OLVColumn olvColumn2;
+        private BrightIdeasSoftware.FastObjectListView olvLoad;
+        private BrightIdeasSoftware.OLVColumn olvColumnName;
+        private BrightIdeasSoftware.OLVColumn olvColumnError;
+        private BrightIdeasSoftware.OLVColumn olvColumn1;
+        private BrightIdeasSoftware.OLVColumn olvColumn2;
         private Label label6;
         private Label alogo;
         
@@ -84,11 +84,11 @@ namespace braroNix
             this.comboBox4 = new System.Windows.Forms.ComboBox();
             this.label11 = new System.Windows.Forms.Label();
             this.label12 = new System.Windows.Forms.Label();
-            this.olvLoad = new Welbelix.FastObjectListView();
-            this.olvColumnName = new Welbelix.OLVColumn();
-            this.olvColumnError = new Welbelix.OLVColumn();
-            this.olvColumn1 = new Welbelix.OLVColumn();
-            this.olvColumn2 = new Welbelix.OLVColumn();
+            this.olvLoad = new BrightIdeasSoftware.FastObjectListView();
+            this.olvColumnName = new BrightIdeasSoftware.OLVColumn();
+            this.olvColumnError = new BrightIdeasSoftware.OLVColumn();
+            this.olvColumn1 = new BrightIdeasSoftware.OLVColumn();
+            this.olvColumn2 = new BrightIdeasSoftware.OLVColumn();
             this.label6 = new System.Windows.Forms.Label();
             this.alogo = new System.Windows.Forms.Label();
             this.groupBox3.SuspendLayout();
@@ -244,7 +244,7 @@ namespace braroNix
             this.olvLoad.IncludeColumnHeadersInCopy = true;
             this.olvLoad.Location = new System.Drawing.Point(9, 166);
             this.olvLoad.Name = "olvLoad";
-            this.olvLoad.SelectColumnsOnRightClickBehaviour = Welbelix.ObjectListView.ColumnSelectBehaviour.Submenu;
+            this.olvLoad.SelectColumnsOnRightClickBehaviour = BrightIdeasSoftware.ObjectListView.ColumnSelectBehaviour.Submenu;
             this.olvLoad.ShowGroups = false;
             this.olvLoad.ShowImagesOnSubItems = true;
             this.olvLoad.Size = new System.Drawing.Size(614, 317);

@@ -12,7 +12,7 @@ using Aspose.Email;
 using Aspose.Email.Storage.Pst;
 using Aspose.Email.Mapi;
 using MarkupConverter;
-using Welbelix;
+using BrightIdeasSoftware;
 using Microsoft.Win32;
 using Domino;
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Domino;
 using System.Runtime;
 using System.Runtime.CompilerServices;
-using Welbelix;
+using BrightIdeasSoftware;
 using MarkupConverter;
 using System.Reflection;
 using App.Integrity;

@@ -1,5 +1,5 @@
 using Aspose.Email.Mapi;
-using Welbelix;
+using BrightIdeasSoftware;
 using MailEncoding;
 using System;
 using System.Collections;

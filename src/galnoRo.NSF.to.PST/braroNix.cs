@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using Welbelix;
+using BrightIdeasSoftware;
 using Domino;
 using Microsoft.Isam.Esent.Interop;
 using Aspose.Email.Mapi;

@@ -1,9 +1,9 @@
-// Stand-in for ObjectListView's OLVColumn and ImageGetterDelegate (BrightIdeasSoftware, here namespace Welbelix): a
+// Stand-in for ObjectListView's OLVColumn and ImageGetterDelegate (BrightIdeasSoftware, here namespace BrightIdeasSoftware): a
 // ColumnHeader that reads its cell text from the model by AspectName and its row icon through ImageGetter.
 using System.Reflection;
 using System.Windows.Forms;
 
-namespace Welbelix
+namespace BrightIdeasSoftware
 {
     public delegate object ImageGetterDelegate(object rowObject);
 

@@ -1,4 +1,4 @@
-// Stand-in for ObjectListView (BrightIdeasSoftware, here namespace Welbelix): ObjectListView and FastObjectListView as a
+// Stand-in for ObjectListView (namespace BrightIdeasSoftware): ObjectListView and FastObjectListView as a
 // plain WinForms ListView that keeps one row per model object (the row's Tag) and fills its cells from the OLVColumns.
 using System.Collections;
 using System.Collections.Generic;
@@ -7,7 +7,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace Welbelix
+namespace BrightIdeasSoftware
 {
     public class ObjectListView : ListView, ISupportInitialize
     {

@@ -34,7 +34,7 @@ namespace braroNix.Tests
         {
             global::braroNix.braroNix form = null;
             TreeNode selected = null;
-            Welbelix.FastObjectListView list = null;
+            BrightIdeasSoftware.FastObjectListView list = null;
             bool done = Ui.Run(() => form = new global::braroNix.braroNix(), 60,
                 f => Ui.Dismiss<EvaluationsDlg>(),
                 f => { Ui.Post(f, "OnBrowseLoadClick", null, EventArgs.Empty); return true; },
@@ -42,7 +42,7 @@ namespace braroNix.Tests
                 f => DismissMessage(f, Ui.Get<Product>(f, "ProductInfo").pd_title),
                 f => Message(f, Ui.Get<Product>(f, "ProductInfo").pd_title) == null,
                 f => (selected = Nodes(Ui.Get<TreeView>(f, "folderTree").Nodes).FirstOrDefault(n => n.FullPath == Path.Combine(root, node))) != null,
-                f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = selected; list = Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView"); return true; },
+                f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = selected; list = Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView"); return true; },
                 f => Ui.Get<clsFolderList>(f, "selectedFolder").MBOXMessageList != null,
                 f => { if (subject != null) list.SelectObject(list.Items.Cast<ListViewItem>().First(i => ((clsMessageHeader)i.Tag).szSubject == subject).Tag); return true; },
                 f => subject == null || Ui.Get<TextBox>(f, "PasswordTextBox").Text == subject,
@@ -100,7 +100,7 @@ namespace braroNix.Tests
                 },
                 f => DismissMessage(dialog, title),
                 f => Ui.Get<Button>(dialog, "btnStart").Text == App.Integrity.IntegrityChecker.LookupString(8452) && DismissMessage(dialog, title),
-                f => (rows = Ui.Get<Welbelix.FastObjectListView>(dialog, "olvLogs").Items.Cast<ListViewItem>().Select(i => (savingLogProgress)i.Tag).ToArray()) != null);
+                f => (rows = Ui.Get<BrightIdeasSoftware.FastObjectListView>(dialog, "olvLogs").Items.Cast<ListViewItem>().Select(i => (savingLogProgress)i.Tag).ToArray()) != null);
             log = rows;
             return done;
         }
@@ -119,7 +119,7 @@ namespace braroNix.Tests
 
         internal static string[] Subjects(global::braroNix.braroNix form)
         {
-            return Ui.Get<Welbelix.FastObjectListView>(form, "MessageListView").Items.Cast<ListViewItem>().Select(i => ((clsMessageHeader)i.Tag).szSubject).ToArray();
+            return Ui.Get<BrightIdeasSoftware.FastObjectListView>(form, "MessageListView").Items.Cast<ListViewItem>().Select(i => ((clsMessageHeader)i.Tag).szSubject).ToArray();
         }
 
         [Fact]

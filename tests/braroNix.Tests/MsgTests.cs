@@ -99,12 +99,12 @@ namespace braroNix.Tests
             bool shown = Ui.Run(() => new global::braroNix.braroNix(), 90, OpenMsgTree(root).Concat(new Func<Form, bool>[]
             {
                 f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = Node(f, "Inbox"); return true; },
-                f => Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").GetItemCount() == 1,
-                f => { Welbelix.FastObjectListView list = Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView"); list.SelectObject(list.Items[0].Tag); return true; },
+                f => Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView").GetItemCount() == 1,
+                f => { BrightIdeasSoftware.FastObjectListView list = Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView"); list.SelectObject(list.Items[0].Tag); return true; },
                 f => Ui.Get<ListView>(f, "AttachmentList").Items.Count == 1,
                 f =>
                 {
-                    ListViewItem row = Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[0];
+                    ListViewItem row = Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView").Items[0];
                     listed = new[] { row.SubItems[3].Text, row.SubItems[4].Text, row.SubItems[5].Text };
                     from = Ui.Get<TextBox>(f, "FromTextBox").Text;
                     subject = Ui.Get<TextBox>(f, "PasswordTextBox").Text;

@@ -187,8 +187,8 @@ Log entry.
             bool shown = Ui.Run(() => form = new global::braroNix.braroNix(), 60, OpenNsf(nsf).Concat(new Func<Form, bool>[]
             {
                 Select(@"System Folders\Inbox"),
-                f => Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").GetItemCount() == 2 && Ui.Get<TreeView>(f, "folderTree").Enabled,
-                f => { Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[0].Selected = true; return true; },
+                f => Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView").GetItemCount() == 2 && Ui.Get<TreeView>(f, "folderTree").Enabled,
+                f => { Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView").Items[0].Selected = true; return true; },
                 f => Ui.Get<ListView>(f, "AttachmentList").Items.Count == 1,
             }).ToArray());
 
@@ -218,8 +218,8 @@ Log entry.
             bool shown = Ui.Run(() => form = new global::braroNix.braroNix(), 60, OpenNsf(nsf).Concat(new Func<Form, bool>[]
             {
                 Select(treePath),
-                f => Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").GetItemCount() == 1 && Ui.Get<TreeView>(f, "folderTree").Enabled,
-                f => { Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[0].Selected = true; return true; },
+                f => Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView").GetItemCount() == 1 && Ui.Get<TreeView>(f, "folderTree").Enabled,
+                f => { Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView").Items[0].Selected = true; return true; },
                 f => File.Exists(html) && File.ReadAllText(html).Contains(preview),
             }).ToArray());
 

@@ -75,12 +75,12 @@ namespace braroNix.Tests
         {
             string path = MakeStore(".pst");
             global::braroNix.braroNix form = null;
-            Welbelix.FastObjectListView list = null;
+            BrightIdeasSoftware.FastObjectListView list = null;
 
             bool shown = Ui.Run(() => form = new global::braroNix.braroNix(), 90, OpenStore("PST", "PSTFilePath", path).Concat(new Func<Form, bool>[]
             {
                 f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = Folder(form, "Inbox"); return true; },
-                f => (list = Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView")).GetItemCount() == 32 && Ui.Get<TreeView>(f, "folderTree").Enabled,
+                f => (list = Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView")).GetItemCount() == 32 && Ui.Get<TreeView>(f, "folderTree").Enabled,
                 f => { list.Items[0].Selected = true; return true; },
                 f => Ui.Get<ListView>(f, "AttachmentList").Items.Count == 1
             }).ToArray());
@@ -110,8 +110,8 @@ namespace braroNix.Tests
             bool shown = Ui.Run(() => new global::braroNix.braroNix(), 90, OpenStore("PST", "PSTFilePath", path).Concat(new Func<Form, bool>[]
             {
                 f => { Ui.Get<TreeView>(f, "folderTree").SelectedNode = folder.Split('/').Aggregate(Ui.Get<TreeView>(f, "folderTree").Nodes[0], (n, name) => n.Nodes[name]); return true; },
-                f => Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").GetItemCount() > item && Ui.Get<TreeView>(f, "folderTree").Enabled,
-                f => { Ui.Get<Welbelix.FastObjectListView>(f, "MessageListView").Items[item].Selected = true; return true; },
+                f => Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView").GetItemCount() > item && Ui.Get<TreeView>(f, "folderTree").Enabled,
+                f => { Ui.Get<BrightIdeasSoftware.FastObjectListView>(f, "MessageListView").Items[item].Selected = true; return true; },
                 f => File.Exists(Path.Combine(Path.GetTempPath(), file))
             }).ToArray());
 
@@ -139,11 +139,11 @@ namespace braroNix.Tests
                     return true;
                 },
                 f => Ui.DismissMessage(),
-                f => Ui.Get<Welbelix.FastObjectListView>(dialog, "olvSavingLog").GetItemCount() > 0 && Ui.DismissMessage()
+                f => Ui.Get<BrightIdeasSoftware.FastObjectListView>(dialog, "olvSavingLog").GetItemCount() > 0 && Ui.DismissMessage()
             }).ToArray());
 
             Assert.True(saved);
-            return Ui.Get<Welbelix.FastObjectListView>(dialog, "olvSavingLog").Items.Cast<ListViewItem>().Select(i => (savingLogProgress)i.Tag).ToList();
+            return Ui.Get<BrightIdeasSoftware.FastObjectListView>(dialog, "olvSavingLog").Items.Cast<ListViewItem>().Select(i => (savingLogProgress)i.Tag).ToList();
         }
 
         private static string NewFolder()

@@ -16,7 +16,7 @@ namespace braroNix.Tests
             Assert.True(trialDialogShown);
             Assert.Equal(IntegrityChecker.LookupString(14124), Ui.Get<string>(form, "ConversionMode"));
             Assert.NotNull(Ui.Get<TreeView>(form, "folderTree"));
-            Assert.NotNull(Ui.Get<Welbelix.FastObjectListView>(form, "MessageListView"));
+            Assert.NotNull(Ui.Get<BrightIdeasSoftware.FastObjectListView>(form, "MessageListView"));
             Assert.NotNull(Ui.Get<WebBrowser>(form, "previewBrowser"));
         }
     }

@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Aspose.Email.Mapi;
 using App.Integrity;
-using Welbelix;
+using BrightIdeasSoftware;
 using MailEncoding;
 
 

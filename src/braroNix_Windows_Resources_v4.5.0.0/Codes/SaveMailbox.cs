@@ -1,7 +1,7 @@
 using App.Integrity;
 using Microsoft.Isam.Esent.Interop;
 using Microsoft.Win32;
-using Welbelix;
+using BrightIdeasSoftware;
 using System;
 using System.Collections;
 using System.Collections.Generic;

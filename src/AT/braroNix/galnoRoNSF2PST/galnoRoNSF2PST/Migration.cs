@@ -1,4 +1,4 @@
-using Welbelix;
+using BrightIdeasSoftware;
 using System;
 using System.Collections.Generic;
 using System.Data;
