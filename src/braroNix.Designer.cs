@@ -99,14 +99,14 @@ namespace braroNix
             this.OpenMenuItem,
             this.ExportMenuItem});
             this.FileMenu.Image = global::braroNix.Properties.Resources.@file;
-            this.FileMenu.Name = "OoLtvBCHl9";
+            this.FileMenu.Name = "FileMenu";
             this.FileMenu.Size = new System.Drawing.Size(53, 20);
             this.FileMenu.Text = "File";
             //
             // ToolsMenu
             //
             this.ToolsMenu.Image = global::braroNix.Properties.Resources.W5ZugeqaDU();
-            this.ToolsMenu.Name = "XH5tm1vBlF";
+            this.ToolsMenu.Name = "ToolsMenu";
             this.ToolsMenu.Size = new System.Drawing.Size(152, 22);
             this.ToolsMenu.Text = "Add Folder(s)";
             this.ToolsMenu.Click += new System.EventHandler(this.OnBrowseLoadClick);
@@ -114,7 +114,7 @@ namespace braroNix
             // OpenMenuItem
             //
             this.OpenMenuItem.Image = global::braroNix.Properties.Resources.pOEu1wPlYF();
-            this.OpenMenuItem.Name = "o6OcOdxmfl";
+            this.OpenMenuItem.Name = "OpenMenuItem";
             this.OpenMenuItem.Size = new System.Drawing.Size(152, 22);
             this.OpenMenuItem.Text = "Remove Folder(s)";
             this.OpenMenuItem.Click += new System.EventHandler(this.OnRefreshSelection);
@@ -122,7 +122,7 @@ namespace braroNix
             // ExportMenuItem
             //
             this.ExportMenuItem.Image = global::braroNix.Properties.Resources.Jduu7MXYCI();
-            this.ExportMenuItem.Name = "mxvcUfT9Ht";
+            this.ExportMenuItem.Name = "ExportMenuItem";
             this.ExportMenuItem.Size = new System.Drawing.Size(152, 22);
             this.ExportMenuItem.Text = "Exit";
             this.ExportMenuItem.Click += new System.EventHandler(this.ExitApplication);
@@ -134,15 +134,15 @@ namespace braroNix
             this.AboutMenuItem,
             this.ExitMenuItem,
             this.WindowMenu});
-            this.ConvertMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("n02ct00on4.Image")));
-            this.ConvertMenuItem.Name = "n02ct00on4";
+            this.ConvertMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("ConvertMenuItem.Image")));
+            this.ConvertMenuItem.Name = "ConvertMenuItem";
             this.ConvertMenuItem.Size = new System.Drawing.Size(60, 20);
             this.ConvertMenuItem.Text = "Options";
             //
             // HelpMenuItem
             //
-            this.HelpMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("x7cccqvUsy.Image")));
-            this.HelpMenuItem.Name = "x7cccqvUsy";
+            this.HelpMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("HelpMenuItem.Image")));
+            this.HelpMenuItem.Name = "HelpMenuItem";
             this.HelpMenuItem.Size = new System.Drawing.Size(166, 22);
             this.HelpMenuItem.Text = "Verbose Output Log";
             this.HelpMenuItem.Click += new System.EventHandler(this.OpenHelpUrl);
@@ -150,15 +150,15 @@ namespace braroNix
             // AboutMenuItem
             //
             this.AboutMenuItem.Image = global::braroNix.Properties.Resources.lGxu5Zsp31();
-            this.AboutMenuItem.Name = "FjPc2GWcCr";
+            this.AboutMenuItem.Name = "AboutMenuItem";
             this.AboutMenuItem.Size = new System.Drawing.Size(166, 22);
             this.AboutMenuItem.Text = "Send Email Reports";
             this.AboutMenuItem.Click += new System.EventHandler(this.OpenBuyUrl);
             //
             // ExitMenuItem
             //
-            this.ExitMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("wr2cPgSJ7Q.Image")));
-            this.ExitMenuItem.Name = "wr2cPgSJ7Q";
+            this.ExitMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("ExitMenuItem.Image")));
+            this.ExitMenuItem.Name = "ExitMenuItem";
             this.ExitMenuItem.Size = new System.Drawing.Size(166, 22);
             this.ExitMenuItem.Text = "GZIP PST Output File";
             this.ExitMenuItem.Click += new System.EventHandler(this.OpenAboutUrl);
@@ -166,7 +166,7 @@ namespace braroNix
             // WindowMenu
             //
             this.WindowMenu.Image = global::braroNix.Properties.Resources.NE9uncCBLf();
-            this.WindowMenu.Name = "RXXcpYcihB";
+            this.WindowMenu.Name = "WindowMenu";
             this.WindowMenu.Size = new System.Drawing.Size(166, 22);
             this.WindowMenu.Text = "Make requests local";
             this.WindowMenu.Click += new System.EventHandler(this.ShowActivationDialog);
@@ -198,7 +198,7 @@ namespace braroNix
             this.OpenButton.Image = global::braroNix.Properties.Resources.W5ZugeqaDU();
             this.OpenButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.OpenButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.OpenButton.Name = "FT4c6P6VEN";
+            this.OpenButton.Name = "OpenButton";
             this.OpenButton.Size = new System.Drawing.Size(61, 59);
             this.OpenButton.Text = "&Add Folder";
             this.OpenButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
@@ -206,7 +206,7 @@ namespace braroNix
             //
             // OpenSeparator
             //
-            this.OpenSeparator.Name = "unucBJv9Kr";
+            this.OpenSeparator.Name = "OpenSeparator";
             this.OpenSeparator.Size = new System.Drawing.Size(6, 62);
             //
             // ExportButton
@@ -214,7 +214,7 @@ namespace braroNix
             this.ExportButton.Image = global::braroNix.Properties.Resources.pOEu1wPlYF();
             this.ExportButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.ExportButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.ExportButton.Name = "hWZcXZQPy5";
+            this.ExportButton.Name = "ExportButton";
             this.ExportButton.Size = new System.Drawing.Size(77, 59);
             this.ExportButton.Text = "&Remove Folder";
             this.ExportButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
@@ -222,15 +222,15 @@ namespace braroNix
             //
             // ExportSeparator
             //
-            this.ExportSeparator.Name = "FvmcWk1f9a";
+            this.ExportSeparator.Name = "ExportSeparator";
             this.ExportSeparator.Size = new System.Drawing.Size(6, 62);
             //
             // ConvertButton
             //
-            this.ConvertButton.Image = ((System.Drawing.Image)(resources.GetObject("VQWcu5SYZY.Image")));
+            this.ConvertButton.Image = ((System.Drawing.Image)(resources.GetObject("ConvertButton.Image")));
             this.ConvertButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.ConvertButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.ConvertButton.Name = "VQWcu5SYZY";
+            this.ConvertButton.Name = "ConvertButton";
             this.ConvertButton.Size = new System.Drawing.Size(77, 59);
             this.ConvertButton.Text = "&View Folder";
             this.ConvertButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
@@ -238,15 +238,15 @@ namespace braroNix
             //
             // ConvertSeparator
             //
-            this.ConvertSeparator.Name = "H3OclIEnYH";
+            this.ConvertSeparator.Name = "ConvertSeparator";
             this.ConvertSeparator.Size = new System.Drawing.Size(6, 62);
             //
             // HelpButton
             //
-            this.HelpButton.Image = ((System.Drawing.Image)(resources.GetObject("JhUcA1YN6O.Image")));
+            this.HelpButton.Image = ((System.Drawing.Image)(resources.GetObject("HelpButton.Image")));
             this.HelpButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.HelpButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.HelpButton.Name = "JhUcA1YN6O";
+            this.HelpButton.Name = "HelpButton";
             this.HelpButton.Size = new System.Drawing.Size(81, 59);
             this.HelpButton.Text = "&Reset Settings";
             this.HelpButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
@@ -254,15 +254,15 @@ namespace braroNix
             //
             // HelpSeparator
             //
-            this.HelpSeparator.Name = "zNZcEWOmCs";
+            this.HelpSeparator.Name = "HelpSeparator";
             this.HelpSeparator.Size = new System.Drawing.Size(6, 62);
             //
             // AboutButton
             //
-            this.AboutButton.Image = ((System.Drawing.Image)(resources.GetObject("xKfcyZCBhA.Image")));
+            this.AboutButton.Image = ((System.Drawing.Image)(resources.GetObject("AboutButton.Image")));
             this.AboutButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.AboutButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.AboutButton.Name = "xKfcyZCBhA";
+            this.AboutButton.Name = "AboutButton";
             this.AboutButton.Size = new System.Drawing.Size(53, 59);
             this.AboutButton.Text = "&Convert";
             this.AboutButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
@@ -281,12 +281,12 @@ namespace braroNix
             //
             // progressBar
             //
-            this.progressBar.Name = "l89cTGBDYi";
+            this.progressBar.Name = "progressBar";
             this.progressBar.Size = new System.Drawing.Size(400, 16);
             //
             // statusLabel
             //
-            this.statusLabel.Name = "mhAcjZMMcC";
+            this.statusLabel.Name = "statusLabel";
             this.statusLabel.Size = new System.Drawing.Size(0, 17);
             //
             // MainSplitter
@@ -296,7 +296,7 @@ namespace braroNix
             | System.Windows.Forms.AnchorStyles.Right)));
             this.MainSplitter.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
             this.MainSplitter.Location = new System.Drawing.Point(6, 89);
-            this.MainSplitter.Name = "z4Stg0mwSj";
+            this.MainSplitter.Name = "MainSplitter";
             //
             // MainSplitter.Panel1
             //
@@ -317,7 +317,7 @@ namespace braroNix
             this.folderTree.ImageIndex = 0;
             this.folderTree.ImageList = this.ToolbarIcons;
             this.folderTree.Location = new System.Drawing.Point(0, 0);
-            this.folderTree.Name = "D0Kt0FDlRn";
+            this.folderTree.Name = "folderTree";
             this.folderTree.SelectedImageIndex = 0;
             this.folderTree.Size = new System.Drawing.Size(259, 585);
             this.folderTree.TabIndex = 0;
@@ -326,7 +326,7 @@ namespace braroNix
             //
             // ToolbarIcons
             //
-            this.ToolbarIcons.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("BQscd19sLt.ImageStream")));
+            this.ToolbarIcons.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("ToolbarIcons.ImageStream")));
             this.ToolbarIcons.TransparentColor = System.Drawing.Color.Transparent;
             this.ToolbarIcons.Images.SetKeyName(0, "database.png");
             this.ToolbarIcons.Images.SetKeyName(1, "barrel.png");
@@ -350,7 +350,7 @@ namespace braroNix
             this.DetailSplitter.Dock = System.Windows.Forms.DockStyle.Fill;
             this.DetailSplitter.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
             this.DetailSplitter.Location = new System.Drawing.Point(0, 0);
-            this.DetailSplitter.Name = "j6Gt8bnLXQ";
+            this.DetailSplitter.Name = "DetailSplitter";
             this.DetailSplitter.Orientation = System.Windows.Forms.Orientation.Horizontal;
             //
             // DetailSplitter.Panel1
@@ -411,7 +411,7 @@ namespace braroNix
             this.MessageListView.IncludeColumnHeadersInCopy = true;
             this.MessageListView.LargeImageList = this.TreeIcons;
             this.MessageListView.Location = new System.Drawing.Point(0, 0);
-            this.MessageListView.Name = "QgHtVtjoxU";
+            this.MessageListView.Name = "MessageListView";
             this.MessageListView.RowHeight = 20;
             this.MessageListView.SelectColumnsOnRightClickBehaviour = BrightIdeasSoftware.ObjectListView.ColumnSelectBehaviour.Submenu;
             this.MessageListView.ShowGroups = false;
@@ -478,7 +478,7 @@ namespace braroNix
             //
             // TreeIcons
             //
-            this.TreeIcons.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("TbdcbClT5I.ImageStream")));
+            this.TreeIcons.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("TreeIcons.ImageStream")));
             this.TreeIcons.TransparentColor = System.Drawing.Color.Transparent;
             this.TreeIcons.Images.SetKeyName(0, "computer_delete.png");
             this.TreeIcons.Images.SetKeyName(1, "Network Database Closed.PNG");
@@ -497,7 +497,7 @@ namespace braroNix
             this.MainTabs.Controls.Add(this.MailTab);
             this.MainTabs.Controls.Add(this.LogTab);
             this.MainTabs.Location = new System.Drawing.Point(-1, 77);
-            this.MainTabs.Name = "b6Dc3AMKpo";
+            this.MainTabs.Name = "MainTabs";
             this.MainTabs.Padding = new System.Drawing.Point(12, 9);
             this.MainTabs.SelectedIndex = 0;
             this.MainTabs.Size = new System.Drawing.Size(645, 250);
@@ -507,7 +507,7 @@ namespace braroNix
             //
             this.MailTab.Controls.Add(this.previewBrowser);
             this.MailTab.Location = new System.Drawing.Point(4, 34);
-            this.MailTab.Name = "EpQcRgsMsX";
+            this.MailTab.Name = "MailTab";
             this.MailTab.Padding = new System.Windows.Forms.Padding(2);
             this.MailTab.Size = new System.Drawing.Size(637, 212);
             this.MailTab.TabIndex = 0;
@@ -519,7 +519,7 @@ namespace braroNix
             this.previewBrowser.Dock = System.Windows.Forms.DockStyle.Fill;
             this.previewBrowser.Location = new System.Drawing.Point(2, 2);
             this.previewBrowser.MinimumSize = new System.Drawing.Size(20, 20);
-            this.previewBrowser.Name = "C9Jtf4kTTM";
+            this.previewBrowser.Name = "previewBrowser";
             this.previewBrowser.Size = new System.Drawing.Size(633, 208);
             this.previewBrowser.TabIndex = 2;
             //
@@ -527,7 +527,7 @@ namespace braroNix
             //
             this.LogTab.Controls.Add(this.AttachmentList);
             this.LogTab.Location = new System.Drawing.Point(4, 34);
-            this.LogTab.Name = "gk0cIplLgD";
+            this.LogTab.Name = "LogTab";
             this.LogTab.Padding = new System.Windows.Forms.Padding(3);
             this.LogTab.Size = new System.Drawing.Size(637, 212);
             this.LogTab.TabIndex = 1;
@@ -540,7 +540,7 @@ namespace braroNix
             this.AttachmentList.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.AttachmentList.Dock = System.Windows.Forms.DockStyle.Fill;
             this.AttachmentList.Location = new System.Drawing.Point(3, 3);
-            this.AttachmentList.Name = "OiJtxRnhBJ";
+            this.AttachmentList.Name = "AttachmentList";
             this.AttachmentList.Size = new System.Drawing.Size(631, 206);
             this.AttachmentList.TabIndex = 9;
             this.AttachmentList.UseCompatibleStateImageBehavior = false;
@@ -552,7 +552,7 @@ namespace braroNix
             | System.Windows.Forms.AnchorStyles.Right)));
             this.DetailPanel.BackColor = System.Drawing.SystemColors.ActiveCaption;
             this.DetailPanel.Location = new System.Drawing.Point(0, 75);
-            this.DetailPanel.Name = "nMlcrdWKuO";
+            this.DetailPanel.Name = "DetailPanel";
             this.DetailPanel.Size = new System.Drawing.Size(644, 1);
             this.DetailPanel.TabIndex = 16;
             //
@@ -563,7 +563,7 @@ namespace braroNix
             this.DateTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.DateTextBox.Enabled = false;
             this.DateTextBox.Location = new System.Drawing.Point(512, 4);
-            this.DateTextBox.Name = "ncLcksGGU5";
+            this.DateTextBox.Name = "DateTextBox";
             this.DateTextBox.Size = new System.Drawing.Size(130, 13);
             this.DateTextBox.TabIndex = 14;
             //
@@ -575,7 +575,7 @@ namespace braroNix
             this.CcTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.CcTextBox.Enabled = false;
             this.CcTextBox.Location = new System.Drawing.Point(49, 57);
-            this.CcTextBox.Name = "e4ZtNdo2lY";
+            this.CcTextBox.Name = "CcTextBox";
             this.CcTextBox.Size = new System.Drawing.Size(592, 13);
             this.CcTextBox.TabIndex = 13;
             //
@@ -587,7 +587,7 @@ namespace braroNix
             this.TargetTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.TargetTextBox.Enabled = false;
             this.TargetTextBox.Location = new System.Drawing.Point(49, 38);
-            this.TargetTextBox.Name = "QFEtH8o0vQ";
+            this.TargetTextBox.Name = "TargetTextBox";
             this.TargetTextBox.Size = new System.Drawing.Size(592, 13);
             this.TargetTextBox.TabIndex = 12;
             //
@@ -599,7 +599,7 @@ namespace braroNix
             this.PasswordTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.PasswordTextBox.Enabled = false;
             this.PasswordTextBox.Location = new System.Drawing.Point(50, 21);
-            this.PasswordTextBox.Name = "DTlteGjfjU";
+            this.PasswordTextBox.Name = "PasswordTextBox";
             this.PasswordTextBox.Size = new System.Drawing.Size(591, 13);
             this.PasswordTextBox.TabIndex = 11;
             //
@@ -611,7 +611,7 @@ namespace braroNix
             this.FromTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.FromTextBox.Enabled = false;
             this.FromTextBox.Location = new System.Drawing.Point(50, 4);
-            this.FromTextBox.Name = "A56tzjeWgi";
+            this.FromTextBox.Name = "FromTextBox";
             this.FromTextBox.Size = new System.Drawing.Size(421, 13);
             this.FromTextBox.TabIndex = 10;
             //
@@ -620,7 +620,7 @@ namespace braroNix
             this.SourceLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.SourceLabel.AutoSize = true;
             this.SourceLabel.Location = new System.Drawing.Point(475, 3);
-            this.SourceLabel.Name = "cVStQO9pil";
+            this.SourceLabel.Name = "SourceLabel";
             this.SourceLabel.Size = new System.Drawing.Size(39, 13);
             this.SourceLabel.TabIndex = 8;
             this.SourceLabel.Text = "label4";
@@ -629,7 +629,7 @@ namespace braroNix
             //
             this.PathLabel.AutoSize = true;
             this.PathLabel.Location = new System.Drawing.Point(4, 56);
-            this.PathLabel.Name = "OLatCQ2TTS";
+            this.PathLabel.Name = "PathLabel";
             this.PathLabel.Size = new System.Drawing.Size(29, 13);
             this.PathLabel.TabIndex = 7;
             this.PathLabel.Text = "Path";
@@ -638,7 +638,7 @@ namespace braroNix
             //
             this.ProgressLabel.AutoSize = true;
             this.ProgressLabel.Location = new System.Drawing.Point(3, 38);
-            this.ProgressLabel.Name = "O3stGDhMUy";
+            this.ProgressLabel.Name = "ProgressLabel";
             this.ProgressLabel.Size = new System.Drawing.Size(29, 13);
             this.ProgressLabel.TabIndex = 6;
             this.ProgressLabel.Text = "Title";
@@ -647,7 +647,7 @@ namespace braroNix
             //
             this.progressLabel.AutoSize = true;
             this.progressLabel.Location = new System.Drawing.Point(2, 19);
-            this.progressLabel.Name = "Mn4tM4TxEa";
+            this.progressLabel.Name = "progressLabel";
             this.progressLabel.Size = new System.Drawing.Size(52, 13);
             this.progressLabel.TabIndex = 5;
             this.progressLabel.Text = "Server ID";
@@ -656,7 +656,7 @@ namespace braroNix
             //
             this.MailboxLabel.AutoSize = true;
             this.MailboxLabel.Location = new System.Drawing.Point(3, 3);
-            this.MailboxLabel.Name = "PrFtJWBIoP";
+            this.MailboxLabel.Name = "MailboxLabel";
             this.MailboxLabel.Size = new System.Drawing.Size(39, 13);
             this.MailboxLabel.TabIndex = 4;
             this.MailboxLabel.Text = "Server";
