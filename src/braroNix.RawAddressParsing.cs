@@ -176,23 +176,23 @@ namespace braroNix
                                     text = text.Replace(IntegrityChecker.LookupString(412), "");
                                     if ((text.Length > 8) && text.Contains(src))
                                     {
-                                        var mfghjg = groupnode[k].Split(new[] { IntegrityChecker.LookupString(3520) },
+                                        var subnodes = groupnode[k].Split(new[] { IntegrityChecker.LookupString(3520) },
                                                                               StringSplitOptions.None);
 
-                                        for (var jj = 0; jj < mfghjg.Length; jj++)
+                                        for (var jj = 0; jj < subnodes.Length; jj++)
                                         {
-                                            text = mfghjg[jj];
+                                            text = subnodes[jj];
                                             CleanSearchText(ref text, SelectedItemNames, "", IntegrityChecker.LookupString(2436));
                                             text = text.Replace(IntegrityChecker.LookupString(412), "");
                                             if ((text.Length > 8) && text.Contains(src))
                                             {
-                                                var Href = mfghjg[jj].Split(new[] { IntegrityChecker.LookupString(3528) },
+                                                var Href = subnodes[jj].Split(new[] { IntegrityChecker.LookupString(3528) },
                                                                               StringSplitOptions.None);
-                                                var TxtMode = DetectSeparator(mfghjg[jj].ToLower());
+                                                var TxtMode = DetectSeparator(subnodes[jj].ToLower());
 
                                                 if (Href.Length == 1)
                                                 {
-                                                    Href = mfghjg[jj].ToLower().Split(new[] { TxtMode },
+                                                    Href = subnodes[jj].ToLower().Split(new[] { TxtMode },
                                                                                        StringSplitOptions.None);
                                                 }
 
