@@ -180,7 +180,7 @@ namespace braroNix.Tests
             yield return new object[] { "MSG Message", "Inbox/Projects/Plan.msg", 1, "Plan", (Func<string, string>)(p => MapiMessage.FromFile(p).Subject) };
             yield return new object[] { "vCard (*.vcf)", "Contacts/Carla Cruz.vcf", 1, "EMAIL", text };
             yield return new object[] { "iCal (*.ics)", "Calendar/Review.ics", 1, "SUMMARY:Review", text };
-            yield return new object[] { "EMLX Message", "Inbox/Mail 2_1.emlx", 30, "Plain 3", text };
+            yield return new object[] { "EMLX Message", "Inbox/Mail 2.emlx", 30, "Plain 2", text };
             yield return new object[] { "Text (*.txt)", "Inbox/Inbox.txt", 1, "Subject: Mail 30", text };
         }
 
