@@ -69,7 +69,7 @@ namespace braroNix
                         startDate = "";
                         dueDate = "";
                         lnDateTime = "";
-                        Object items = (Object)nDoc.Items;
+                        Object items = nDoc.Items;
                         Array Arr = (Array)items;
 
                         for (int n = 0; n < Arr.Length; n++)

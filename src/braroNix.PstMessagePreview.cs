@@ -94,7 +94,7 @@ namespace braroNix
 						{
 							string strInfo = "";
 							Aspose.Email.Mapi.MapiContact mapiContact = new Aspose.Email.Mapi.MapiContact();
-							mapiContact = (Aspose.Email.Mapi.MapiContact)(object)mapiMessage.ToMapiMessageItem();
+							mapiContact = (Aspose.Email.Mapi.MapiContact)mapiMessage.ToMapiMessageItem();
 							string DISPLAY_NAME = mapiContact.NameInfo.DisplayName;
 							if( !string.IsNullOrEmpty(DISPLAY_NAME) )
 							{
@@ -430,7 +430,7 @@ namespace braroNix
 						{
 							string strInfo = "";
 							Aspose.Email.Mapi.MapiCalendar mapiCalendar = new Aspose.Email.Mapi.MapiCalendar();
-							mapiCalendar = (Aspose.Email.Mapi.MapiCalendar)(object)mapiMessage.ToMapiMessageItem();
+							mapiCalendar = (Aspose.Email.Mapi.MapiCalendar)mapiMessage.ToMapiMessageItem();
 
 							DateTime start = mapiCalendar.StartDate;
                             string StartTime = mapiCalendar.StartDate.ToString();
@@ -490,7 +490,7 @@ namespace braroNix
 						{
 							string strInfo = "";
 							Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask();
-							mapiTask = (Aspose.Email.Mapi.MapiTask)(object)mapiMessage.ToMapiMessageItem();
+							mapiTask = (Aspose.Email.Mapi.MapiTask)mapiMessage.ToMapiMessageItem();
 
 							DateTime start = mapiTask.StartDate;
                             string StartTime = mapiTask.StartDate.ToString();

@@ -107,7 +107,7 @@ namespace braroNix
                 for (index = 0; index < data.Length; index++)
                 {
                     value = data[index];
-                    hex.AppendFormat(IntegrityChecker.LookupString(1180), (object)value);
+                    hex.AppendFormat(IntegrityChecker.LookupString(1180), value);
                 }
                 string hexText = hex.ToString();
                 int blockCount = hexText.Length / 8;

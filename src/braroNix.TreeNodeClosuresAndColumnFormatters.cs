@@ -168,37 +168,37 @@ namespace braroNix
 
             public string FormatBoolean(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsBoolean(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsBoolean(s, t, columnid));
             }
 
             public string FormatByte(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsByte(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsByte(s, t, columnid));
             }
 
             public string FormatInt16(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsInt16(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsInt16(s, t, columnid));
             }
 
             public string FormatInt32(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsInt32(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsInt32(s, t, columnid));
             }
 
             public string FormatInt64(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsInt64(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsInt64(s, t, columnid));
             }
 
             public string FormatSingle(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsFloat(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsFloat(s, t, columnid));
             }
 
             public string FormatDouble(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsDouble(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsDouble(s, t, columnid));
             }
 
             public string FormatBinary(JET_SESID s, JET_TABLEID t)
@@ -208,7 +208,7 @@ namespace braroNix
 
             public string FormatDateTime(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsDateTime(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsDateTime(s, t, columnid));
             }
 
             public string FormatLongBinary(JET_SESID s, JET_TABLEID t)
@@ -223,7 +223,7 @@ namespace braroNix
 
             public string FormatUInt32(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsUInt32(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsUInt32(s, t, columnid));
             }
 
             public string FormatRawColumn(JET_SESID s, JET_TABLEID t)
@@ -233,12 +233,12 @@ namespace braroNix
 
             public string FormatGuid(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsGuid(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsGuid(s, t, columnid));
             }
 
             public string FormatUInt16(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsUInt16(s, t, columnid));
+                return string.Format("{0}", Api.RetrieveColumnAsUInt16(s, t, columnid));
             }
 
             public string FormatRawColumnValue(JET_SESID s, JET_TABLEID t)
@@ -253,17 +253,17 @@ namespace braroNix
 
             public string FormatAsciiString(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsString(s, t, columnid, Encoding.ASCII));
+                return string.Format("{0}", Api.RetrieveColumnAsString(s, t, columnid, Encoding.ASCII));
             }
 
             public string FormatUnicodeString(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsString(s, t, columnid, Encoding.Unicode));
+                return string.Format("{0}", Api.RetrieveColumnAsString(s, t, columnid, Encoding.Unicode));
             }
 
             public string FormatUnicodeText(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsString(s, t, columnid, Encoding.Unicode));
+                return string.Format("{0}", Api.RetrieveColumnAsString(s, t, columnid, Encoding.Unicode));
             }
 
             public string FormatRawColumnBytes(JET_SESID s, JET_TABLEID t)
@@ -319,7 +319,7 @@ namespace braroNix
 
             public string FormatText(JET_SESID s, JET_TABLEID t)
             {
-                return string.Format("{0}", (object)Api.RetrieveColumnAsString(s, t, columnFormatter.columnid, encoding));
+                return string.Format("{0}", Api.RetrieveColumnAsString(s, t, columnFormatter.columnid, encoding));
             }
         }
 
