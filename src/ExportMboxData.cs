@@ -443,7 +443,7 @@ namespace braroNix
                                                         catch { }
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
-                                                    outlookRes.Save(GetUniqueFilePath(saveto_path, fileName, IntegrityChecker.LookupString(8344)));
+                                                    outlookRes.Save(SaveostpstOptions.GetUniqueFilePath(saveto_path, fileName, IntegrityChecker.LookupString(8344)));
                                                     if (gExitCounting == 1) break;
                                                     currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
@@ -602,7 +602,7 @@ namespace braroNix
                                                         
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
-                                                    outlookRes.Save(GetUniqueFilePath(saveto_path, fileName, IntegrityChecker.LookupString(8356)), SaveOptions.DefaultEml);
+                                                    outlookRes.Save(SaveostpstOptions.GetUniqueFilePath(saveto_path, fileName, IntegrityChecker.LookupString(8356)), SaveOptions.DefaultEml);
                                                     if (gExitCounting == 1) break;
                                                     currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
@@ -761,7 +761,7 @@ namespace braroNix
                                                         
                                                     }
                                                     string fileName = outlookRes.Subject.Replace(IntegrityChecker.LookupString(4658), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(2666), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4184), IntegrityChecker.LookupString(412)).Replace(IntegrityChecker.LookupString(4754), IntegrityChecker.LookupString(412));
-                                                    outlookRes.Save(GetUniqueFilePath(saveto_path, fileName, IntegrityChecker.LookupString(8368)), SaveOptions.DefaultHtml);
+                                                    outlookRes.Save(SaveostpstOptions.GetUniqueFilePath(saveto_path, fileName, IntegrityChecker.LookupString(8368)), SaveOptions.DefaultHtml);
                                                     if (gExitCounting == 1) break;
                                                     currentMailboxProgress.saved_message_count = counti;
                                                     if (pb.InvokeRequired) pb.Invoke(refreshProgressRow); else refreshProgressRow();
@@ -822,15 +822,6 @@ namespace braroNix
                 }
                 catch { }
             }
-        }
-        private static string GetUniqueFilePath(string folder, string name, string ext)
-        {
-            string path = folder + Path.DirectorySeparatorChar + name + ext;
-            for (int n = 1; File.Exists(path); n++)
-            {
-                path = folder + Path.DirectorySeparatorChar + name + "_" + n + ext;
-            }
-            return path;
         }
         static string ByteArrayToString(byte[] bytes)
         {

@@ -2547,7 +2547,7 @@ namespace braroNix
             Close();
         }
 
-        private static string GetUniqueFilePath(string folderPath, string subject, string extension)
+        internal static string GetUniqueFilePath(string folderPath, string subject, string extension)
         {
             string filePath = folderPath + Path.DirectorySeparatorChar + subject + extension;
             for (int i = 1; File.Exists(filePath); i++)
