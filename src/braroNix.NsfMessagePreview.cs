@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.IO;
+using System.Net;
 using System.Security.Cryptography;
 using Microsoft.Win32;
 using System.Runtime.CompilerServices;
@@ -118,12 +119,12 @@ namespace braroNix
                     htmlText += "<head>";
                     htmlText += "<meta http-equiv=\"content-type\" content=\"text/html; charset=utf-8\">";
                     htmlText += "</head><BODY BGCOLOR=\"#ffffff\">";
-                    htmlText = htmlText + "FromMailAdd: " + mlist.szFrom + "<br/>";
-                    htmlText = htmlText + "Subject: " + mlist.szSubject + "<br/>";
-                    htmlText = htmlText + "Location: " + mlist.locations + "<br/>";
-                    htmlText = htmlText + "StartDateTime: " + mlist.startdate + "<br/>";
-                    htmlText = htmlText + "EndDateTime: " + mlist.enddate + "<br/>";
-                    htmlText = htmlText + "Body: " + mlist.body + "<br/>";
+                    htmlText = htmlText + "FromMailAdd: " + WebUtility.HtmlEncode(mlist.szFrom) + "<br/>";
+                    htmlText = htmlText + "Subject: " + WebUtility.HtmlEncode(mlist.szSubject) + "<br/>";
+                    htmlText = htmlText + "Location: " + WebUtility.HtmlEncode(mlist.locations) + "<br/>";
+                    htmlText = htmlText + "StartDateTime: " + WebUtility.HtmlEncode(mlist.startdate) + "<br/>";
+                    htmlText = htmlText + "EndDateTime: " + WebUtility.HtmlEncode(mlist.enddate) + "<br/>";
+                    htmlText = htmlText + "Body: " + WebUtility.HtmlEncode(mlist.body) + "<br/>";
                     try
                     {
                         if (mlist.List_Attachment.Count > 0)
@@ -158,10 +159,10 @@ namespace braroNix
                     htmlText += "<head>";
                     htmlText += "<meta http-equiv=\"content-type\" content=\"text/html; charset=utf-8\">";
                     htmlText += "</head><BODY BGCOLOR=\"#ffffff\">";
-                    htmlText = htmlText + "FromMailAdd: " + mlist.szFrom + "<br/>";
-                    htmlText = htmlText + "Subject: " + mlist.szSubject + "<br/>";
-                    htmlText = htmlText + "StartDateTime: " + mlist.startdate + "<br/>";
-                    htmlText = htmlText + "EndDateTime: " + mlist.enddate + "<br/>";
+                    htmlText = htmlText + "FromMailAdd: " + WebUtility.HtmlEncode(mlist.szFrom) + "<br/>";
+                    htmlText = htmlText + "Subject: " + WebUtility.HtmlEncode(mlist.szSubject) + "<br/>";
+                    htmlText = htmlText + "StartDateTime: " + WebUtility.HtmlEncode(mlist.startdate) + "<br/>";
+                    htmlText = htmlText + "EndDateTime: " + WebUtility.HtmlEncode(mlist.enddate) + "<br/>";
                     try
                     {
                         if (mlist.List_Attachment.Count > 0)
@@ -196,108 +197,108 @@ namespace braroNix
                     string fr = "";
                     if (mlist.ShortName != "")
                     {
-                        fr = fr + "ShortName: " + mlist.ShortName + "<br/>";
+                        fr = fr + "ShortName: " + WebUtility.HtmlEncode(mlist.ShortName) + "<br/>";
                     }
 
                     if (mlist.CompanyName != "")
                     {
-                        fr = fr + "CompanyName: " + mlist.CompanyName + "<br/>";
+                        fr = fr + "CompanyName: " + WebUtility.HtmlEncode(mlist.CompanyName) + "<br/>";
                     }
                     if (mlist.JobTitle != "")
                     {
-                        fr = fr + "JobTitle: " + mlist.JobTitle + "<br/>";
+                        fr = fr + "JobTitle: " + WebUtility.HtmlEncode(mlist.JobTitle) + "<br/>";
                     }
                     if (mlist.Department != "")
                     {
-                        fr = fr + "Department: " + mlist.Department + "<br/>";
+                        fr = fr + "Department: " + WebUtility.HtmlEncode(mlist.Department) + "<br/>";
                     }
                     if (mlist.Location != "")
                     {
-                        fr = fr + "Location: " + mlist.Location + "<br/>";
+                        fr = fr + "Location: " + WebUtility.HtmlEncode(mlist.Location) + "<br/>";
                     }
                     if (mlist.Comment != "")
                     {
-                        fr = fr + "Comment: " + mlist.Comment + "<br/>";
+                        fr = fr + "Comment: " + WebUtility.HtmlEncode(mlist.Comment) + "<br/>";
                     }
                     if (mlist.Assistant != "")
                     {
-                        fr = fr + "Assistant: " + mlist.Assistant + "<br/>";
+                        fr = fr + "Assistant: " + WebUtility.HtmlEncode(mlist.Assistant) + "<br/>";
                     }
                     if (mlist.Manager != "")
                     {
-                        fr = fr + "Manager: " + mlist.Manager + "<br/>";
+                        fr = fr + "Manager: " + WebUtility.HtmlEncode(mlist.Manager) + "<br/>";
                     }
                     if (mlist.Spouse != "")
                     {
-                        fr = fr + "Spouse: " + mlist.Spouse + "<br/>";
+                        fr = fr + "Spouse: " + WebUtility.HtmlEncode(mlist.Spouse) + "<br/>";
                     }
                     if (mlist.Children != "")
                     {
-                        fr = fr + "Children: " + mlist.Children + "<br/>";
+                        fr = fr + "Children: " + WebUtility.HtmlEncode(mlist.Children) + "<br/>";
                     }
                     if (mlist.OfficePhoneNumber != "")
                     {
-                        fr = fr + "Business Phone: " + mlist.OfficePhoneNumber + "<br/>";
+                        fr = fr + "Business Phone: " + WebUtility.HtmlEncode(mlist.OfficePhoneNumber) + "<br/>";
                     }
                     if (mlist.OfficeFAXPhoneNumber != "")
                     {
-                        fr = fr + "Business Fax: " + mlist.OfficeFAXPhoneNumber + "<br/>";
+                        fr = fr + "Business Fax: " + WebUtility.HtmlEncode(mlist.OfficeFAXPhoneNumber) + "<br/>";
                     }
                     if (mlist.CellPhoneNumber != "")
                     {
-                        fr = fr + "Mobile Phone: " + mlist.CellPhoneNumber + "<br/>";
+                        fr = fr + "Mobile Phone: " + WebUtility.HtmlEncode(mlist.CellPhoneNumber) + "<br/>";
                     }
                     if (mlist.PhoneNumber6 != "")
                     {
-                        fr = fr + "Pager: " + mlist.PhoneNumber6 + "<br/>";
+                        fr = fr + "Pager: " + WebUtility.HtmlEncode(mlist.PhoneNumber6) + "<br/>";
                     }
                     if (mlist.PhoneNumber != "")
                     {
-                        fr = fr + "Home Phone: " + mlist.PhoneNumber + "<br/>";
+                        fr = fr + "Home Phone: " + WebUtility.HtmlEncode(mlist.PhoneNumber) + "<br/>";
                     }
                     if (mlist.HomeFAXPhoneNumber != "")
                     {
-                        fr = fr + "Home Fax: " + mlist.HomeFAXPhoneNumber + "<br/>";
+                        fr = fr + "Home Fax: " + WebUtility.HtmlEncode(mlist.HomeFAXPhoneNumber) + "<br/>";
                     }
                     if (mlist.WebSite != "")
                     {
-                        fr = fr + "WebSite: " + mlist.WebSite + "<br/>";
+                        fr = fr + "WebSite: " + WebUtility.HtmlEncode(mlist.WebSite) + "<br/>";
                     }
                     if (mlist.OfficeZIP != "")
                     {
-                        fr = fr + "Business PostalCode: " + mlist.OfficeZIP + "<br/>";
+                        fr = fr + "Business PostalCode: " + WebUtility.HtmlEncode(mlist.OfficeZIP) + "<br/>";
                     }
                     if (mlist.OfficeCountry != "")
                     {
-                        fr = fr + "Business Country: " + mlist.OfficeCountry + "<br/>";
+                        fr = fr + "Business Country: " + WebUtility.HtmlEncode(mlist.OfficeCountry) + "<br/>";
                     }
                     if (mlist.Zip != "")
                     {
-                        fr = fr + "Home PostalCode: " + mlist.Zip + "<br/>";
+                        fr = fr + "Home PostalCode: " + WebUtility.HtmlEncode(mlist.Zip) + "<br/>";
                     }
                     if (mlist.country != "")
                     {
-                        fr = fr + "Home Country: " + mlist.country + "<br/>";
+                        fr = fr + "Home Country: " + WebUtility.HtmlEncode(mlist.country) + "<br/>";
                     }
                     if (mlist.Birthday != "")
                     {
-                        fr = fr + "Birthday: " + mlist.Birthday + "<br/>";
+                        fr = fr + "Birthday: " + WebUtility.HtmlEncode(mlist.Birthday) + "<br/>";
                     }
                     if (mlist.Form != "")
                     {
-                        fr = fr + "Form: " + mlist.Form + "<br/>";
+                        fr = fr + "Form: " + WebUtility.HtmlEncode(mlist.Form) + "<br/>";
                     }
                     if (mlist.HomeAddress != "")
                     {
-                        fr = fr + "Other Address: " + mlist.HomeAddress + "<br/>";
+                        fr = fr + "Other Address: " + WebUtility.HtmlEncode(mlist.HomeAddress) + "<br/>";
                     }
                     if (mlist.FullName != "")
                     {
-                        fr = fr + "Full Name: " + mlist.FullName + "<br/>";
+                        fr = fr + "Full Name: " + WebUtility.HtmlEncode(mlist.FullName) + "<br/>";
                     }
                     if (mlist.AreaCodeFromLoc != "")
                     {
-                        fr = fr + "AreaCode: " + mlist.AreaCodeFromLoc + "<br/>";
+                        fr = fr + "AreaCode: " + WebUtility.HtmlEncode(mlist.AreaCodeFromLoc) + "<br/>";
                     }
                     if (mlist.MiscPhone1 != "")
                     {
@@ -313,95 +314,95 @@ namespace braroNix
                     }
                     if (mlist.PersPager != "")
                     {
-                        fr = fr + "OtherPager: " + mlist.PersPager + "<br/>";
+                        fr = fr + "OtherPager: " + WebUtility.HtmlEncode(mlist.PersPager) + "<br/>";
                     }
                     if (mlist.Anniversary != "")
                     {
-                        fr = fr + "Anniversary: " + mlist.Anniversary + "<br/>";
+                        fr = fr + "Anniversary: " + WebUtility.HtmlEncode(mlist.Anniversary) + "<br/>";
                     }
                     if (mlist.AltFullNameSort != "")
                     {
-                        fr = fr + "Display As: " + mlist.AltFullNameSort + "<br/>";
+                        fr = fr + "Display As: " + WebUtility.HtmlEncode(mlist.AltFullNameSort) + "<br/>";
                     }
                     if (mlist.MailDomain != "")
                     {
-                        fr = fr + "Primary Domain: " + mlist.MailDomain + "<br/>";
+                        fr = fr + "Primary Domain: " + WebUtility.HtmlEncode(mlist.MailDomain) + "<br/>";
                     }
                     if (mlist.MailSystem != "")
                     {
-                        fr = fr + "Mail System: " + mlist.MailSystem + "<br/>";
+                        fr = fr + "Mail System: " + WebUtility.HtmlEncode(mlist.MailSystem) + "<br/>";
                     }
                     if (mlist.NameDisplayPref != "")
                     {
-                        fr = fr + "Geo Display: " + mlist.NameDisplayPref + "<br/>";
+                        fr = fr + "Geo Display: " + WebUtility.HtmlEncode(mlist.NameDisplayPref) + "<br/>";
                     }
                     if (mlist.Title != "")
                     {
-                        fr = fr + "Title: " + mlist.Title + "<br/>";
+                        fr = fr + "Title: " + WebUtility.HtmlEncode(mlist.Title) + "<br/>";
                     }
                     if (mlist.Suffix != "")
                     {
-                        fr = fr + "Suffix: " + mlist.Suffix + "<br/>";
+                        fr = fr + "Suffix: " + WebUtility.HtmlEncode(mlist.Suffix) + "<br/>";
                     }
                     if (mlist.Categories != "")
                     {
-                        fr = fr + "Categories: " + mlist.Categories + "<br/>";
+                        fr = fr + "Categories: " + WebUtility.HtmlEncode(mlist.Categories) + "<br/>";
                     }
                     if (mlist.OfficeStreetAddress != "")
                     {
-                        fr = fr + "BusinessStreetAddress: " + mlist.OfficeStreetAddress + "<br/>";
+                        fr = fr + "BusinessStreetAddress: " + WebUtility.HtmlEncode(mlist.OfficeStreetAddress) + "<br/>";
                     }
                     if (mlist.OfficeCity != "")
                     {
-                        fr = fr + "BusinessAddressCity: " + mlist.OfficeCity + "<br/>";
+                        fr = fr + "BusinessAddressCity: " + WebUtility.HtmlEncode(mlist.OfficeCity) + "<br/>";
                     }
                     if (mlist.OfficeState != "")
                     {
-                        fr = fr + "BusinessAddressState: " + mlist.OfficeState + "<br/>";
+                        fr = fr + "BusinessAddressState: " + WebUtility.HtmlEncode(mlist.OfficeState) + "<br/>";
                     }
                     if (mlist.StreetAddress != "")
                     {
-                        fr = fr + "HomeStreetAddress: " + mlist.StreetAddress + "<br/>";
+                        fr = fr + "HomeStreetAddress: " + WebUtility.HtmlEncode(mlist.StreetAddress) + "<br/>";
                     }
                     if (mlist.City != "")
                     {
-                        fr = fr + "HomeAddressCity: " + mlist.City + "<br/>";
+                        fr = fr + "HomeAddressCity: " + WebUtility.HtmlEncode(mlist.City) + "<br/>";
                     }
                     if (mlist.State != "")
                     {
-                        fr = fr + "HomeAddressState: " + mlist.State + "<br/>";
+                        fr = fr + "HomeAddressState: " + WebUtility.HtmlEncode(mlist.State) + "<br/>";
                     }
                     if (mlist.FirstName != "")
                     {
-                        fr = fr + "FirstName: " + mlist.FirstName + "<br/>";
+                        fr = fr + "FirstName: " + WebUtility.HtmlEncode(mlist.FirstName) + "<br/>";
                     }
                     if (mlist.MiddleInitial != "")
                     {
-                        fr = fr + "MiddleInitial: " + mlist.MiddleInitial + "<br/>";
+                        fr = fr + "MiddleInitial: " + WebUtility.HtmlEncode(mlist.MiddleInitial) + "<br/>";
                     }
                     if (mlist.LastName != "")
                     {
-                        fr = fr + "LastName: " + mlist.LastName + "<br/>";
+                        fr = fr + "LastName: " + WebUtility.HtmlEncode(mlist.LastName) + "<br/>";
                     }
                     if (mlist.MailAddress != "")
                     {
-                        fr = fr + "Email: " + mlist.MailAddress + "<br/>";
+                        fr = fr + "Email: " + WebUtility.HtmlEncode(mlist.MailAddress) + "<br/>";
                     }
                     if (mlist.AltFullName != "")
                     {
-                        fr = fr + "AltFullName: " + mlist.AltFullName + "<br/>";
+                        fr = fr + "AltFullName: " + WebUtility.HtmlEncode(mlist.AltFullName) + "<br/>";
                     }
                     if (mlist.AltFullNameLanguage != "")
                     {
-                        fr = fr + "AltFullNameLanguage: " + mlist.AltFullNameLanguage + "<br/>";
+                        fr = fr + "AltFullNameLanguage: " + WebUtility.HtmlEncode(mlist.AltFullNameLanguage) + "<br/>";
                     }
                     if (mlist.InternetAddress != "")
                     {
-                        fr = fr + "InternetAddress: " + mlist.InternetAddress + "<br/>";
+                        fr = fr + "InternetAddress: " + WebUtility.HtmlEncode(mlist.InternetAddress) + "<br/>";
                     }
                     if (mlist.BusinessAddress != "")
                     {
-                        fr = fr + "BusinessAddress: " + mlist.BusinessAddress + "<br/>";
+                        fr = fr + "BusinessAddress: " + WebUtility.HtmlEncode(mlist.BusinessAddress) + "<br/>";
                     }
                     string returnTrue = EDBTempPath + "temp.html";
                     var wr = new System.IO.StreamWriter(returnTrue);

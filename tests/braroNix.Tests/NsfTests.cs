@@ -73,7 +73,7 @@ Fine.
   <view name=""($Calendar)"">
     <document>
       <item name=""Subject""><text>Team meeting</text></item>
-      <item name=""Location""><text>Room 1</text></item>
+      <item name=""Location""><text>Room &lt;1&gt;</text></item>
       <item name=""StartDateTime""><date>2024-03-04T09:00:00</date></item>
       <item name=""EndDateTime""><date>2024-03-04T10:00:00</date></item>
     </document>
@@ -206,7 +206,7 @@ Log entry.
         [InlineData("($Log)", "DefaultFolders", @"System Folders\Log", "Log entry.")]
         [InlineData("($Sent)", "DefaultFolders", @"System Folders\Sent", "Fine.")]
         [InlineData("($Contacts)", "DefaultFolders", @"System Folders\Contacts", "Full Name: Dave Person")]
-        [InlineData("($Calendar)", "DefaultFolders", @"System Folders\Calendar", "Subject: Team meeting")]
+        [InlineData("($Calendar)", "DefaultFolders", @"System Folders\Calendar", "Subject: Team meeting<br/>Location: Room &lt;1&gt;<br/>")]
         [InlineData("Projects", "FolderQueue", @"System Folders\Folders\Projects", "Step one.")]
         [InlineData("($Rules)", "SecondaryFolders", @"System Folders\Rules", "Rule text.")]
         public void EachViewIsSortedListedAndPreviewed(string view, string list, string treePath, string preview)
