@@ -263,13 +263,14 @@ namespace braroNix.Tests
             string root = OpenSourceTests.MakeEmlTree();
             File.WriteAllText(Path.Combine(root, "Inbox", "2.eml"), MailWithAttachment("With file"));
             File.WriteAllText(Path.Combine(root, "Inbox", "3.eml"), MailWithAttachment("With file"));
+            File.WriteAllText(Path.Combine(root, "Inbox", "4.eml"), MailWithAttachment("Plan|B"));
             string output = root + "-out";
             Directory.CreateDirectory(output);
 
             Assert.True(Convert("EML", "EMLFolderPath", root, exportTo, output));
 
             string inbox = Path.Combine(output, "Inbox");
-            Assert.Equal(new[] { "Hello from Inbox" + extension, "With file" + extension, "With file_1" + extension }, Directory.GetFiles(inbox).Select(Path.GetFileName).OrderBy(n => n).ToArray());
+            Assert.Equal(new[] { "Hello from Inbox" + extension, "Plan B" + extension, "With file" + extension, "With file_1" + extension }, Directory.GetFiles(inbox).Select(Path.GetFileName).OrderBy(n => n).ToArray());
             string written = Path.Combine(inbox, "With file" + extension);
             string text = extension == ".msg" ? Aspose.Email.Mapi.MapiMessage.FromFile(written).Body : File.ReadAllText(written);
             Assert.Contains("See the file.", text);
