@@ -85,7 +85,7 @@ namespace braroNix
                             segments.Append(IntegrityChecker.LookupString(3486));
                         }
                     }
-                    offset += end;
+                    offset = end;
                 }
             }
             catch
@@ -115,7 +115,7 @@ namespace braroNix
                 int blockIndex = 0;
                 if (hexText.Length >= 8)
                 {
-                    for (int pos = 0; pos < hexText.Length; pos += 8)
+                    for (int pos = 0; pos + 8 <= hexText.Length; pos += 8)
                     {
                         string block = hexText.Substring(pos, 8);
                         try
@@ -254,7 +254,7 @@ namespace braroNix
             {
                 FileInfo info = new FileInfo(path);
                 ulong fileLength = (ulong)info.Length;
-                if (fileLength > offset + (ulong)count)
+                if (fileLength >= offset + (ulong)count)
                 {
                     FileStream stream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read);
                     byte[] result;

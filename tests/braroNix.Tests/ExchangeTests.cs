@@ -253,6 +253,35 @@ namespace braroNix.Tests
             Assert.Equal(new DateTime(2024, 5, 10), task.DueDate.Date);
         }
 
+        // Calls a private member of the program's own code on an instance that no constructor made, as the loader and
+        // the save dialog call it on theirs; returns the arguments, with what came back first.
+        private static object[] Call(Type type, string method, params object[] args)
+        {
+            object target = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+            GC.SuppressFinalize(target);
+            object result = type.GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(target, args);
+            return new[] { result }.Concat(args).ToArray();
+        }
+
+        // A body kept in segments of a stream file: a segment that ends with the file is read, a table whose length is
+        // no multiple of 4 bytes is still read, and every attachment name in the text is listed once.
+        [Fact]
+        public void ASegmentedBodyIsReadToTheEndOfItsFileWithEachAttachmentName()
+        {
+            string body = string.Concat(new[] { "a.txt", "b.txt", "c.txt" }.Select(n => "x Content-Disposition: attachment; filename=\"" + n + "\"\r\n"));
+            string stream = Path.GetTempFileName();
+            File.WriteAllText(stream, body);
+            byte[] table = new byte[42];
+            BitConverter.GetBytes(body.Length).CopyTo(table, 0);
+            BitConverter.GetBytes(1).CopyTo(table, 8);
+            BitConverter.GetBytes(body.Length).CopyTo(table, 24);
+
+            object[] read = Call(typeof(global::braroNix.braroNix), "DecodeBlocks", table, stream, null);
+
+            Assert.Equal(File.ReadAllBytes(stream), read[0]);
+            Assert.Equal("a.txt;b.txt;c.txt;", read[3]);
+        }
+
         // Trial mode: at most 30 messages of a folder are saved.
         [Fact]
         public void InTrialModeAtMostThirtyMessagesOfAFolderAreSaved()
