@@ -105,7 +105,7 @@ namespace braroNix
                                             {
                                                 if (getparsedEmailList.Contains(mobileAreaCode) || getparsedEmailList.Contains(sAPIerrorDescription))
                                                 {
-                                                    if (getparsedEmailList != mobileAreaCode && !parsedContFromEmailSig.ContainsKey(IntegrityChecker.LookupString(239126)))
+                                                    if (getparsedEmailList != mobileAreaCode && !parsedContFromEmailSig.ContainsKey(IntegrityChecker.LookupString(5190)))
                                                     {
                                                         parsedContFromEmailSig.Add(IntegrityChecker.LookupString(5190), getparsedEmailList);
                                                     }
@@ -335,7 +335,7 @@ namespace braroNix
                                                                                 {
                                                                                     parsedContFromEmailSig.Add(IntegrityChecker.LookupString(5874), getTempPNo);
                                                                                 }
-                                                                                else if (!parsedContFromEmailSig.ContainsKey(IntegrityChecker.LookupString(239254)) && !IsAllDigits(getTempPNo))
+                                                                                else if (!parsedContFromEmailSig.ContainsKey(IntegrityChecker.LookupString(5572)) && !IsAllDigits(getTempPNo))
                                                                                 {
                                                                                     parsedContFromEmailSig.Add(IntegrityChecker.LookupString(5572), getTempPNo);
                                                                                 }

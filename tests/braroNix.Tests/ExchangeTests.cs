@@ -282,6 +282,16 @@ namespace braroNix.Tests
             Assert.Equal("a.txt;b.txt;c.txt;", read[3]);
         }
 
+        // A contact's signature lines: two lines that hold the first name don't stop the rest of the parse.
+        [Fact]
+        public void SignatureLinesGiveTheContactsNameFirstAndLastName()
+        {
+            object[] parsed = Call(typeof(global::braroNix.braroNix), "ClassifyLines", new System.Collections.Generic.List<string> { "Ann Archer", "Ann Archer Ltd", "Ann", "Archer" }, new System.Collections.Hashtable(), "Ann Archer");
+
+            System.Collections.Hashtable fields = (System.Collections.Hashtable)parsed[2];
+            Assert.Equal(new[] { "Ann Archer", "Ann", "Archer" }, new[] { fields["Name"], fields["first_name"], fields["last_name"] });
+        }
+
         // Trial mode: at most 30 messages of a folder are saved.
         [Fact]
         public void InTrialModeAtMostThirtyMessagesOfAFolderAreSaved()
