@@ -441,6 +441,7 @@ namespace braroNix
                     if (numberIndex >= 0 && string.IsNullOrEmpty(result))
                     {
                         getInputStrGRS = getInputStrGRS.Substring(numberIndex);
+                        numberIndex = 0;
                         foreach (char t in getInputStrGRS)
                         {
                             if (!char.IsDigit(t) && Array.IndexOf(validPhoneNumChars, t.ToString()) < 0)
