@@ -390,7 +390,7 @@ if((prefix.ToLower()==App.Integrity.IntegrityChecker.LookupString(2244))&&(strin
 if((lines.Length> index+1))
 {
 string nextLine=lines[index+1];
-int breakPos=nextLine.IndexOfAny(new char[]{'\r','\n','\t',' '},0,3);
+int breakPos=nextLine.IndexOfAny(new char[]{'\r','\n','\t',' '},0,Math.Min(3,nextLine.Length));
 if((breakPos>=0)&&(breakPos<=3))
 {
  nextLine= nextLine.Trim(new char[]{'\r','\n','\t',' '});

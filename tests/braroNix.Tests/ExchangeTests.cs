@@ -292,6 +292,15 @@ namespace braroNix.Tests
             Assert.Equal(new[] { "Ann Archer", "Ann", "Archer" }, new[] { fields["Name"], fields["first_name"], fields["last_name"] });
         }
 
+        // A reply's quoted header: a short line next to the subject doesn't end the parse.
+        [Fact]
+        public void AQuotedHeaderGivesSenderAndSubjectAroundAShortLine()
+        {
+            object[] fields = Call(typeof(SaveMailbox), "ExtractHeaderFields", null, null, null, null, "From: ann@example.org\r\nok\r\nSubject: Hello\r\nContent-Type: text/plain\r\n");
+
+            Assert.Equal(new[] { "ann@example.org", "Hello" }, new[] { fields[1], fields[4] });
+        }
+
         // Trial mode: at most 30 messages of a folder are saved.
         [Fact]
         public void InTrialModeAtMostThirtyMessagesOfAFolderAreSaved()
