@@ -485,7 +485,7 @@ namespace braroNix
                     {
                         Api.JetSeek(session, table, SeekGrbit.SeekGE);
                     }
-                    catch { }
+                    catch { return ""; }
 
                     var valuesString = selectColumns.Select(selectColumn => selectColumn(session, table));
 

@@ -301,6 +301,28 @@ namespace braroNix.Tests
             Assert.Equal(new[] { "ann@example.org", "Hello" }, new[] { fields[1], fields[4] });
         }
 
+        // A keyed read whose seek finds no record gives nothing, not the values of the row the cursor was on.
+        [Fact]
+        public void AKeyedReadWithoutAMatchingRecordGivesNothing()
+        {
+            string edb = Sample("Exchange2007.edb");
+            Microsoft.Isam.Esent.Interop.SystemParameters.DatabasePageSize = 8192;
+            using (Microsoft.Isam.Esent.Interop.Instance instance = new Microsoft.Isam.Esent.Interop.Instance("test"))
+            {
+                instance.Init();
+                Microsoft.Isam.Esent.Interop.Session session = new Microsoft.Isam.Esent.Interop.Session(instance);
+                Microsoft.Isam.Esent.Interop.JET_DBID dbid;
+                Microsoft.Isam.Esent.Interop.Api.JetAttachDatabase(session, edb, Microsoft.Isam.Esent.Interop.AttachDatabaseGrbit.ReadOnly);
+                Microsoft.Isam.Esent.Interop.Api.JetOpenDatabase(session, edb, "", out dbid, Microsoft.Isam.Esent.Interop.OpenDatabaseGrbit.ReadOnly);
+                Microsoft.Isam.Esent.Interop.JET_COLUMNID name = Microsoft.Isam.Esent.Interop.Api.GetTableColumns(session, dbid, "Mail").Single(c => c.Name == "T3707").Columnid;
+                var readers = new System.Collections.Generic.List<Func<Microsoft.Isam.Esent.Interop.JET_SESID, Microsoft.Isam.Esent.Interop.JET_TABLEID, string>> { (s, t) => Microsoft.Isam.Esent.Interop.Api.RetrieveColumnAsString(s, t, name, System.Text.Encoding.Unicode) };
+
+                Func<string, object> read = key => Call(typeof(global::braroNix.braroNix), "ReadKeyedValue", (Microsoft.Isam.Esent.Interop.JET_SESID)session, dbid, "Mail", readers, System.Text.Encoding.UTF8.GetBytes(key), "Split4BytesIn8Bytes")[0];
+                Assert.Equal("report.csv", read("\n\0\0\0"));
+                Assert.Equal("", read("\u00FF"));
+            }
+        }
+
         // Trial mode: at most 30 messages of a folder are saved.
         [Fact]
         public void InTrialModeAtMostThirtyMessagesOfAFolderAreSaved()
