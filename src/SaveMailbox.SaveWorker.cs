@@ -406,7 +406,7 @@ namespace braroNix
                                             if (_ContactItems["worklocation"] != null)
                                             {
                                                 _ContactValues = _ContactItems["worklocation"].ToString();
-                                                eachContact.PhysicalAddresses.HomeAddress.Address = (string)_ContactValues;
+                                                eachContact.PhysicalAddresses.WorkAddress.Address = (string)_ContactValues;
                                             }
                                             if (_ContactItems[IntegrityChecker.LookupString(5766)] != null)
                                             {
