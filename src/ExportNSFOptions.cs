@@ -303,7 +303,7 @@ namespace braroNix
                 this.ExportButton.Invoke(new MethodInvoker(SetExportButtonTextCancel));
                 this.progressBar.Invoke(new MethodInvoker(ResetProgressValue));
                 MessageBox.Show("Exportation is cancelled, All exportd data has been deleted", "Cancel Export");
-                Close();
+                this.Invoke(new MethodInvoker(Close));
                 return;
             }
             this.ExportButton.Invoke(new MethodInvoker(SetExportButtonTextDone));
