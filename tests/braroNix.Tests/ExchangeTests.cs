@@ -282,14 +282,18 @@ namespace braroNix.Tests
             Assert.Equal("a.txt;b.txt;c.txt;", read[3]);
         }
 
-        // A contact's signature lines: two lines that hold the first name don't stop the rest of the parse.
+        // A contact's signature lines: two lines that hold the first name, or a second line for the address, don't stop
+        // the rest of the parse.
         [Fact]
-        public void SignatureLinesGiveTheContactsNameFirstAndLastName()
+        public void SignatureLinesGiveTheContactsNameAndAddressFields()
         {
-            object[] parsed = Call(typeof(global::braroNix.braroNix), "ClassifyLines", new System.Collections.Generic.List<string> { "Ann Archer", "Ann Archer Ltd", "Ann", "Archer" }, new System.Collections.Hashtable(), "Ann Archer");
+            Func<string[], System.Collections.Hashtable> parse = lines => (System.Collections.Hashtable)Call(typeof(global::braroNix.braroNix), "ClassifyLines", lines.ToList(), new System.Collections.Hashtable(), "Ann Archer")[2];
 
-            System.Collections.Hashtable fields = (System.Collections.Hashtable)parsed[2];
-            Assert.Equal(new[] { "Ann Archer", "Ann", "Archer" }, new[] { fields["Name"], fields["first_name"], fields["last_name"] });
+            System.Collections.Hashtable names = parse(new[] { "Ann Archer", "Ann Archer Ltd", "Ann", "Archer" });
+            System.Collections.Hashtable address = parse(new[] { "Ann Archer", "ann@example.org", "ann@home.example.org", "Springfield", "Ohio", "USA", "Main Street", "Suite B", "12345" });
+
+            Assert.Equal(new[] { "Ann Archer", "Ann", "Archer" }, new[] { names["Name"], names["first_name"], names["last_name"] });
+            Assert.Equal(new[] { "Main Street", "12345" }, new[] { address["address"], address["home_postal_code"] });
         }
 
         // A reply's quoted header: a short line next to the subject doesn't end the parse.
